@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum BirdState
+{
+    Stay, // 落地
+    Fly,     //飞行
+    Landing, // 降落
+}

@@ -1,0 +1,9 @@
+using System;
+
+public enum BezierLineType 
+{
+	None,
+	Random,
+	Plane,
+	Constant
+}

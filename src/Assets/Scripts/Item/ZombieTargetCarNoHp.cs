@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ZombieTargetCarNoHp : ZombieTarget
+{
+    void Start()
+    {
+        targets.Add(this);
+    }
+
+    public override void Hit(float dmg)
+    {
+
+    }
+}

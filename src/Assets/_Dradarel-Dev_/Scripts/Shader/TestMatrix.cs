@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestMatrix : MonoBehaviour 
+{
+	void Start () 
+	{
+		Debug.Log(transform.localToWorldMatrix);
+	}
+}

@@ -1,0 +1,74 @@
+using UnityEngine;
+
+/// <summary>
+/// 掉落特效
+/// </summary>
+public class GoldBoomEffectItem : MonoBehaviour {
+    //特效播放间隔
+    private const float interval = 0.04f;
+
+    //精灵
+    public UISprite sprite;
+
+    //X方向速度
+    private float xSpeed;
+    //Y方向速度
+    private float ySpeed;
+    //旋转速度
+    private float rZSpeed;
+    //播放速度
+    private float fSpeed;
+    //当前播放时间
+    private float current;
+    //倒计时器
+    private float timer;
+
+    //降落的速度,总数
+    private float fallAcc = 5f;
+    public int total = 12;
+    public string prefix = string.Empty;
+
+    //初始化
+    void Start()
+    {
+        current = Random.Range(0, total + 1);
+        SetFrame();
+        fSpeed = Random.Range(0.8f, 2f);
+        xSpeed = Random.Range(-800f, 800f);
+        ySpeed = Random.Range(800f, 1500f);
+        rZSpeed = Random.Range(100f, 150f);
+        fallAcc = Random.Range(2000f, 2550f);
+        transform.localEulerAngles = new Vector3(Random.Range(-10f, 10f), Random.Range(-10f, 10f),
+            Random.Range(-45f, 45f));
+        float s = Random.Range(0.5f, 1f);
+        transform.localScale = new Vector3(s, s, s);
+        Destroy(this.gameObject, 3f);
+    }
+
+    //拼接字符
+    void SetFrame()
+    {
+        if (current > total)
+        {
+            current = 0;
+        }
+        sprite.spriteName = prefix + (int)current;
+        sprite.MakePixelPerfect();
+    }
+    //位置移动
+    void Update()
+    {
+        float deltaTime = Time.unscaledDeltaTime;
+        transform.localPosition += new Vector3(xSpeed, ySpeed, 0) * deltaTime;
+        ySpeed -= fallAcc * deltaTime;
+        transform.Rotate(0, 0, rZSpeed * deltaTime);
+
+        timer += deltaTime;
+        if (timer >= interval)
+        {
+            timer = 0f;
+            current += fSpeed;
+            SetFrame();
+        }
+    }
+}
