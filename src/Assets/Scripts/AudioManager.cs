@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class AudioManager : MonoBehaviour
+{
+	public static AudioManager INSTANCE;
+
+	private const string SoundDir = "Sound/";
+
+	private AudioSource bgSource;
+
+	void Awake()
+	{
+		INSTANCE = this;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public AudioSource Play(string clipName)
+	{
+		return Play(clipName, Vector3.zero, 1f, 1f, false, false);
+	}
+
+	public AudioSource Play(string clipName, Vector3 position, float volume, float pitch, bool loop, bool ignoreTimeScale)
+	{
+		AudioClip clip = Resources.Load(SoundDir + clipName, typeof(AudioClip)) as AudioClip;
+
+		GameObject obj = new GameObject(clipName);
+		obj.transform.parent = transform;
+		obj.transform.position = position;
+
+		AudioSource source = obj.AddComponent<AudioSource>();
+		source.clip = clip;
+		source.volume = volume;
+		// sounds of the game slow down with it, but not those that ignore the time scale
+		source.pitch = ignoreTimeScale ? pitch : pitch * Time.timeScale;
+		source.loop = loop;
+		source.mute = !Profile.soundEnable;
+		source.Play();
+
+		if (!loop)
+		{
+			Destroy(obj, clip.length / Mathf.Max(source.pitch, 0.01f));
+		}
+		return source;
+	}
+
+	public void PlayBG(string clipName)
+	{
+		StopBG();
+		bgSource = gameObject.AddComponent<AudioSource>();
+		bgSource.clip = Resources.Load(SoundDir + clipName, typeof(AudioClip)) as AudioClip;
+		bgSource.loop = true;
+		bgSource.mute = !Profile.musicEnable;
+		bgSource.Play();
+	}
+
+	public void StopBG()
+	{
+		if (bgSource != null)
+		{
+			bgSource.Stop();
+			Destroy(bgSource);
+			bgSource = null;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Constants
+{
+	// set by Profile.LoadAll when the user is new: the first start plays the tutorial stage
+	public static bool isTutorial = false;
+}

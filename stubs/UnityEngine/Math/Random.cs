@@ -1,0 +1,56 @@
+// Stand-in for Unity's Random: the global seeded random source, backed by System.Random.
+using System;
+
+namespace UnityEngine
+{
+    public static class Random
+    {
+        private static int s_Seed = Environment.TickCount;
+        private static System.Random s_Rng = new System.Random(s_Seed);
+
+        public static int seed
+        {
+            get { return s_Seed; }
+            set
+            {
+                s_Seed = value;
+                s_Rng = new System.Random(value);
+            }
+        }
+
+        // Uniform in [0, 1], both ends included.
+        public static float value
+        {
+            get { return s_Rng.Next(0, 16777217) / 16777216f; }
+        }
+
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * value;
+        }
+
+        // Max is excluded; if min > max the result lies in (max, min]; if they are equal, min.
+        public static int Range(int min, int max)
+        {
+            if (min < max)
+            {
+                return (int)(min + (long)(s_Rng.NextDouble() * ((long)max - min)));
+            }
+            if (min > max)
+            {
+                return (int)(min - (long)(s_Rng.NextDouble() * ((long)min - max)));
+            }
+            return min;
+        }
+
+        public static float RandomRange(float min, float max)
+        {
+            return Range(min, max);
+        }
+
+        public static int RandomRange(int min, int max)
+        {
+            return Range(min, max);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System.Diagnostics;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : World
+{
+    private string RunPlayer()
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"");
+        start.RedirectStandardOutput = true;
+        start.Environment[Application.PersistentDataPathVariable] = dataPath;
+        using (Process player = Process.Start(start))
+        {
+            string output = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            Assert.Equal(0, player.ExitCode);
+            return output;
+        }
+    }
+
+    [Fact]
+    public void FirstStartMakesTheProfileAndLoadsTheTutorialThenSecondStartReachesTheMenu()
+    {
+        string first = RunPlayer();
+        Assert.Contains("Create User : ", first);
+        Assert.Contains("Stage data _StgDatas_0 loaded for MainLine Town_00_00", first);
+        Assert.DoesNotContain("Exception", first);
+
+        string second = RunPlayer();
+        Assert.DoesNotContain("Create User", second);
+        Assert.Contains("Loaded level Menu", second);
+        Assert.Contains("Splash gone after", second);
+        Assert.DoesNotContain("Exception", second);
+    }
+}
