@@ -1,9 +1,10 @@
-// Stand-in for NGUI's UIWidget: the common base of labels, sprites and textures, with its colour and alpha; its final alpha includes the panel's. Nothing is drawn.
+// Stand-in for NGUI's UIWidget: the common base of labels, sprites and textures, with its colour, alpha and depth; its final alpha includes that of the panel it is under. Nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
+	public int depth = 0;
 
 	public float alpha
 	{
@@ -18,5 +19,12 @@ public class UIWidget : MonoBehaviour
 			UIPanel panel = GetComponentInParent<UIPanel>();
 			return panel != null ? color.a * panel.alpha : color.a;
 		}
+	}
+
+	// a widget without a known pixel size of its own only snaps to whole pixels
+	public virtual void MakePixelPerfect()
+	{
+		Vector3 pos = transform.localPosition;
+		transform.localPosition = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), pos.z);
 	}
 }

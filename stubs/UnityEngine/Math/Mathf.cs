@@ -165,6 +165,11 @@ namespace UnityEngine
             return (int)Math.Ceiling(f);
         }
 
+        public static float Round(float f)
+        {
+            return (float)Math.Round(f);
+        }
+
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);

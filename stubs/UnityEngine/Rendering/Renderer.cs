@@ -1,0 +1,60 @@
+// Stand-in for Unity's Renderer: holds its materials, and like Unity gives a script its own copy of a shared material the first time it asks for material(s); nothing is drawn.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        private Material[] m_Materials = new Material[0];
+        private bool m_Instanced;
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set { sharedMaterials = new Material[] { value }; }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_Materials.Clone(); }
+            set
+            {
+                m_Materials = (Material[])value.Clone();
+                m_Instanced = false;
+            }
+        }
+
+        public Material material
+        {
+            get
+            {
+                Material[] all = materials;
+                return all.Length > 0 ? all[0] : null;
+            }
+            set { materials = new Material[] { value }; }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                if (!m_Instanced)
+                {
+                    for (int i = 0; i < m_Materials.Length; i++)
+                    {
+                        if (m_Materials[i] != null)
+                        {
+                            m_Materials[i] = new Material(m_Materials[i]);
+                        }
+                    }
+                    m_Instanced = true;
+                }
+                return (Material[])m_Materials.Clone();
+            }
+            set
+            {
+                m_Materials = (Material[])value.Clone();
+                m_Instanced = true;
+            }
+        }
+    }
+}
