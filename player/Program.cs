@@ -11,7 +11,7 @@ public static class Program
         EngineLoop.Reset();
         GameSplash splash = MakeSplashScene();
         int frames = 0;
-        while (splash != null && frames < MaxFrames)
+        while (splash != null && !Application.isQuitting && frames < MaxFrames)
         {
             EngineLoop.Step();
             frames++;

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public delegate void AndroidJavaRunnable();
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string m_ClassName;
         internal readonly object[] m_Args;
@@ -47,9 +47,6 @@ namespace UnityEngine
             return value is T ? (T)value : default(T);
         }
 
-        public void Dispose()
-        {
-        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

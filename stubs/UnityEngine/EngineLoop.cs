@@ -89,19 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool RunUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames; i++)
-            {
-                if (done())
-                {
-                    return true;
-                }
-                Step();
-            }
-            return done();
-        }
-
         internal static IEnumerable<GameObject> SceneObjects()
         {
             return sceneObjects.ToArray();

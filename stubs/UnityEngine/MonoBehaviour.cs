@@ -18,19 +18,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
             MethodInfo method = Messages.Find(GetType(), methodName);
             if (method == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
-            return StartCoroutine((IEnumerator)method.Invoke(this, args));
+            return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
 
         public void StopAllCoroutines()
@@ -38,9 +32,5 @@ namespace UnityEngine
             EngineLoop.StopCoroutines(this);
         }
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

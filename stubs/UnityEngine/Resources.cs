@@ -10,7 +10,7 @@ namespace UnityEngine
         private static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        public static string Folder
+        private static string Folder
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
         }

@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
@@ -24,7 +23,7 @@ namespace UnityEngine
         {
             m_TimeScale = 1f;
             fixedDeltaTime = 0.02f;
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
             frameCount = 0;
         }
 
@@ -32,7 +31,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = step;
-            unscaledTime += step;
             realtimeSinceStartup += step;
             deltaTime = step * m_TimeScale;
             time += deltaTime;

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : YieldInstruction, IDisposable
+    public class WWW : YieldInstruction
     {
         public const string GameServerVariable = "GAME_SERVER";
 
@@ -106,9 +106,6 @@ namespace UnityEngine
             return !isDone;
         }
 
-        public void Dispose()
-        {
-        }
     }
 
     public static class Caching

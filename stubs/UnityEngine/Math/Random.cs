@@ -1,22 +1,11 @@
-// Stand-in for Unity's Random: the global seeded random source, backed by System.Random.
+// Stand-in for Unity's Random: the global random source, backed by System.Random.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        private static int s_Seed = Environment.TickCount;
-        private static System.Random s_Rng = new System.Random(s_Seed);
-
-        public static int seed
-        {
-            get { return s_Seed; }
-            set
-            {
-                s_Seed = value;
-                s_Rng = new System.Random(value);
-            }
-        }
+        private static System.Random s_Rng = new System.Random();
 
         // Uniform in [0, 1], both ends included.
         public static float value
