@@ -19,8 +19,6 @@ namespace UnityEngine
         private static readonly List<AsyncOperation> pendingLevelOps = new List<AsyncOperation>();
         private static float fixedTimeLeft;
 
-        internal static bool creatingAsset;
-
         public static void Reset()
         {
             foreach (GameObject go in sceneObjects.ToArray())

@@ -19,7 +19,7 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, EngineLoop.creatingAsset)
+        public GameObject(string name) : this(name, false)
         {
         }
 
