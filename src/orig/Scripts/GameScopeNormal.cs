@@ -1,4 +1,5 @@
 using UnityEngine;
+using C_SCREEN_EFFECT;
 
 public class GameScopeNormal : GameScopeAbs
 {

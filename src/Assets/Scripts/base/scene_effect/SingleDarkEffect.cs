@@ -1,0 +1,52 @@
+using UnityEngine;
+
+namespace C_SCREEN_EFFECT
+{
+    /// <summary>
+    /// 单纯变暗 (_Amp 0~1)
+    /// </summary>
+    public class SingleDarkEffect : AbsEffect
+    {
+        public EffectState state = EffectState.Dismissed;
+        private float amp;
+        private float tamp;
+
+        public SingleDarkEffect(CEffect tp, Material mat)
+        {
+            type = tp;
+            this.mat = mat;
+        }
+
+        public override bool Update(float deltaTime, float timeSinceLoad)
+        {
+            if (state == EffectState.Showing)
+            {
+                amp += deltaTime * subEnterTimeScale;
+                if (amp > 1)
+                {
+                    amp = 1;
+                    state = EffectState.Show;
+                }
+                mat.SetFloat("_Amp", amp);
+            }
+            return false;
+        }
+
+        public override void OnStart()
+        {
+            state = EffectState.Showing;
+            amp = 0;
+            mat.SetFloat("_Amp", amp);
+        }
+
+        public override void OnFadeOutStart()
+        {
+            tamp = mat.GetFloat("_Amp");
+        }
+
+        public override void OnFadeOutUpdate(float t)
+        {
+            mat.SetFloat("_Amp", tamp * (1 - t));
+        }
+    }
+}
