@@ -1,4 +1,4 @@
-// Part of the engine stand-in: the phone behind the Android bridge and the game's Java plugins (com.lantevan.*). It answers as a phone without those services: a device id made once and kept, no other apps, pickers cancelled.
+// Part of the engine stand-in: the phone behind the Android bridge and the game's Java plugins (com.lantevan.*). It answers as a phone without those services: a device id made once and kept, no other apps, pickers cancelled; the plugins' native dialogs open on Phone, their notifications are printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,6 +59,29 @@ namespace UnityEngine
                     return string.Empty;
                 case "com.lantevan.zf3d.util.AndroidUtil.SetTheme":
                     return null;
+                case "com.lantevan.zf3d.Widget.InputNameBox.Show":
+                    Phone.Open(new PhoneDialog(PhoneDialog.InputNameBox, (string)args[2], (string)args[3], new[] { "OK", "Cancel" }, (string)args[4], (string)args[1]));
+                    return null;
+                case "com.lantevan.zf3d.Widget.ExitBox.Show":
+                    Phone.Open(new PhoneDialog(PhoneDialog.ExitBox, "Exit", "Do you want to quit the game?", new[] { "Cancel", "Quit" }, null, null));
+                    return null;
+                case "com.lantevan.zf3d.Widget.LanguageSelectBox.Show":
+                    Phone.Open(new PhoneDialog(PhoneDialog.LanguageSelectBox, (string)args[1], (string)args[2], new[] { "English", (string)args[3] }, (string)args[4], null));
+                    return null;
+                case "com.lantevan.zf3d.Widget.ProgressBar.Show":
+                    Phone.Open(new PhoneDialog(PhoneDialog.ProgressBar, (string)args[1], (string)args[2], new string[0], null, null));
+                    return null;
+                case "com.lantevan.zf3d.Widget.ProgressBar.Hide":
+                    Phone.Close(PhoneDialog.ProgressBar);
+                    return null;
+                case "com.lantevan.zf3d.notification.DailyRewardNotificationManager.pushToAlarm":
+                case "com.lantevan.zf3d.notification.EnergyRecoverNotificationManager.pushToAlarm":
+                    Debug.Log("Phone: notification alarm set by " + target.m_ClassName + (args.Length > 1 ? " in " + args[1] + " s" : string.Empty));
+                    return null;
+                case "com.lantevan.zf3d.notification.DailyRewardNotificationManager.cancelAlarm":
+                case "com.lantevan.zf3d.notification.EnergyRecoverNotificationManager.cancelAlarm":
+                    Debug.Log("Phone: notification alarm cancelled by " + target.m_ClassName);
+                    return null;
             }
             Debug.Log("Android: " + target.m_ClassName + "." + methodName + " is not on this phone");
             return null;
@@ -76,6 +99,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            Phone.Reset();
             activity = null;
             listeners.Clear();
         }

@@ -17,6 +17,11 @@ namespace UnityEngine
             get { return m_GameObject.transform; }
         }
 
+        public Renderer renderer
+        {
+            get { return m_GameObject.GetComponent<Renderer>(); }
+        }
+
         public override string name
         {
             get { return m_GameObject.name; }

@@ -66,6 +66,7 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.m_Done);
             CallAll("LateUpdate");
+            CallOnGUI();
             foreach (KeyValuePair<Object, float> pending in pendingDestroys.ToArray())
             {
                 if (pending.Value <= Time.time)
@@ -218,6 +219,18 @@ namespace UnityEngine
             }
         }
 
+        private static void CallOnGUI()
+        {
+            foreach (MonoBehaviour script in scripts.ToArray())
+            {
+                if (live.Contains(script) && Messages.Find(script.GetType(), "OnGUI") != null)
+                {
+                    GUI.Begin();
+                    Messages.Call(script, "OnGUI");
+                }
+            }
+        }
+
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine coroutine = new Coroutine(owner, routine);
@@ -329,6 +342,7 @@ namespace UnityEngine
                 }
                 Application.m_LoadedLevelName = op.m_LevelName;
                 Time.LevelLoaded();
+                LevelBuilders.Build(op.m_LevelName);
                 Debug.Log("Loaded level " + op.m_LevelName);
             }
         }

@@ -54,6 +54,11 @@ namespace UnityEngine
             get { return this; }
         }
 
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
         public bool activeSelf
         {
             get { return m_ActiveSelf; }

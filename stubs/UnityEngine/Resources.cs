@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources: text assets are read from the data files that ship in the game's Resources folder (copied beside the build); any other asset loads as a blank placeholder of its name.
+// Stand-in for Unity's Resources: text assets and prefab description files are read from the game's Resources folder (copied beside the build); any other asset loads as a blank placeholder of its name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,7 @@ namespace UnityEngine
         private static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        private static string Folder
+        internal static string Folder
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
         }
@@ -39,12 +39,32 @@ namespace UnityEngine
 
         private static Object LoadAsset(string path, Type type)
         {
+            if (typeof(Component).IsAssignableFrom(type) && File.Exists(Path.Combine(Folder, path + ".prefab")))
+            {
+                return ((GameObject)Load(path, typeof(GameObject))).GetComponent(type);
+            }
+            return LoadFrom(Folder, path, type);
+        }
+
+        // Editor-only in Unity: the asset at that path below the project (a description, a text or a placeholder), or null.
+        public static T LoadAssetAtPath<T>(string assetPath) where T : Object
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, assetPath);
+            if (!File.Exists(file))
+            {
+                return null;
+            }
+            return LoadFrom(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file), typeof(T)) as T;
+        }
+
+        internal static Object LoadFrom(string folder, string path, Type type)
+        {
             string name = Path.GetFileName(path);
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 foreach (string extension in textExtensions)
                 {
-                    string file = Path.Combine(Folder, path + extension);
+                    string file = Path.Combine(folder, path + extension);
                     if (File.Exists(file))
                     {
                         TextAsset text = new TextAsset(File.ReadAllBytes(file));
@@ -56,6 +76,12 @@ namespace UnityEngine
                 {
                     return null;
                 }
+            }
+            string prefab = Path.Combine(folder, path + ".prefab");
+            if ((type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && File.Exists(prefab))
+            {
+                GameObject root = Descriptions.Build(prefab);
+                return type == typeof(Object) || type == typeof(GameObject) ? root : (Object)root.GetComponent(type);
             }
             return Placeholder(name, type);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AssetBundle: the game's bundles are not shipped, so a bundle is blank and its assets load as blank placeholders of their names.
+// Stand-in for Unity's AssetBundle: the game's bundles are not shipped; a bundle named B reads its assets from the folder Bundles/B beside the build (prefab description files and text assets), anything else loads as a blank placeholder of its name.
 using System;
 using System.IO;
 
@@ -24,8 +24,13 @@ namespace UnityEngine
         {
             AssetBundleRequest request = new AssetBundleRequest();
             request.m_Progress = 1f;
-            request.asset = m_Unloaded ? null : Resources.Placeholder(name, type);
+            request.asset = Load(name, type);
             return request;
+        }
+
+        public Object Load(string name, Type type)
+        {
+            return m_Unloaded ? null : Resources.LoadFrom(Path.Combine(AppContext.BaseDirectory, "Bundles", this.name), name, type);
         }
 
         public void Unload(bool unloadAllLoadedObjects)

@@ -1,9 +1,12 @@
-// Stand-in for Unity's Renderer: holds its materials, and like Unity gives a script its own copy of a shared material the first time it asks for material(s); nothing is drawn.
+// Stand-in for Unity's Renderer: holds its materials and settings, and like Unity gives a script its own copy of a shared material the first time it asks for material(s); nothing is drawn.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         public bool enabled = true;
+        public bool castShadows = true;
+        public bool receiveShadows = true;
+        public bool useLightProbes;
         private Material[] m_Materials = new Material[0];
         private bool m_Instanced;
 
