@@ -9,6 +9,11 @@ namespace UnityEngine
     {
         private readonly List<Keyframe> m_Keys = new List<Keyframe>();
 
+        // Instantiate copies a curve through this one.
+        public AnimationCurve() : this(null)
+        {
+        }
+
         public AnimationCurve(params Keyframe[] keys)
         {
             if (keys != null)

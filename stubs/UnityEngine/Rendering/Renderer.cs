@@ -10,6 +10,12 @@ namespace UnityEngine
         private Material[] m_Materials = new Material[0];
         private bool m_Instanced;
 
+        // The world box of what it draws: a renderer without geometry of its own covers only its position; mesh renderers override it with their mesh's box.
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
         public Material sharedMaterial
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
