@@ -1,11 +1,20 @@
-// Stand-in for Unity's Renderer: holds its materials, and like Unity gives a script its own copy of a shared material the first time it asks for material(s); nothing is drawn.
+// Stand-in for Unity's Renderer: holds its materials and settings, and like Unity gives a script its own copy of a shared material the first time it asks for material(s); nothing is drawn.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         public bool enabled = true;
+        public bool castShadows = true;
+        public bool receiveShadows = true;
+        public bool useLightProbes;
         private Material[] m_Materials = new Material[0];
         private bool m_Instanced;
+
+        // The world box of what it draws: a renderer without geometry of its own covers only its position; mesh renderers override it with their mesh's box.
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
 
         public Material sharedMaterial
         {
