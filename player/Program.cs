@@ -1,5 +1,10 @@
 // The start: does the Unity player's part for the game's first scene. It makes the splash scene's objects
-// (GameSplash and what its fields point at, and the AudioManager), then runs frames until the splash is gone.
+// (GameSplash and what its fields point at, and the AudioManager), then runs frames until the splash is gone; or,
+// given an input file, plays its lines: the stand-in for the touchscreen and the look at it.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
 using UnityEngine;
 
 public static class Program
@@ -10,6 +15,15 @@ public static class Program
     {
         EngineLoop.Reset();
         GameSplash splash = MakeSplashScene();
+        if (args.Length > 0)
+        {
+            foreach (string line in File.ReadAllLines(args[0]))
+            {
+                Execute(line);
+            }
+            PlayerPrefs.Save();
+            return 0;
+        }
         int frames = 0;
         while (splash != null && !Application.isQuitting && frames < MaxFrames)
         {
@@ -26,6 +40,117 @@ public static class Program
         }
         PlayerPrefs.Save();
         return 0;
+    }
+
+    // One line of an input file. Each input reaches the game in the next frame, as a touch does.
+    public static void Execute(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#") || Application.isQuitting)
+        {
+            return;
+        }
+        string rest = line.Trim().Substring(words[0].Length).Trim();
+        switch (words[0])
+        {
+            case "wait":
+                float end = Time.realtimeSinceStartup + Number(words[1]);
+                while (Time.realtimeSinceStartup < end && !Application.isQuitting)
+                {
+                    EngineLoop.Step();
+                }
+                return;
+            case "click":
+                Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                break;
+            case "press":
+            case "release":
+                Target(rest).SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+                break;
+            case "drag":
+                Vector2 delta = new Vector2(Number(words[words.Length - 2]), Number(words[words.Length - 1]));
+                Target(string.Join(" ", words, 1, words.Length - 3)).SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+                break;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                break;
+            case "touch":
+                Input.Touch(Number(words[1]), Number(words[2]));
+                EngineLoop.Step();
+                break;
+            case "show":
+                Show(rest);
+                return;
+            case "type":
+                Phone.Type(rest);
+                break;
+            case "answer":
+                Phone.Answer(int.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            default:
+                throw new ArgumentException("Unknown input line: " + line);
+        }
+        EngineLoop.Step();
+    }
+
+    private static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    private static GameObject Target(string path)
+    {
+        GameObject target = GameObject.Find(path);
+        if (target == null)
+        {
+            throw new ArgumentException("No active object at " + path);
+        }
+        return target;
+    }
+
+    // Prints the active objects under PATH (every scene root without one), each label's text, sprite and fill.
+    private static void Show(string path)
+    {
+        StringBuilder text = new StringBuilder();
+        if (path.Length > 0)
+        {
+            Show(Target(path).transform, 0, text);
+        }
+        else
+        {
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                if (go.transform.parent == null)
+                {
+                    Show(go.transform, 0, text);
+                }
+            }
+        }
+        Debug.Log(text.ToString().TrimEnd());
+    }
+
+    private static void Show(Transform t, int depth, StringBuilder text)
+    {
+        if (!t.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        text.Append(' ', depth * 2).Append(t.name);
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null)
+        {
+            text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+        }
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null)
+        {
+            text.Append(" [").Append(sprite.spriteName).Append(sprite.fillAmount < 1f ? " " + sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty).Append(']');
+        }
+        text.Append('\n');
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Show(t.GetChild(i), depth + 1, text);
+        }
     }
 
     // The scene as Unity loads it: every object made and wired first, then all of them woken together.
