@@ -19,9 +19,14 @@ public class AudioManager : MonoBehaviour
 		return Play(clipName, Vector3.zero, 1f, 1f, false, false);
 	}
 
-	public AudioSource Play(string clipName, Vector3 position, float volume, float pitch, bool loop, bool ignoreTimeScale)
+	public AudioSource Play(string clipName, Vector3 position, float volume = 1f, float pitch = 1f, bool loop = false, bool ignoreTimeScale = false)
 	{
-		AudioClip clip = Resources.Load(SoundDir + clipName, typeof(AudioClip)) as AudioClip;
+		// a gun's own sounds come with its bundle
+		AudioClip clip = ClipManager.GetClip(clipName);
+		if (clip == null)
+		{
+			clip = Resources.Load(SoundDir + clipName, typeof(AudioClip)) as AudioClip;
+		}
 
 		GameObject obj = new GameObject(clipName);
 		obj.transform.parent = transform;
@@ -41,6 +46,11 @@ public class AudioManager : MonoBehaviour
 			Destroy(obj, clip.length / Mathf.Max(source.pitch, 0.01f));
 		}
 		return source;
+	}
+
+	public AudioSource PlayIgnoreTimeScale(string clipName, float volume = 1f)
+	{
+		return Play(clipName, Vector3.zero, volume, 1f, false, true);
 	}
 
 	public void PlayBG(string clipName)

@@ -42,6 +42,12 @@ public class CommonTools
 		return Encoding.UTF8.GetString(bytes);
 	}
 
+	// the pace of the game's time against the real clock: below 1 in the slow motion
+	public static float SlowTimeScale
+	{
+		get { return Time.timeScale; }
+	}
+
 	public static int DecodeStringToInt(string value)
 	{
 		int result;
