@@ -73,7 +73,11 @@ public partial class GameWeaponController
 		weapon.downPos = loader.downPos;
 		weapon.downRot = loader.downRot;
 		weapon.lightProj = lightProj;
-		weapon.specialBulletTrans = loader.bulletInstance;
+		// a gun's own bullet, when its bundle has one, is copied for its shots
+		if (loader.bulletInstance != null && loader.bulletInstance.GetComponent<GunBulletBase>() != null)
+		{
+			weapon.specialBulletTrans = loader.bulletInstance;
+		}
 		weapon.shellNode = FindNode(obj.transform, "shell");
 
 		Transform muzzle = FindNode(obj.transform, "muzzle");
