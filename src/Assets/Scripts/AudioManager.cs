@@ -19,6 +19,11 @@ public class AudioManager : MonoBehaviour
 		return Play(clipName, Vector3.zero, 1f, 1f, false, false);
 	}
 
+	public AudioSource Play(string clipName, float volume)
+	{
+		return Play(clipName, Vector3.zero, volume);
+	}
+
 	public AudioSource Play(string clipName, Vector3 position, float volume = 1f, float pitch = 1f, bool loop = false, bool ignoreTimeScale = false)
 	{
 		// a gun's own sounds come with its bundle
