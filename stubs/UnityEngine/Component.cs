@@ -17,6 +17,16 @@ namespace UnityEngine
             get { return m_GameObject.transform; }
         }
 
+        public Rigidbody rigidbody
+        {
+            get { return m_GameObject.GetComponent<Rigidbody>(); }
+        }
+
+        public Collider collider
+        {
+            get { return m_GameObject.GetComponent<Collider>(); }
+        }
+
         public override string name
         {
             get { return m_GameObject.name; }

@@ -53,6 +53,7 @@ namespace UnityEngine
             {
                 fixedTimeLeft -= Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
+                EngineStep.Run(true);
             }
             foreach (MonoBehaviour script in scripts.ToArray())
             {
@@ -65,6 +66,7 @@ namespace UnityEngine
                 routine.Step();
             }
             coroutines.RemoveAll(c => c.m_Done);
+            EngineStep.Run(false);
             CallAll("LateUpdate");
             foreach (KeyValuePair<Object, float> pending in pendingDestroys.ToArray())
             {

@@ -1,0 +1,90 @@
+// Stand-in for Unity's legacy Animation: plays named clips by time, each frame at their speed; a clip that does not loop stops and rewinds at its end. Clip lengths come from `clips`, which description files set, e.g. "clips": [{"name": "SHOOT", "length": 0.3}, {"name": "IDLE", "length": 2, "loop": true}]; a clip not listed is 1 s long and plays once.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animation : Behaviour, IEngineStep
+    {
+        public ClipLength[] clips = new ClipLength[0];
+        private Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!m_States.TryGetValue(name, out state))
+                {
+                    state = new AnimationState(ClipLength.Find(clips, name));
+                    m_States[name] = state;
+                }
+                return state;
+            }
+        }
+
+        // Stops the other clips; a clip already playing goes on from where it is, as in Unity.
+        public bool Play(string animation)
+        {
+            AnimationState played = this[animation];
+            foreach (AnimationState state in m_States.Values)
+            {
+                if (state != played)
+                {
+                    state.Rewind();
+                }
+            }
+            played.m_Playing = true;
+            return true;
+        }
+
+        public void CrossFade(string animation)
+        {
+            Play(animation);
+        }
+
+        public void CrossFade(string animation, float fadeLength)
+        {
+            Play(animation);
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in m_States.Values)
+            {
+                state.Rewind();
+            }
+        }
+
+        // There is no pose to write: the states settle at their current times (a clip set past its end stops).
+        public void Sample()
+        {
+            Advance(0f);
+        }
+
+        private void Advance(float deltaTime)
+        {
+            foreach (AnimationState state in m_States.Values)
+            {
+                if (!state.m_Playing)
+                {
+                    continue;
+                }
+                state.m_Time += deltaTime * state.speed;
+                if (!state.m_Clip.loop && (state.m_Time >= state.length || state.m_Time < 0f))
+                {
+                    state.Rewind();
+                }
+            }
+        }
+
+        bool IEngineStep.OnFixedStep
+        {
+            get { return false; }
+        }
+
+        void IEngineStep.Advance(float deltaTime)
+        {
+            Advance(deltaTime);
+        }
+    }
+}

@@ -1,0 +1,122 @@
+// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update). State lengths come from `states`, which description files set, e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour, IEngineStep
+    {
+        public ClipLength[] states = new ClipLength[0];
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+        private string m_State = string.Empty;
+        private float m_Time;
+
+        public void SetFloat(string name, float value)
+        {
+            m_Floats[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            float value;
+            return m_Floats.TryGetValue(name, out value) ? value : 0f;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            m_Bools[name] = value;
+        }
+
+        // Playing the state it is already in goes on from where it is, as in Unity.
+        public void Play(string stateName)
+        {
+            if (stateName != m_State)
+            {
+                m_State = stateName;
+                m_Time = 0f;
+            }
+        }
+
+        public void CrossFade(string stateName, float transitionDuration)
+        {
+            Play(stateName);
+        }
+
+        public void Update(float deltaTime)
+        {
+            m_Time += deltaTime * speed;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(m_State, m_Time, ClipLength.Find(states, m_State).length);
+        }
+
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId)
+        {
+            return FindDescendant(transform, humanBoneId.ToString());
+        }
+
+        private static Transform FindDescendant(Transform parent, string name)
+        {
+            foreach (Transform child in parent.m_Children)
+            {
+                Transform found = child.name == name ? child : FindDescendant(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        bool IEngineStep.OnFixedStep
+        {
+            get { return false; }
+        }
+
+        void IEngineStep.Advance(float deltaTime)
+        {
+            Update(deltaTime);
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly string m_Name;
+        private readonly float m_Time;
+        private readonly float m_Length;
+
+        internal AnimatorStateInfo(string name, float time, float length)
+        {
+            m_Name = name;
+            m_Time = time;
+            m_Length = length;
+        }
+
+        public bool IsName(string name)
+        {
+            return name == m_Name;
+        }
+
+        // Goes past 1 as the state plays on, as in Unity.
+        public float normalizedTime
+        {
+            get { return m_Length > 0f ? m_Time / m_Length : 0f; }
+        }
+
+        public float length
+        {
+            get { return m_Length; }
+        }
+    }
+
+    // The bones GetBoneTransform finds: the descendant transform named after the bone.
+    public enum HumanBodyBones
+    {
+        LeftHand = 17,
+        RightHand = 18
+    }
+}
