@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy Animation: plays named clips by time, each frame at their speed; a clip that does not loop stops and rewinds at its end. Clip lengths come from `clips`, which description files set, e.g. "clips": [{"name": "SHOOT", "length": 0.3}, {"name": "IDLE", "length": 2, "loop": true}]; a clip not listed is 1 s long and plays once.
+// Stand-in for Unity's legacy Animation: plays named clips by time, each frame at their speed; a clip that does not loop stops and rewinds at its end. Clip lengths come from `clips`, which description files set, e.g. "clips": [{"name": "SHOOT", "length": 0.3}, {"name": "IDLE", "length": 2, "loop": true}]; the first listed is the default clip; a clip not listed is 1 s long and plays once.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,6 +20,12 @@ namespace UnityEngine
                 }
                 return state;
             }
+        }
+
+        // Plays the default clip: the first one listed.
+        public bool Play()
+        {
+            return clips.Length > 0 && Play(clips[0].name);
         }
 
         // Stops the other clips; a clip already playing goes on from where it is, as in Unity.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's SkinnedMeshRenderer: holds its mesh and the bones that move it; nothing is drawn.
+// Stand-in for Unity's SkinnedMeshRenderer: holds its mesh and the bones that move it; its bounds are the mesh's as it stands on the renderer's transform; nothing is drawn.
 namespace UnityEngine
 {
     public class SkinnedMeshRenderer : Renderer
@@ -6,5 +6,10 @@ namespace UnityEngine
         public Mesh sharedMesh;
         public Transform[] bones = new Transform[0];
         public bool updateWhenOffscreen;
+
+        public Bounds bounds
+        {
+            get { return Collider.Enclose(sharedMesh == null ? new Bounds() : sharedMesh.bounds, transform.localToWorldMatrix); }
+        }
     }
 }

@@ -18,8 +18,12 @@ namespace UnityEngine
 
         internal virtual Bounds WorldBounds()
         {
-            Bounds box = LocalBox();
-            Matrix4x4 toWorld = transform.localToWorldMatrix;
+            return Enclose(LocalBox(), transform.localToWorldMatrix);
+        }
+
+        // The world box around a box in an object's space.
+        internal static Bounds Enclose(Bounds box, Matrix4x4 toWorld)
+        {
             Vector3 min = Vector3.one * float.MaxValue;
             Vector3 max = Vector3.one * float.MinValue;
             for (int i = 0; i < 8; i++)
