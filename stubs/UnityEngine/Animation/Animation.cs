@@ -1,11 +1,11 @@
-// Stand-in for Unity's legacy Animation: plays named clips by time, each frame at their speed; a clip that does not loop stops and rewinds at its end. Clip lengths come from `clips`, which description files set, e.g. "clips": [{"name": "SHOOT", "length": 0.3}, {"name": "IDLE", "length": 2, "loop": true}]; the first listed is the default clip; a clip not listed is 1 s long and plays once.
+// Stand-in for Unity's legacy Animation: plays named clips by time, each frame at their speed; a clip that does not loop stops and rewinds at its end. Clip lengths and events come from `clips`, which description files set (see ClipInfo), e.g. "clips": [{"name": "SHOOT", "length": 0.3}, {"name": "IDLE", "length": 2, "loop": true}]; the first listed is the default clip; a clip not listed is 1 s long and plays once.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Animation : Behaviour, IEngineStep
     {
-        public ClipLength[] clips = new ClipLength[0];
+        public ClipInfo[] clips = new ClipInfo[0];
         private Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
         public AnimationState this[string name]
@@ -15,7 +15,7 @@ namespace UnityEngine
                 AnimationState state;
                 if (!m_States.TryGetValue(name, out state))
                 {
-                    state = new AnimationState(ClipLength.Find(clips, name));
+                    state = new AnimationState(ClipInfo.Find(clips, name));
                     m_States[name] = state;
                 }
                 return state;
@@ -75,7 +75,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                float from = state.m_Time;
                 state.m_Time += deltaTime * state.speed;
+                state.m_Clip.Fire(gameObject, from, state.m_Time);
                 if (!state.m_Clip.loop && (state.m_Time >= state.length || state.m_Time < 0f))
                 {
                     state.Rewind();

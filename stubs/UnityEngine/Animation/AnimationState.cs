@@ -3,12 +3,12 @@ namespace UnityEngine
 {
     public sealed class AnimationState
     {
-        internal readonly ClipLength m_Clip;
+        internal readonly ClipInfo m_Clip;
         internal float m_Time;
         internal bool m_Playing;
         public float speed = 1f;
 
-        internal AnimationState(ClipLength clip)
+        internal AnimationState(ClipInfo clip)
         {
             m_Clip = clip;
         }

@@ -1,11 +1,11 @@
-// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update). State lengths come from `states`, which description files set, e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long.
+// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update), sending the state's animation events. State lengths and events come from `states`, which description files set (see ClipInfo), e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Animator : Behaviour, IEngineStep
     {
-        public ClipLength[] states = new ClipLength[0];
+        public ClipInfo[] states = new ClipInfo[0];
         public float speed = 1f;
         public RuntimeAnimatorController runtimeAnimatorController;
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
@@ -44,14 +44,18 @@ namespace UnityEngine
             Play(stateName);
         }
 
+        // Runs the current state on: sends the events it reaches, then OnAnimatorMove to the object's scripts, as Unity does after each evaluation.
         public void Update(float deltaTime)
         {
+            float from = m_Time;
             m_Time += deltaTime * speed;
+            ClipInfo.Find(states, m_State).Fire(gameObject, from, m_Time);
+            Messages.Send(gameObject, "OnAnimatorMove", null);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(m_State, m_Time, ClipLength.Find(states, m_State).length);
+            return new AnimatorStateInfo(m_State, m_Time, ClipInfo.Find(states, m_State).length);
         }
 
         public Transform GetBoneTransform(HumanBodyBones humanBoneId)
