@@ -22,6 +22,16 @@ namespace UnityEngine
             get { return m_GameObject.GetComponent<Renderer>(); }
         }
 
+        public Rigidbody rigidbody
+        {
+            get { return m_GameObject.GetComponent<Rigidbody>(); }
+        }
+
+        public Collider collider
+        {
+            get { return m_GameObject.GetComponent<Collider>(); }
+        }
+
         public override string name
         {
             get { return m_GameObject.name; }
