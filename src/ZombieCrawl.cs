@@ -129,10 +129,10 @@ public class ZombieCrawl : ZombieAbs
             this.anim.SetFloat("Speed", this.currentSpeed);
         }
         this.walkSoundTimer += Time.deltaTime;
-        if (this.walkSoundTimer >= this.ga)
+        if (this.walkSoundTimer >= this.walkSoundInterval)
         {
             this.walkSoundTimer = 0f;
-            this.ga = UnityEngine.Random.Range(0.5f, 3f);
+            this.walkSoundInterval = UnityEngine.Random.Range(0.5f, 3f);
             ZombieAudioManager.Play("Zombie/wander" + ZombieAbs.TypeSuffix(this.typeName), ZombieAudioType.WALK);
         }
     }

@@ -47,4 +47,10 @@ public class CommonTools
 		int result;
 		return int.TryParse(DecodeString(value), out result) ? result : 0;
 	}
+
+	// value rounded to the nearest multiple of step
+	public static float Approximate(float value, float step)
+	{
+		return Mathf.Round(value / step) * step;
+	}
 }

@@ -126,7 +126,7 @@ public class ZombieFirehoseBoss : ZombieAbs, BossInterface
 
         GetComponent<ShadowProjector>().ShadowSize = 7;
 
-        firehose = Helper.GetGameObject(gameObject, "firehose_break").transform;
+        firehose = MeshBakerUtil.GetGameObject(gameObject, "firehose_break").transform;
 
         idleTimeCount = UnityEngine.Random.Range(1, 3);
     }
@@ -601,10 +601,10 @@ public class ZombieFirehoseBoss : ZombieAbs, BossInterface
 
         }
 
-        if (walkSoundTimer >= walkInterval)
+        if (walkSoundTimer >= walkSoundInterval)
         {
             walkSoundTimer = 0;
-            walkInterval = UnityEngine.Random.Range(0.5f, 3f);
+            walkSoundInterval = UnityEngine.Random.Range(0.5f, 3f);
         }
 
         float dunFloat = currentSpeed / needWalkSpeed;

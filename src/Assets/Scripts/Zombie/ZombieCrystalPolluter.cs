@@ -155,9 +155,9 @@ public class ZombieCrystalPolluter : ZombieAbs {
 			}
 		}
 
-		if (walkSoundTimer >= ga) {
+		if (walkSoundTimer >= walkSoundInterval) {
 			walkSoundTimer = 0;
-			ga = UnityEngine.Random.Range(0.5f, 3f);
+			walkSoundInterval = UnityEngine.Random.Range(0.5f, 3f);
 			ZombieAudioManager.Play ("Zombie/zpolluter/wander", ZombieAudioType.WALK);
 		}
 	}
@@ -220,9 +220,9 @@ public class ZombieCrystalPolluter : ZombieAbs {
 		}
 		anim.SetFloat ("Speed", currentSpeed);
 
-		if (walkSoundTimer >= ga) {
+		if (walkSoundTimer >= walkSoundInterval) {
 			walkSoundTimer = 0;
-			ga = UnityEngine.Random.Range(0.5f, 3f);
+			walkSoundInterval = UnityEngine.Random.Range(0.5f, 3f);
 			ZombieAudioManager.Play ("Zombie/zpolluter/wander", ZombieAudioType.WALK);
 		}
 	}

@@ -121,10 +121,10 @@ public class ZombieIronMan : ZombieAbs
         }
 
         walkSoundTimer = walkSoundTimer + Time.deltaTime;
-        if (walkSoundTimer >= randomWalkT)
+        if (walkSoundTimer >= walkSoundInterval)
         {
             walkSoundTimer = 0;
-            randomWalkT = Random.Range(0.5f, 4f);
+            walkSoundInterval = Random.Range(0.5f, 4f);
             ZombieAudioManager.Play("Zombie/zironman/wander", ZombieAudioType.WALK);
         }            
     }

@@ -556,10 +556,10 @@ public class ZombieDoctorBoss : ZombieAbs, BossInterface
                 directionToTarget.Normalize();
             }
         }
-        if (walkSoundTimer >= walkSoundRate)
+        if (walkSoundTimer >= walkSoundInterval)
         {
             walkSoundTimer = 0;
-            walkSoundRate = UnityEngine.Random.Range(0.5f, 3f);
+            walkSoundInterval = UnityEngine.Random.Range(0.5f, 3f);
             ZombieAudioManager.Play("Zombie/wander_" + UnityEngine.Random.Range(1, 4), ZombieAudioType.WALK);
         }
 

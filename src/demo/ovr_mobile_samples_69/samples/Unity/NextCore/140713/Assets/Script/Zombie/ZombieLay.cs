@@ -24,16 +24,16 @@ public class ZombieLay : ZombieWander {
 			return;
 		}
 		switch (state) {
-		case ZombieBase.STATE_IDLE:
+		case ZombieAbs.STATE_IDLE:
 			ProcessIdle();
 			break;
-		case ZombieBase.STATE_MOVE:
+		case ZombieAbs.STATE_MOVE:
 			ProcessMove();
 			break;
-		case ZombieBase.STATE_ATTACK:
+		case ZombieAbs.STATE_ATTACK:
 			ProcessAttack();
 			break;
-		case ZombieBase.STATE_ATTACKED:
+		case ZombieAbs.STATE_ATTACKED:
 			ProcessAttacked();
 			break;
 		case STATE_WANDER:
