@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class AudioManager : MonoBehaviour
 {
@@ -41,6 +42,17 @@ public class AudioManager : MonoBehaviour
 			Destroy(obj, clip.length / Mathf.Max(source.pitch, 0.01f));
 		}
 		return source;
+	}
+
+	public void PlayDelay(string clipName, float delay)
+	{
+		StartCoroutine(PlayDelayRoutine(clipName, delay));
+	}
+
+	private IEnumerator PlayDelayRoutine(string clipName, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		Play(clipName);
 	}
 
 	public void PlayBG(string clipName)

@@ -47,4 +47,54 @@ public class CommonTools
 		int result;
 		return int.TryParse(DecodeString(value), out result) ? result : 0;
 	}
+
+	// the exp at which a level starts: level 2 at 100, and each level needs 100 more than the one before
+	private static int LevelStartExp(int level)
+	{
+		return 50 * level * (level - 1);
+	}
+
+	public static int GetLevel(int exp)
+	{
+		int level = 1;
+		while (exp >= LevelStartExp(level + 1))
+		{
+			level++;
+		}
+		return level;
+	}
+
+	// how far the exp has gone through its level, 0 to 1
+	public static float GetLevelPercent(int exp)
+	{
+		int level = GetLevel(exp);
+		int start = LevelStartExp(level);
+		return (float)(exp - start) / (LevelStartExp(level + 1) - start);
+	}
+
+	public static string FormatTime(int seconds)
+	{
+		seconds = Mathf.Max(0, seconds);
+		return string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / 3600, seconds / 60 % 60, seconds % 60);
+	}
+
+	// the gold (gems) that finishes now an upgrade still this long: one for each 10 minutes begun
+	public static int GetTimeCostGold(int seconds)
+	{
+		return Mathf.Max(1, Mathf.CeilToInt(seconds / 600f));
+	}
+
+	// an angle in degrees brought into -180 to 180
+	public static float WrapAngle(float angle)
+	{
+		while (angle > 180f)
+		{
+			angle -= 360f;
+		}
+		while (angle < -180f)
+		{
+			angle += 360f;
+		}
+		return angle;
+	}
 }
