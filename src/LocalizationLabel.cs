@@ -1,9 +1,8 @@
 using UnityEngine;
 
-// A label that shows the word wordID of WordResources in the profile's language.
+// The label beside it shows the word wordID of WordResources in the profile's language.
 public class LocalizationLabel : MonoBehaviour
 {
-	public UILabel label;
 	public string wordID = string.Empty;
 
 	void Start()
@@ -13,6 +12,6 @@ public class LocalizationLabel : MonoBehaviour
 
 	public void ResetLanguage()
 	{
-		label.text = WordResources.GetWord(wordID, Profile.Language);
+		GetComponent<UILabel>().text = WordResources.GetWord(wordID, Profile.Language);
 	}
 }
