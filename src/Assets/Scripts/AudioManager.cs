@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class AudioManager : MonoBehaviour
 {
@@ -56,6 +57,17 @@ public class AudioManager : MonoBehaviour
 	public AudioSource PlayIgnoreTimeScale(string clipName, float volume = 1f)
 	{
 		return Play(clipName, Vector3.zero, volume, 1f, false, true);
+	}
+
+	public void PlayDelay(string clipName, float delay)
+	{
+		StartCoroutine(PlayDelayRoutine(clipName, delay));
+	}
+
+	private IEnumerator PlayDelayRoutine(string clipName, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		Play(clipName);
 	}
 
 	public void PlayBG(string clipName)
