@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW: a real HTTP GET on a background task, polled by the frame loop. Addresses of the game's server (hosts under .example) go to the machine that GAME_SERVER names, where a stand-in server runs, or fail as an unreachable host.
+// Stand-in for Unity's WWW: a real HTTP GET (or POST of a body) on a background task, polled by the frame loop. Addresses of the game's server (hosts under .example) go to the machine that GAME_SERVER names, where a stand-in server runs, or fail as an unreachable host.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -21,6 +21,19 @@ namespace UnityEngine
         {
             m_Url = url;
             m_Task = client.GetByteArrayAsync(Address(url));
+        }
+
+        public WWW(string url, byte[] postData)
+        {
+            m_Url = url;
+            m_Task = Post(Address(url), postData);
+        }
+
+        private static async Task<byte[]> Post(string address, byte[] postData)
+        {
+            HttpResponseMessage response = await client.PostAsync(address, new ByteArrayContent(postData));
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsByteArrayAsync();
         }
 
         private WWW(string url, string cachePath)
