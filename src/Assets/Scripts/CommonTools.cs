@@ -6,6 +6,12 @@ public class CommonTools
 {
 	private static readonly byte[] codeKey = Encoding.UTF8.GetBytes("zf3d.lantevan");
 
+	// the server's times are Java milliseconds since 1970 (UTC)
+	public static DateTime FromJavaMillis(string millis)
+	{
+		return new DateTime(1970, 1, 1).AddMilliseconds(long.Parse(millis));
+	}
+
 	// Saved values are kept as hex of their UTF-8 bytes mixed with the key, so that the prefs file can't be edited by hand.
 	public static string EncodeString(string value)
 	{
@@ -46,16 +52,5 @@ public class CommonTools
 	{
 		int result;
 		return int.TryParse(DecodeString(value), out result) ? result : 0;
-	}
-
-	// the server's times are Java milliseconds since 1970 (UTC)
-	public static DateTime FromJavaMillis(string millis)
-	{
-		return new DateTime(1970, 1, 1).AddMilliseconds(long.Parse(millis));
-	}
-
-	public static string FormatTime(int seconds)
-	{
-		return string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
 	}
 }
