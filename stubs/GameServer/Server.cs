@@ -63,7 +63,15 @@ namespace GameServer
                 {
                     return;
                 }
-                Answer(context);
+                try
+                {
+                    Answer(context);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(context.Request.Url.PathAndQuery + " failed: " + e.Message);
+                    context.Response.Abort();
+                }
             }
         }
 
