@@ -6,6 +6,12 @@ public class CommonTools
 {
 	private static readonly byte[] codeKey = Encoding.UTF8.GetBytes("zf3d.lantevan");
 
+	// the server's times are Java milliseconds since 1970 (UTC)
+	public static DateTime FromJavaMillis(string millis)
+	{
+		return new DateTime(1970, 1, 1).AddMilliseconds(long.Parse(millis));
+	}
+
 	// Saved values are kept as hex of their UTF-8 bytes mixed with the key, so that the prefs file can't be edited by hand.
 	public static string EncodeString(string value)
 	{
