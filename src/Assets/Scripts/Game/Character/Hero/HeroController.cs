@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class HeroController : MonoBehaviour
+public partial class HeroController : MonoBehaviour
 {
 	public static HeroController INSTANCE;
 
@@ -9,5 +9,8 @@ public class HeroController : MonoBehaviour
 	void Awake()
 	{
 		INSTANCE = this;
+		AwakeStage();
 	}
+
+	partial void AwakeStage();
 }
