@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using C_SCREEN_EFFECT;
 
 /// <summary>
 /// A look at something of the stage: the scene camera goes in showTime to look at the target's centre, under a
@@ -23,7 +22,7 @@ public class CameraFocus : MonoBehaviour
 	private string word;
 	private bool isPause;
 	private Action endAction;
-	private CEffect effect;
+	private C_SCREEN_EFFECT.CEffect effect;
 	private float duration;
 	private float showTime;
 	private float timer;
@@ -37,7 +36,7 @@ public class CameraFocus : MonoBehaviour
 	}
 
 	public void CameraLook(GameObject target, CameraFocusStyle style, string showWord, bool isPause, Action endAction,
-		Vector3 customPosition, Vector3 customRotation, Vector3 centerOffset, CEffect effect, float duration, float showTime)
+		Vector3 customPosition, Vector3 customRotation, Vector3 centerOffset, C_SCREEN_EFFECT.CEffect effect, float duration, float showTime)
 	{
 		cam = GameCameraController.INSTANCE.mainCameraTrans;
 		localPosition = cam.localPosition;
@@ -72,7 +71,7 @@ public class CameraFocus : MonoBehaviour
 		isWordShown = false;
 		GameCameraController.INSTANCE.DisableMove();
 		GameMenu.INSTANCE.SetControllerVisible(false);
-		ScreenEffect.INSTANCE.PushEffect(effect, 0.1f, 1f);
+		C_SCREEN_EFFECT.ScreenEffect.INSTANCE.PushEffect(effect, 0.1f, 1f);
 		if (isPause)
 		{
 			pausedTimeScale = Time.timeScale;
@@ -121,7 +120,7 @@ public class CameraFocus : MonoBehaviour
 		{
 			CameraFocusUI.INSTANCE.Dismiss();
 		}
-		ScreenEffect.INSTANCE.PopEffect(effect, 0.1f, 1f);
+		C_SCREEN_EFFECT.ScreenEffect.INSTANCE.PopEffect(effect, 0.1f, 1f);
 		if (isPause)
 		{
 			Time.timeScale = pausedTimeScale;

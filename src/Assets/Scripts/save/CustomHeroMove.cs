@@ -91,7 +91,7 @@ public class CustomHeroMove:MonoBehaviour
             List<PathNode> nodeList = new List<PathNode>();
             this.path.GetNodeByType(1, ref nodeList);
             this.path.currentPathNode = nodeList[0];
-            this.path.RePath(2, true);
+            this.path.RePath(2, true, null, null);
         
             PathNode node = this.path.currentConnection.from;
             this.InitPosition(node);
