@@ -53,7 +53,7 @@ namespace CShatterSpace
         public RigidbodyInterpolation interPolation;
         public CollisionDetectionMode collisionDetectionMode;
 
-        private CrkMeshBaker baker;
+        private LanrinixMeshBaker baker;
         public bool isDebug = true;
         public bool isRemainOuterSideExist = true;
         public bool isRemainInnerSideExist = true;
@@ -440,7 +440,7 @@ namespace CShatterSpace
             {
                 CShatterEdge edge1 = editorAllEdgesObject[i];
                 EdgeCrossType t = edge1.Cross(edge, false);
-                if (t == EdgeCrossType.NO || t == EdgeCrossType.PointOnEdge || t == EdgeCrossType.SuperPosition)
+                if (t == EdgeCrossType.Intersect || t == EdgeCrossType.PointOnEdge || t == EdgeCrossType.SuperPosition)
                 {
                     return false;
                 }
@@ -791,7 +791,7 @@ namespace CShatterSpace
 
                 if (isEnableBaker)
                 {
-                    baker = gameObject.AddComponent<CrkMeshBaker>();
+                    baker = gameObject.AddComponent<LanrinixMeshBaker>();
                     baker.Init();
                     baker.AddDeleteObject(objectList.ToArray(), null);
                     baker.combinedRender.sharedMaterial = breaksMat;

@@ -682,7 +682,7 @@ namespace CShatterSpace
 			{
 				var edgeRef = allEdge[index];				
 				var checkResult = checkd.Cross(edgeRef);
-				if (checkResult == EdgeCrossType.Cross 
+				if (checkResult == EdgeCrossType.Intersect 
 				    		|| checkResult == EdgeCrossType.SuperPosition 
 				    		|| checkResult == EdgeCrossType.PointOnEdge)
 				{
