@@ -187,7 +187,7 @@ public class BirdsController : MonoBehaviour
             singleBird.transform.parent = this.transform;
             gameObjectList.Add(singleBird.gameObject);
         }
-        CrkMeshBaker crkMeshBaker = this.gameObject.AddComponent<CrkMeshBaker>();
+        LanrinixMeshBaker crkMeshBaker = this.gameObject.AddComponent<LanrinixMeshBaker>();
         crkMeshBaker.Init();
         Material material = MeshBakerUtil.GetComponent<SkinnedMeshRenderer>(gameObjectList[0]).material;
         crkMeshBaker.combinedRender.material = material;
