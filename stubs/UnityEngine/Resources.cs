@@ -46,16 +46,6 @@ namespace UnityEngine
             return LoadFrom(Folder, path, type);
         }
 
-        // Editor-only in Unity: the asset at that path below the project (a description, a text or a placeholder), or null.
-        public static T LoadAssetAtPath<T>(string assetPath) where T : Object
-        {
-            string file = Path.Combine(AppContext.BaseDirectory, assetPath);
-            if (!File.Exists(file))
-            {
-                return null;
-            }
-            return LoadFrom(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file), typeof(T)) as T;
-        }
 
         internal static Object LoadFrom(string folder, string path, Type type)
         {

@@ -59,15 +59,40 @@ public class AudioManager : MonoBehaviour
 		return Play(clipName, Vector3.zero, volume, 1f, false, true);
 	}
 
-	public void PlayDelay(string clipName, float delay)
+	public AudioSource Play(string clipName, Vector3 position, bool loop)
 	{
-		StartCoroutine(PlayDelayRoutine(clipName, delay));
+		return Play(clipName, position, 1f, 1f, loop, false);
 	}
 
-	private IEnumerator PlayDelayRoutine(string clipName, float delay)
+	public void PlayDelay(string clipName, float delay)
+	{
+		PlayDelay(clipName, delay, Vector3.zero, 1f, 1f, false);
+	}
+
+	public void PlayDelay(string clipName, float delay, Vector3 position)
+	{
+		PlayDelay(clipName, delay, position, 1f, 1f, false);
+	}
+
+	public void PlayDelay(string clipName, float delay, Vector3 position, bool loop)
+	{
+		PlayDelay(clipName, delay, position, 1f, 1f, loop);
+	}
+
+	public void PlayDelay(string clipName, float delay, Vector3 position, float volume, bool loop)
+	{
+		PlayDelay(clipName, delay, position, volume, 1f, loop);
+	}
+
+	public void PlayDelay(string clipName, float delay, Vector3 position, float volume, float pitch, bool loop)
+	{
+		StartCoroutine(PlayDelayRoutine(clipName, delay, position, volume, pitch, loop));
+	}
+
+	private IEnumerator PlayDelayRoutine(string clipName, float delay, Vector3 position, float volume, float pitch, bool loop)
 	{
 		yield return new WaitForSeconds(delay);
-		Play(clipName);
+		Play(clipName, position, volume, pitch, loop);
 	}
 
 	public void PlayBG(string clipName)

@@ -39,6 +39,12 @@ namespace UnityEngine
             }
         }
 
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            m_State = stateName;
+            m_Time = normalizedTime * ClipInfo.Find(states, stateName).length;
+        }
+
         public void CrossFade(string stateName, float transitionDuration)
         {
             Play(stateName);

@@ -10,6 +10,7 @@ namespace UnityEngine
         public bool mute;
         private bool m_Playing;
         private float m_PlayStart;
+        private float m_PausedAt;
 
         public bool isPlaying
         {
@@ -23,10 +24,23 @@ namespace UnityEngine
             }
         }
 
+        // where the clip is, in seconds; setting it moves the clip there
+        public float time
+        {
+            get { return m_Playing ? (Time.time - m_PlayStart) * Mathf.Abs(pitch) : m_PausedAt; }
+            set { m_PlayStart = Time.time - value / Mathf.Max(Mathf.Abs(pitch), 0.01f); m_PausedAt = value; }
+        }
+
         public void Play()
         {
             m_Playing = true;
             m_PlayStart = Time.time;
+        }
+
+        public void Pause()
+        {
+            m_PausedAt = time;
+            m_Playing = false;
         }
 
         public void Stop()
