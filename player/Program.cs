@@ -13,8 +13,7 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        EngineLoop.Reset();
-        GameSplash splash = MakeSplashScene();
+        GameSplash splash = Start();
         if (args.Length > 0)
         {
             foreach (string line in File.ReadAllLines(args[0]))
@@ -40,6 +39,14 @@ public static class Program
         }
         PlayerPrefs.Save();
         return 0;
+    }
+
+    // The player's start: a fresh world, the builders of the levels the game loads, and the first scene.
+    public static GameSplash Start()
+    {
+        EngineLoop.Reset();
+        Levels.Register();
+        return MakeSplashScene();
     }
 
     // One line of an input file. Each input reaches the game in the next frame, as a touch does.
