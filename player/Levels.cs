@@ -6,5 +6,6 @@ public static class Levels
 {
     public static void Register()
     {
+        LevelBuilders.Register(MenuLoader.targetScene, MenuLevel.Build);
     }
 }

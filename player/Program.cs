@@ -41,10 +41,15 @@ public static class Program
         return 0;
     }
 
-    // The player's start: a fresh world, the builders of the levels the game loads, and the first scene.
+    // The player's start: a fresh world, the game's server stand-in (unless GAME_SERVER names one, or "off" for none),
+    // the builders of the levels the game loads, and the first scene.
     public static GameSplash Start()
     {
         EngineLoop.Reset();
+        if (Environment.GetEnvironmentVariable(WWW.GameServerVariable) == null)
+        {
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
+        }
         Levels.Register();
         return MakeSplashScene();
     }
@@ -151,7 +156,7 @@ public static class Program
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null)
         {
-            text.Append(" [").Append(sprite.spriteName).Append(sprite.fillAmount < 1f ? " " + sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty).Append(']');
+            text.Append(" [").Append(sprite.spriteName).Append(sprite.fillAmount < 1f ? " " + sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty).Append(sprite.alpha < 1f ? " alpha " + sprite.alpha.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty).Append(']');
         }
         text.Append('\n');
         for (int i = 0; i < t.childCount; i++)

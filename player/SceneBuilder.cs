@@ -1,6 +1,7 @@
 // The scene's part of a level: makes its objects with the game's components on them and sets their fields the way
-// Unity's scene would hold them. A field that points at another part of the scene gets a child object named after
-// the field with that component (or the shared part of that type, where the level has one); arrays, lists and
+// Unity's scene would hold them. A field of a game class that points at another part of the scene gets a child
+// object named after the field with that component (or the shared part of that type, where the level has one; fields
+// hidden from the inspector and those of the engine's and NGUI's own classes stay as they are); arrays, lists and
 // strings are never null, as Unity serializes them; and each screen's public "...Click" handler gets a button child
 // named after it, whose click reaches the handler as NGUI's UIButtonMessage sends it.
 using System;
@@ -18,6 +19,10 @@ public class SceneBuilder
 
 	private readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 	private readonly List<GameObject> roots = new List<GameObject>();
+	private readonly HashSet<Component> wired = new HashSet<Component>();
+
+	// Types that a part holds on its own object, not on a child (a screen's panel and the tween that fades it).
+	public readonly HashSet<Type> OwnObject = new HashSet<Type>();
 
 	// Parts of the level that other parts point at: a field of this type gets this part, not a new one.
 	public void Share(Component part)
@@ -52,21 +57,55 @@ public class SceneBuilder
 		return Add<T>(Child(name, parent));
 	}
 
-	// Wires every part made so far, then wakes the level as Unity does: all objects made first, then activated.
-	public void Finish()
+	// An array field that the code indexes: count parts of its element type, on children named after the field.
+	public static void Fill(Component part, string field, int count)
+	{
+		FieldInfo f = part.GetType().GetField(field);
+		Type type = f.FieldType.GetElementType();
+		Array array = Array.CreateInstance(type, count);
+		for (int i = 0; i < count; i++)
+		{
+			array.SetValue(Child(field + i, part.gameObject).AddComponent(type), i);
+		}
+		f.SetValue(part, array);
+	}
+
+	// A hidden sample that the code copies and takes a T from.
+	public static void Sample<T>(Transform sample) where T : Component
+	{
+		sample.gameObject.AddComponent<T>();
+		sample.gameObject.SetActive(false);
+	}
+
+	// Wires every part made so far (and not yet wired); a level may then set what its scene holds beyond that.
+	public void Wire()
 	{
 		foreach (GameObject root in roots)
 		{
 			foreach (Component part in root.GetComponentsInChildren<Component>(true))
 			{
-				Wire(part, 0, new HashSet<Type>());
+				if (!wired.Contains(part))
+				{
+					Wire(part, 0, new HashSet<Type>());
+				}
 			}
 		}
+		foreach (GameObject root in roots)
+		{
+			wired.UnionWith(root.GetComponentsInChildren<Component>(true));
+		}
+	}
+
+	// Wires, then wakes the level as Unity does: all objects made first, then activated.
+	public void Finish()
+	{
+		Wire();
 		foreach (GameObject root in roots)
 		{
 			root.SetActive(true);
 		}
 		roots.Clear();
+		wired.Clear();
 	}
 
 	private void Wire(Component part, int depth, HashSet<Type> path)
@@ -76,13 +115,14 @@ public class SceneBuilder
 		{
 			return;
 		}
-		for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+		for (Type t = type; t != null && (t.Assembly == GameAssembly || t.Assembly == typeof(SceneBuilder).Assembly); t = t.BaseType)
 		{
 			foreach (FieldInfo f in t.GetFields(Fields))
 			{
 				if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && f.GetValue(part) == null)
 				{
-					object value = Make(f.FieldType, f.Name, part.gameObject, depth, path);
+					// a field hidden from the inspector is set by the code, not by the scene
+					object value = Make(f.FieldType, f.Name, part.gameObject, f.IsDefined(typeof(HideInInspector), true) ? MaxDepth : depth, path);
 					if (value != null)
 					{
 						f.SetValue(part, value);
@@ -105,7 +145,7 @@ public class SceneBuilder
 		}
 		if (type.IsArray)
 		{
-			return Array.CreateInstance(type.GetElementType(), 0);
+			return Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]);
 		}
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 		{
@@ -134,7 +174,12 @@ public class SceneBuilder
 			{
 				return null;
 			}
-			Component made = Child(name, owner).AddComponent(type);
+			Component made = OwnObject.Contains(type) ? owner.GetComponent(type) : null;
+			if (made != null)
+			{
+				return made;
+			}
+			made = (OwnObject.Contains(type) ? owner : Child(name, owner)).AddComponent(type);
 			Wire(made, depth + 1, path);
 			return made;
 		}

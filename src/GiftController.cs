@@ -51,6 +51,7 @@ public class GiftController : MonoBehaviour
 	private void GiftFailed(WebTextRequest textRequest)
 	{
 		Menu.INSTANCE.mLoadController.RemoveLoader();
-		Toast.Show("اتصال به سرور ممکن نیست", 3f);
+		// the server keeps nothing for a wrong code
+		Toast.Show(textRequest.text.StartsWith("null") ? "کد هدیه معتبر نیست" : "اتصال به سرور ممکن نیست", 3f);
 	}
 }

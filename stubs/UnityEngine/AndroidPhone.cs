@@ -71,6 +71,9 @@ namespace UnityEngine
                 case "com.lantevan.zf3d.Widget.ProgressBar.Show":
                     Phone.Open(new PhoneDialog(PhoneDialog.ProgressBar, (string)args[1], (string)args[2], new string[0], null, null));
                     return null;
+                case "com.lantevan.zf3d.Widget.Toast.Show":
+                    Debug.Log("Phone: Toast \"" + args[1] + "\"");
+                    return null;
                 case "com.lantevan.zf3d.Widget.ProgressBar.Hide":
                     Phone.Close(PhoneDialog.ProgressBar);
                     return null;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW: a real HTTP GET (or POST of a body) on a background task, polled by the frame loop. Addresses of the game's server (hosts under .example) go to the machine that GAME_SERVER names, where a stand-in server runs, or fail as an unreachable host.
+// Stand-in for Unity's WWW: a real HTTP GET (or POST of a body) on a background task, polled by the frame loop. Addresses of the game's server (hosts under .example) go to the machine that GAME_SERVER names, where a stand-in server runs, or fail as an unreachable host (without it, or with GAME_SERVER=off).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             Uri uri = new Uri(url);
             string server = Environment.GetEnvironmentVariable(GameServerVariable);
-            if (uri.Host.EndsWith(".example") && !string.IsNullOrEmpty(server))
+            if (uri.Host.EndsWith(".example") && server != null && server.StartsWith("http"))
             {
                 return server.TrimEnd('/') + uri.PathAndQuery;
             }

@@ -1,0 +1,134 @@
+// The menu level (MenuLoader.targetScene) as its scene holds it: the Menu object with its screens, bars, cameras,
+// message boxes and the gift controller, wired by SceneBuilder; then what the scene sets beyond that.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class MenuLevel
+{
+	// The localized labels of the scene: the button or object they sit on, and their word in Words.txt.
+	private static readonly string[,] Words =
+	{
+		{ "mMain/StartClick", "40008" }, { "mMain/SettingsClick", "40001" },
+		{ "mSettings", "40001" }, { "mSettings/MusicClick", "40002" }, { "mSettings/SoundClick", "40003" },
+		{ "mSettings/NotificationClick", "40004" }, { "mSettings/sensitiveSlider", "40005" },
+		{ "mSettings/EditNameClick", "40006" }, { "mSettings/LanguageClick", "40012" }, { "mSettings/GiftClick", "40007" },
+	};
+
+	// The widget or panel that a tween drives on its own object.
+	private static readonly Dictionary<Type, Type> TweenTargets = new Dictionary<Type, Type>
+	{
+		{ typeof(TweenLabelNumber), typeof(UILabel) }, { typeof(TweenFillAmount), typeof(UISprite) },
+		{ typeof(TweenUIPanel), typeof(UIPanel) }, { typeof(TweenDragPanel), typeof(UIPanel) },
+	};
+
+	public static void Build()
+	{
+		SceneBuilder scene = new SceneBuilder();
+		scene.OwnObject.Add(typeof(UIPanel));
+		scene.OwnObject.Add(typeof(TweenUIPanel));
+		scene.OwnObject.Add(typeof(TweenUIPanels));
+		GameObject root = scene.Root("Menu");
+		Menu menu = scene.Add<Menu>(root);
+		MessageBox box = scene.Make<MessageBox>("MessageBox", root);
+		scene.Make<GiftController>("GiftController", root);
+		scene.Wire();
+
+		// What the code indexes and copies.
+		MenuBottomBar bars = menu.mBottomBar;
+		SceneBuilder.Fill(menu.mTopbar.energyBar, "barSprites", 10);
+		SceneBuilder.Fill(bars.bUpgrade, "upgradeTabs", 6);
+		SceneBuilder.Fill(bars.bWeaponTypeBar, "tabs", 4);
+		SceneBuilder.Fill(menu.mUpgrade.weaponInfos, "textureButtons", 3);
+		SceneBuilder.Fill(menu.mUpgrade.weaponInfos.upgradeStars, "sprites", 5);
+		SceneBuilder.Fill(menu.mMission.dailyReward, "items", 7);
+		SceneBuilder.Sample<MenuArsenalWeaponTab>(bars.bArsenalWeapon.gunSampleTrans);
+		SceneBuilder.Sample<MenuArsenalItemTab>(bars.bArsenalItem.itemSampleTrans);
+		SceneBuilder.Sample<MenuBottomUpgradeWeaponTab>(bars.bUpgradeWeapon.gunSampleTrans);
+		SceneBuilder.Sample<MenuMissionActRewardItem>(box.mReward.itemSampleTrans);
+		scene.Wire();
+
+		// Tweens wait for the code to play them; pages fade in 0.15 s (MenuUpgrade opens a 0.2 s sale during its own).
+		foreach (UITweener tween in root.GetComponentsInChildren<UITweener>(true))
+		{
+			tween.enabled = false;
+			tween.duration = 0.15f;
+			Type target;
+			if (TweenTargets.TryGetValue(tween.GetType(), out target) && tween.GetComponent(target) == null)
+			{
+				tween.gameObject.AddComponent(target);
+			}
+		}
+		foreach (TweenUIPanels tween in root.GetComponentsInChildren<TweenUIPanels>(true))
+		{
+			tween.panels = tween.GetComponents<UIPanel>();
+		}
+		// Screens are shown by the code; the bars' frames and the message box (its box hidden) stand from the start.
+		foreach (MenuAbs screen in root.GetComponentsInChildren<MenuAbs>(true))
+		{
+			screen.gameObject.SetActive(screen == menu.mTopbar || screen == menu.mBottomBar || screen == box);
+		}
+		for (int i = box.transform.childCount - 1; i >= 0; i--)
+		{
+			if (box.transform.GetChild(i) != box.rootObj.transform)
+			{
+				box.transform.GetChild(i).parent = box.rootObj.transform;
+			}
+		}
+		box.rootObj.SetActive(false);
+
+		MenuTopbar top = menu.mTopbar;
+		top.transform.Find("BackClick").parent = top.backBtn.transform;
+		foreach (UISprite bar in top.energyBar.barSprites)
+		{
+			bar.spriteName = "energy";
+		}
+
+		MenuCameraController cams = menu.mCameraController;
+		foreach (GameObject cam in new[] { cams.cam, cams.gunCamera2, cams.gunCamera3, cams.gunCamera4, cams.gunCamera5 })
+		{
+			cam.AddComponent<Camera>();
+			cam.SetActive(false);
+		}
+
+		MenuSetttings settings = menu.mSettings;
+		settings.sensitiveSlider.startX = -100f;
+		settings.sensitiveSlider.endX = 100f;
+		string[] languages = ProfileLanguageConfigs.Languages;
+		settings.mLanguage.items = new MenuSettingsLanguageItem[languages.Length];
+		for (int i = 0; i < languages.Length; i++)
+		{
+			MenuSettingsLanguageItem item = SceneBuilder.Child(languages[i], settings.mLanguage.gameObject).AddComponent<MenuSettingsLanguageItem>();
+			item.iconSprite = item.gameObject.AddComponent<UISprite>();
+			item.label = SceneBuilder.Child("label", item.gameObject).AddComponent<UILabel>();
+			item.checkObj = SceneBuilder.Child("checkObj", item.gameObject);
+			item.Set(languages[i]);
+			UIButtonMessage button = item.gameObject.AddComponent<UIButtonMessage>();
+			button.functionName = "ClickItem";
+			settings.mLanguage.items[i] = item;
+		}
+
+		foreach (MenuSettingsCheckBox check in settings.GetComponentsInChildren<MenuSettingsCheckBox>(true))
+		{
+			check.tickSprite.spriteName = "tick";
+		}
+
+		// A screen's title holds its word id as its text (LocalizeSelf); a button's label names it (LocalizationLabel).
+		for (int i = 0; i < Words.GetLength(0); i++)
+		{
+			GameObject owner = root.transform.Find(Words[i, 0]).gameObject;
+			bool title = owner.GetComponent<MenuAbs>() != null;
+			UILabel label = SceneBuilder.Child(title ? "Title" : "Label", owner).AddComponent<UILabel>();
+			if (title)
+			{
+				label.text = Words[i, 1];
+				label.gameObject.AddComponent<LocalizeSelf>();
+			}
+			else
+			{
+				label.gameObject.AddComponent<LocalizationLabel>().wordID = Words[i, 1];
+			}
+		}
+		scene.Finish();
+	}
+}
