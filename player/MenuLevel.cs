@@ -84,6 +84,11 @@ public static class MenuLevel
 			bar.spriteName = "energy";
 		}
 
+		for (int i = 0; i < menu.goldEffect.transform.childCount; i++)
+		{
+			menu.goldEffect.transform.GetChild(i).gameObject.SetActive(false);
+		}
+
 		MenuCameraController cams = menu.mCameraController;
 		foreach (GameObject cam in new[] { cams.cam, cams.gunCamera2, cams.gunCamera3, cams.gunCamera4, cams.gunCamera5 })
 		{

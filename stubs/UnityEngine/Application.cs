@@ -69,6 +69,7 @@ namespace UnityEngine
         public static void Quit()
         {
             isQuitting = true;
+            Debug.Log("Application quit");
         }
 
         internal static void Reset()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW: a real HTTP GET (or POST of a body) on a background task, polled by the frame loop. Addresses of the game's server (hosts under .example) go to the machine that GAME_SERVER names, where a stand-in server runs, or fail as an unreachable host (without it, or with GAME_SERVER=off).
+// Stand-in for Unity's WWW: a real HTTP GET (or POST of a body) on a background task, awaited when the game first asks whether it is done. Addresses of the game's server (hosts under .example) go to the machine that GAME_SERVER names, where a stand-in server runs, or fail as an unreachable host (without it, or with GAME_SERVER=off).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -64,21 +64,22 @@ namespace UnityEngine
             get { return m_Url; }
         }
 
+        // The answer is awaited when the game first asks for it, so that a run plays the same way each time.
         public bool isDone
         {
-            get { return m_Task.IsCompleted; }
+            get { return ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(client.Timeout); }
         }
 
         public float progress
         {
-            get { return m_Task.IsCompleted ? 1f : 0f; }
+            get { return isDone ? 1f : 0f; }
         }
 
         public string error
         {
             get
             {
-                if (!m_Task.IsCompleted || m_Task.Status == TaskStatus.RanToCompletion)
+                if (!isDone || m_Task.Status == TaskStatus.RanToCompletion)
                 {
                     return null;
                 }

@@ -1,0 +1,227 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The menu level as a later start reaches it, driven by the player's input lines.
+public class MenuTests : World
+{
+    // A start after the first: the profile that the first start makes is there, so the splash loads the menu.
+    private static void SecondStart()
+    {
+        Restart();
+        Profile.LoadAll();
+        PlayerPrefs.Save();
+        Restart();
+        Program.Start();
+        Play("wait 2");
+    }
+
+    // The game's statics as a new run of the program holds them, as far as a start reads them.
+    private static void Restart()
+    {
+        typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Constants.isTutorial = false;
+    }
+
+    private static void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Program.Execute(line);
+        }
+    }
+
+    private static string Output(params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Play(lines);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    private static int CurrentTag
+    {
+        get { return Menu.INSTANCE.currentMenuTag; }
+    }
+
+    [Fact]
+    public void SecondStartShowsTheMainScreenWithTheProfilesMoneyAndEnergy()
+    {
+        Restart();
+        Profile.LoadAll();
+        Profile.Cash = 1500;
+        Profile.Gold = 25;
+        Profile.Energy = 5;
+        Profile.UpdateAll();
+        PlayerPrefs.Save();
+        Restart();
+        Program.Start();
+        Play("wait 2");
+
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        string shown = Output("show Menu/mTopbar");
+        Assert.Contains("cashTweener \"1500\"", shown);
+        Assert.Contains("goldTweener \"25\"", shown);
+        Assert.Contains("barSprites4 [energy]", shown);
+        Assert.DoesNotContain("barSprites5", shown);
+        Assert.Contains("StartClick", Output("show Menu/mMain"));
+    }
+
+    [Fact]
+    public void SettingsSwitchesAndSensitivityAreSavedAndReadBackOnTheNextStart()
+    {
+        SecondStart();
+        bool music = Profile.musicEnable;
+        float sensitive = Profile.sensitive;
+        Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/MusicClick", "click Menu/mSettings/SoundClick",
+            "click Menu/mSettings/NotificationClick", "drag Menu/mSettings/sensitiveSlider 40 0", "release Menu/mSettings/sensitiveSlider");
+        Assert.Equal(MenuSetttings.MTag, CurrentTag);
+        Assert.Equal(music ? 0f : 1f, Menu.INSTANCE.mSettings.musicCheck.tickSprite.alpha);
+        Assert.Equal(!music, AudioManager.INSTANCE.GetComponent<AudioSource>() != null);
+        Play("click Menu/mSettings/CloseClick", "wait 0.5");
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        PlayerPrefs.Save();
+
+        Restart();
+        Program.Start();
+        Play("wait 2");
+        Assert.Equal(!music, Profile.musicEnable);
+        Assert.NotEqual(sensitive, Profile.sensitive);
+        Assert.InRange(Profile.sensitive, sensitive + 0.39f, sensitive + 0.41f);
+    }
+
+    [Fact]
+    public void ChangingTheLanguageChangesEveryLocalizedLabelOnTheMenu()
+    {
+        SecondStart();
+        Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/LanguageClick", "wait 0.5",
+            "click Menu/mSettings/mLanguage/Chinese", "wait 1");
+        Assert.Equal("Chinese", Profile.Language);
+        Assert.Equal("中文", Menu.INSTANCE.mSettings.currentItem.label.text);
+        Assert.Equal("设置", Menu.INSTANCE.transform.Find("mSettings/Title").GetComponent<UILabel>().text);
+        foreach (LocalizationLabel localized in Menu.INSTANCE.GetComponentsInChildren<LocalizationLabel>(true))
+        {
+            Assert.Equal(WordResources.GetWord(localized.wordID, "Chinese"), localized.GetComponent<UILabel>().text);
+            Assert.NotEqual(WordResources.GetWord(localized.wordID, "English"), localized.GetComponent<UILabel>().text);
+        }
+        Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
+    }
+
+    [Fact]
+    public void ALocalizedLabelShowsItsWordInTheProfilesLanguageOrEnglishOrItsId()
+    {
+        WordResources.Load();
+        UILabel label = new GameObject("Label").AddComponent<UILabel>();
+        LocalizationLabel localized = label.gameObject.AddComponent<LocalizationLabel>();
+        localized.wordID = "40012";
+        Profile.Language = "Korean";
+        localized.ResetLanguage();
+        Assert.Equal("언어", label.text);
+        Profile.Language = "Farsi";
+        localized.ResetLanguage();
+        Assert.Equal("Language", label.text);
+        localized.wordID = "no such word";
+        localized.ResetLanguage();
+        Assert.Equal("no such word", label.text);
+    }
+
+    private static string Kept(string key)
+    {
+        using (HttpClient client = new HttpClient())
+        {
+            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/game-app/q?k=" + key).Result;
+        }
+    }
+
+    [Fact]
+    public void AnEmptyNameIsRefusedAndAGoodOneIsSavedAndPostedToTheServer()
+    {
+        SecondStart();
+        string name = Profile.userName;
+        Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/EditNameClick", "type");
+        Assert.Equal(name, Profile.userName);
+        Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
+
+        Play("click Menu/mSettings/EditNameClick", "type Zed", "wait 1");
+        Assert.Equal("Zed", Menu.INSTANCE.mSettings.nameInputBox.contentLabel.text);
+        Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
+        Assert.Equal("Zed", Kept("addPlayer&para=" + Profile.userID));
+        Restart();
+        Program.Start();
+        Play("wait 2");
+        Assert.Equal("Zed", Profile.userName);
+        Assert.True(Profile.isUserNameChanged);
+    }
+
+    [Fact]
+    public void WithoutTheServerTheNameIsKeptAndTheLoaderGoesAway()
+    {
+        string server = Environment.GetEnvironmentVariable(WWW.GameServerVariable);
+        Environment.SetEnvironmentVariable(WWW.GameServerVariable, "off");
+        try
+        {
+            SecondStart();
+            Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/EditNameClick", "type Zed", "wait 0.1");
+            Assert.True(Menu.INSTANCE.mLoadController.gameObject.activeSelf);
+            Play("wait 1");
+            Assert.Equal("Zed", Profile.userName);
+            Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
+            Assert.False(Menu.INSTANCE.mLoadController.gameObject.activeSelf);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, server);
+        }
+    }
+
+    [Fact]
+    public void AGiftCodeTheServerKeepsGivesItsRewardOnce()
+    {
+        SecondStart();
+        using (HttpClient client = new HttpClient())
+        {
+            client.PostAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/com.example.game/i?k=gift&para=XMAS_" + Profile.userID,
+                new StringContent("gold,7")).Result.EnsureSuccessStatusCode();
+        }
+        int gold = Profile.Gold;
+        Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/GiftClick", "type XMAS", "wait 1");
+        Assert.Equal(gold + 7, Profile.Gold);
+        Assert.True(Menu.INSTANCE.transform.Find("MessageBox/rootObj/mReward").gameObject.activeInHierarchy);
+        Play("click Menu/MessageBox/rootObj/OKClick", "wait 0.5");
+        Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
+
+        string again = Output("click Menu/mSettings/GiftClick", "type XMAS", "wait 1");
+        Assert.Equal(gold + 7, Profile.Gold);
+        Assert.Contains("Phone: Toast", again);
+        Assert.Contains("Phone: Toast", Output("click Menu/mSettings/GiftClick", "type WRONG", "wait 1"));
+        Assert.Equal(gold + 7, Profile.Gold);
+    }
+
+    [Fact]
+    public void TheBackKeyOnTheMainScreenOpensTheExitBoxWhoseAnswersKeepOrQuitTheGame()
+    {
+        SecondStart();
+        Play("key Escape");
+        Assert.Equal(PhoneDialog.ExitBox, Phone.openDialog.kind);
+        Play("answer 0", "wait 0.5");
+        Assert.False(Application.isQuitting);
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+
+        Play("click Menu/mMain/SettingsClick", "wait 0.5", "key Escape", "wait 0.5");
+        Assert.Null(Phone.openDialog);
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        Play("key Escape", "answer 1");
+        Assert.True(Application.isQuitting);
+    }
+}
