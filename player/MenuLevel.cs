@@ -25,9 +25,7 @@ public static class MenuLevel
 	public static void Build()
 	{
 		SceneBuilder scene = new SceneBuilder();
-		scene.OwnObject.Add(typeof(UIPanel));
-		scene.OwnObject.Add(typeof(TweenUIPanel));
-		scene.OwnObject.Add(typeof(TweenUIPanels));
+		scene.OwnObject.UnionWith(new[] { "UIPanel", "TweenUIPanel", "TweenUIPanels", "posTweener" });
 		GameObject root = scene.Root("Menu");
 		Menu menu = scene.Add<Menu>(root);
 		MessageBox box = scene.Make<MessageBox>("MessageBox", root);

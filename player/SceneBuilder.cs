@@ -21,8 +21,9 @@ public class SceneBuilder
 	private readonly List<GameObject> roots = new List<GameObject>();
 	private readonly HashSet<Component> wired = new HashSet<Component>();
 
-	// Types that a part holds on its own object, not on a child (a screen's panel and the tween that fades it).
-	public readonly HashSet<Type> OwnObject = new HashSet<Type>();
+	// Types (or field names) that a part holds on its own object, not on a child: a screen's panel, the tween that
+	// fades it, the tween that moves it.
+	public readonly HashSet<string> OwnObject = new HashSet<string>();
 
 	// Parts of the level that other parts point at: a field of this type gets this part, not a new one.
 	public void Share(Component part)
@@ -174,12 +175,13 @@ public class SceneBuilder
 			{
 				return null;
 			}
-			Component made = OwnObject.Contains(type) ? owner.GetComponent(type) : null;
+			bool own = OwnObject.Contains(type.Name) || OwnObject.Contains(name);
+			Component made = own ? owner.GetComponent(type) : null;
 			if (made != null)
 			{
 				return made;
 			}
-			made = (OwnObject.Contains(type) ? owner : Child(name, owner)).AddComponent(type);
+			made = (own ? owner : Child(name, owner)).AddComponent(type);
 			Wire(made, depth + 1, path);
 			return made;
 		}

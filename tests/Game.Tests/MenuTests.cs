@@ -224,4 +224,93 @@ public class MenuTests : World
         Play("key Escape", "answer 1");
         Assert.True(Application.isQuitting);
     }
+
+    [Fact]
+    public void AConfirmBoxOpensAndItsNoKeepsTheOfferAndItsYesClosesIt()
+    {
+        SecondStart();
+        Play("click Menu/mMain/DailyOfferClick", "wait 0.5", "click Menu/mDailyOffer/CloseClick", "wait 0.5");
+        Assert.True(MessageBox.INSTANCE.mConfirm.gameObject.activeInHierarchy);
+        Play("click Menu/MessageBox/rootObj/mConfirm/CancelClick", "wait 0.5");
+        Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
+        Assert.Equal(MenuDailyOffer.MTag, CurrentTag);
+
+        Play("click Menu/mDailyOffer/CloseClick", "wait 0.5", "click Menu/MessageBox/rootObj/mConfirm/OKClick", "wait 0.5");
+        Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
+        Assert.False(Menu.INSTANCE.mDailyOffer.gameObject.activeSelf);
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+    }
+
+    [Fact]
+    public void AConfirmBoxAnswersOnceOpenAndOnlyItsYesPaysAndRunsTheAction()
+    {
+        SecondStart();
+        Profile.Gold = 10;
+        int refreshed = 0;
+        MessageBox.INSTANCE.ShowWithAction(MessageBox.TAG_REFRESH_ACTIVITY, MessageBox.TYPE_GOLD, 3, 0, () => refreshed++);
+        MessageBox.INSTANCE.OKClick();
+        Play("wait 0.5", "key Escape", "wait 0.5");
+        Assert.Equal(0, refreshed);
+        Assert.Equal(10, Profile.Gold);
+        Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
+
+        MessageBox.INSTANCE.ShowWithAction(MessageBox.TAG_REFRESH_ACTIVITY, MessageBox.TYPE_GOLD, 3, 0, () => refreshed++);
+        Play("wait 0.5", "click Menu/MessageBox/rootObj/mCoolDown/OKClick", "click Menu/MessageBox/rootObj/mCoolDown/OKClick", "wait 0.5");
+        Assert.Equal(1, refreshed);
+        Assert.Equal(7, Profile.Gold);
+        Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
+    }
+
+    [Fact]
+    public void TheBottomBarsButtonsSwitchScreensAndBackReturnsToTheOneBefore()
+    {
+        SecondStart();
+        Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/ArsenalClick", "wait 0.5");
+        Assert.Equal(MenuArsenal.MTag, CurrentTag);
+        Assert.Equal(MenuFirstpage.MTag, Menu.INSTANCE.preMenuTag);
+        Assert.True(Menu.INSTANCE.mBottomBar.bArsenal.gameObject.activeSelf);
+        Assert.False(Menu.INSTANCE.mFirstpage.gameObject.activeSelf);
+        Play("click Menu/mTopbar/backBtn/BackClick", "wait 0.5");
+        Assert.Equal(MenuFirstpage.MTag, CurrentTag);
+        Play("click Menu/mTopbar/backBtn/BackClick", "wait 0.5");
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        Assert.False(Menu.INSTANCE.mTopbar.backBtn.activeSelf);
+
+        Play("click Menu/mBottomBar/bMain/DailyTaskClick", "wait 0.5");
+        Assert.Equal(MenuDailyTask.MTag, CurrentTag);
+        Assert.Equal(MenuMain.MTag, Menu.INSTANCE.preMenuTag);
+        Play("key Escape", "wait 0.5");
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        Assert.False(Menu.INSTANCE.mDailyTask.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void MenuKeepsTheScreensShownAndGoesBackThroughThem()
+    {
+        SecondStart();
+        Menu menu = Menu.INSTANCE;
+        menu.mFirstpage.Show();
+        menu.mArsenal.Show();
+        menu.mSettings.Show();
+        Play("wait 0.5");
+        Assert.Equal(MenuSetttings.MTag, CurrentTag);
+        Assert.Equal(MenuArsenal.MTag, menu.preMenuTag);
+        menu.ReverseTag();
+        Assert.Equal(MenuArsenal.MTag, CurrentTag);
+        Assert.Equal(MenuFirstpage.MTag, menu.preMenuTag);
+
+        menu.mMain.Show();
+        Play("wait 0.5");
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        Assert.Equal(-1, menu.preMenuTag);
+        menu.ReverseTag();
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+
+        menu.mSettings.Show();
+        Play("wait 0.5");
+        menu.BackClick();
+        Play("wait 0.5");
+        Assert.Equal(MenuMain.MTag, CurrentTag);
+        Assert.False(menu.mSettings.gameObject.activeSelf);
+    }
 }
