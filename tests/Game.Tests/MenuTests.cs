@@ -82,13 +82,15 @@ public class MenuTests : World
     public void SettingsSwitchesAndSensitivityAreSavedAndReadBackOnTheNextStart()
     {
         SecondStart();
-        bool music = Profile.musicEnable;
+        bool music = Profile.musicEnable, sound = Profile.soundEnable, notify = Profile.notificationEnable;
         float sensitive = Profile.sensitive;
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/MusicClick", "click Menu/mSettings/SoundClick",
             "click Menu/mSettings/NotificationClick", "drag Menu/mSettings/sensitiveSlider 40 0", "release Menu/mSettings/sensitiveSlider");
         Assert.Equal(MenuSetttings.MTag, CurrentTag);
         Assert.Equal(music ? 0f : 1f, Menu.INSTANCE.mSettings.musicCheck.tickSprite.alpha);
         Assert.Equal(!music, AudioManager.INSTANCE.GetComponent<AudioSource>() != null);
+        float moved = Profile.sensitive;
+        Assert.InRange(moved - sensitive, 0.39f, 0.41f);
         Play("click Menu/mSettings/CloseClick", "wait 0.5");
         Assert.Equal(MenuMain.MTag, CurrentTag);
         PlayerPrefs.Save();
@@ -97,8 +99,9 @@ public class MenuTests : World
         Program.Start();
         Play("wait 2");
         Assert.Equal(!music, Profile.musicEnable);
-        Assert.NotEqual(sensitive, Profile.sensitive);
-        Assert.InRange(Profile.sensitive, sensitive + 0.39f, sensitive + 0.41f);
+        Assert.Equal(!sound, Profile.soundEnable);
+        Assert.Equal(!notify, Profile.notificationEnable);
+        Assert.Equal(moved, Profile.sensitive);
     }
 
     [Fact]
