@@ -6,5 +6,6 @@ public static class Levels
 {
     public static void Register()
     {
+        StageLevels.Register();
     }
 }

@@ -29,6 +29,12 @@ namespace UnityEngine
             m_Bools[name] = value;
         }
 
+        public bool GetBool(string name)
+        {
+            bool value;
+            return m_Bools.TryGetValue(name, out value) && value;
+        }
+
         // Playing the state it is already in goes on from where it is, as in Unity.
         public void Play(string stateName)
         {
@@ -53,10 +59,36 @@ namespace UnityEngine
         // Runs the current state on: sends the events it reaches, then OnAnimatorMove to the object's scripts, as Unity does after each evaluation.
         public void Update(float deltaTime)
         {
+            Transit();
             float from = m_Time;
             m_Time += deltaTime * speed;
             ClipInfo.Find(states, m_State).Fire(gameObject, from, m_Time);
             Messages.Send(gameObject, "OnAnimatorMove", null);
+        }
+
+        // The transitions the listed states carry (see ClipInfo); the animator starts in its first listed state.
+        private void Transit()
+        {
+            if (states.Length == 0)
+            {
+                return;
+            }
+            ClipInfo current = ClipInfo.Find(states, m_State);
+            if (m_State.Length == 0 || !string.IsNullOrEmpty(current.when) && !GetBool(current.when) || !string.IsNullOrEmpty(current.next) && m_Time >= current.length)
+            {
+                Play(string.IsNullOrEmpty(current.next) || m_State.Length == 0 ? states[0].name : current.next);
+            }
+            if (m_State == states[0].name)
+            {
+                foreach (ClipInfo state in states)
+                {
+                    if (!string.IsNullOrEmpty(state.when) && GetBool(state.when))
+                    {
+                        Play(state.name);
+                        return;
+                    }
+                }
+            }
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

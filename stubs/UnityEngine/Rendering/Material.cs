@@ -11,6 +11,11 @@ namespace UnityEngine
         private Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
         private Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
+        // A blank material asset (a placeholder).
+        private Material() : this(Shader.Find(string.Empty))
+        {
+        }
+
         public Material(Shader shader)
         {
             this.shader = shader;

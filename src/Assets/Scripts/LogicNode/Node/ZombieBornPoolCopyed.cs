@@ -1,11 +1,11 @@
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// A copy of a zombie wave that bears its zombies over time: after the wave's delay, one every interval
-/// (minInterval to maxInterval) at a random point of the born area, until count are born. Each zombie's hp is
-/// multiplied by the hard value and StgZombieBornDealer.hpMul; its death goes to the die handler.
+/// (minInterval to maxInterval) at a random point of the born area, facing the hero, until count are born. Each is
+/// born by its ZombieTypeItem, its hp multiplied by the hard value and StgZombieBornDealer.hpMul; its death goes to
+/// the die handler.
 /// </summary>
 public class ZombieBornPoolCopyed
 {
@@ -24,6 +24,7 @@ public class ZombieBornPoolCopyed
 		count = UnityEngine.Random.Range(wave.minCount, wave.maxCount + 1);
 		nextTime = wave.waveDelay;
 		StgZombieBornDealer.pools.Add(this);
+		Debug.Log("Zombie wave: " + count + " of type " + wave.type + " at " + wave.position);
 	}
 
 	public void Update(Action<ZombieAbs> dieHandler, Action bornSuccess)
@@ -53,7 +54,7 @@ public class ZombieBornPoolCopyed
 		zombie.zombieDieDelegate = delegate(ZombieAbs abs)
 		{
 			StgZombieBornDealer.lastDieTime = Time.realtimeSinceStartup;
-			Debug.Log("Zombie killed: " + abs.name);
+			Debug.Log("Zombie killed: " + abs.typeName);
 			if (dieHandler != null)
 			{
 				dieHandler(abs);
@@ -68,31 +69,23 @@ public class ZombieBornPoolCopyed
 
 	private ZombieAbs Born()
 	{
-		Transform prefab = null;
-		List<ZombieTypeItem> items = ZombieTypeManager.typeItems;
-		for (int i = 0; i < items.Count && prefab == null; i++)
+		ZombieTypeItem item = ZombieTypeManager.Get(wave.type);
+		if (item == null)
 		{
-			if (items[i].type == wave.type)
-			{
-				prefab = PrefabResources.Get("Zombie/" + items[i].name);
-			}
-		}
-		if (prefab == null)
-		{
-			Debug.LogError("No zombie prefab of type " + wave.type);
+			Debug.LogError("No zombie of type " + wave.type);
 			return null;
 		}
 		float angle = UnityEngine.Random.Range(0f, Mathf.PI * 2f);
 		float radius = UnityEngine.Random.Range(0f, wave.range);
 		Vector3 position = wave.position + new Vector3(Mathf.Cos(angle) * radius, 0f, Mathf.Sin(angle) * radius);
+		ZombieAbs zombie = item.Born(position, hardValue * StgZombieBornDealer.hpMul);
 		Vector3 look = HeroController.INSTANCE.transform.position - position;
 		look.y = 0f;
-		Quaternion rotation = look.sqrMagnitude > 0f ? Quaternion.LookRotation(look) : Quaternion.identity;
-		Transform trans = UnityEngine.Object.Instantiate(prefab, position, rotation) as Transform;
-		ZombieAbs zombie = trans.GetComponent<ZombieAbs>();
-		zombie.hp *= hardValue * StgZombieBornDealer.hpMul;
-		trans.gameObject.SetActive(true);
-		Debug.Log("Zombie born: " + trans.name + " (" + nowCount + "/" + count + ")");
+		if (look.sqrMagnitude > 0f)
+		{
+			zombie.transform.rotation = Quaternion.LookRotation(look);
+		}
+		Debug.Log("Zombie born: " + item.name + " (" + nowCount + "/" + count + ")");
 		return zombie;
 	}
 }

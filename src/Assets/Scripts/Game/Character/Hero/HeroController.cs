@@ -58,6 +58,7 @@ public class HeroController : MonoBehaviour
 		}
 		hp -= dmg;
 		isHurt = true;
+		Debug.Log("Hero hit: hp " + Mathf.Max(hp, 0f));
 		GameMenu.INSTANCE.colorFlash.FlashToForced(new Color(1f, 0f, 0f, 0.35f), 0.5f);
 		GameCameraController.INSTANCE.ApplyForce(new Vector3(0f, 0f, isMirror ? 30f : -30f));
 		if (hp <= 0f)
