@@ -1,6 +1,7 @@
 // The scene's part of the stage levels: `_gameLoader` (the mission's loading screen: GameLoader with its widgets and the
 // stage's loader) and the map level `GameLoader.targetScene` (what a stage needs there that no code instantiates:
 // the ground on layer Scene, a light, the screen effect with its materials and curves, and the HUD).
+using System.Collections.Generic;
 using System.Reflection;
 using C_SCREEN_EFFECT;
 using UnityEngine;
@@ -25,9 +26,10 @@ public static class StageLevels
 		LevelBuilders.Instantiate("Levels/GameMenu");
 		GameObject screen = new GameObject("ScreenEffect");
 		screen.SetActive(false);
-		screen.AddComponent<MeshRenderer>();
+		screen.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Screen/mesh"));
 		screen.AddComponent<MeshFilter>();
 		ScreenEffect effect = screen.AddComponent<ScreenEffect>();
+		effect.includeCams = new List<Camera>();
 		foreach (FieldInfo f in typeof(ScreenEffect).GetFields())
 		{
 			if (f.FieldType == typeof(Material))
@@ -35,7 +37,6 @@ public static class StageLevels
 				f.SetValue(effect, new Material(Shader.Find("Screen/" + f.Name)));
 			}
 		}
-		screen.AddComponent<CCurveManager>();
 		screen.SetActive(true);
 	}
 }

@@ -125,6 +125,10 @@ public abstract class ZombieAbs : MonoBehaviour
 		{
 			isDead = true;
 			currentSpeed = 0f;
+			if (agent != null && agent.enabled)
+			{
+				agent.Stop();
+			}
 			PlayDieAnim();
 			StartCoroutine(BodyFade());
 			if (zombieDieDelegate != null)

@@ -116,7 +116,8 @@ public class HeroController : MonoBehaviour
 
 	/// <summary>
 	/// The kills go to the profile's counts; a won stage also gives its reward, moves the mission on and counts a
-	/// mission without a blow. The tutorial is over either way; after endDelay the menu level loads.
+	/// mission without a blow. After endDelay (real time) the menu level loads. Constants.isTutorial stays as it is:
+	/// the menu that follows the tutorial stage plays its own part of the tutorial, and the next start is no more one.
 	/// </summary>
 	private void EndStage(bool isWin)
 	{
@@ -127,7 +128,6 @@ public class HeroController : MonoBehaviour
 		isLoaded = true;
 		Debug.Log(isWin ? "Mission completed" : "Mission failed");
 		Constants.IsMissionComplete = isWin;
-		Constants.isTutorial = false;
 		if (GameMenu.INSTANCE != null)
 		{
 			GameMenu.INSTANCE.gameController.canControl = false;
@@ -154,6 +154,7 @@ public class HeroController : MonoBehaviour
 			}
 			Profile.UpdateCash(GameStgLoader.baseReward);
 			Profile.UpdateStg(GameStgLoader.mapIndex);
+			Debug.Log("Reward " + GameStgLoader.baseReward + " saved: cash " + Profile.Cash);
 		}
 		Profile.UpdateAchievement();
 		StartCoroutine(LoadMenu());
