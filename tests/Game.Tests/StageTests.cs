@@ -1,0 +1,199 @@
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class StageTests : World
+{
+    // The player on this test's prefs folder, playing the README's example file (none: the start alone).
+    private string RunPlayer(string example)
+    {
+        string args = "\"" + typeof(Program).Assembly.Location + "\"";
+        if (example != null)
+        {
+            DirectoryInfo dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
+            {
+                dir = dir.Parent;
+            }
+            args += " \"" + Path.Combine(dir.FullName, "player", "examples", example) + "\"";
+        }
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", args);
+        start.RedirectStandardOutput = true;
+        start.Environment[Application.PersistentDataPathVariable] = dataPath;
+        using (Process player = Process.Start(start))
+        {
+            string output = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            Assert.Equal(0, player.ExitCode);
+            Assert.DoesNotContain("Exception", output);
+            return output;
+        }
+    }
+
+    [Fact]
+    public void FirstStartAimingAndFiringWinsTheTutorialSavesTheRewardAndTheNextStartGoesToTheMenu()
+    {
+        string output = RunPlayer("tutorial-won.txt");
+        Assert.Contains("Zombie wave: 2 of type 0", output);
+        Assert.Contains("Zombie wave: 3 of type 0", output);
+        Assert.Equal(5, Regex.Matches(output, "Zombie killed: walker").Count);
+        Assert.DoesNotContain("Hero hit", output);
+        Assert.Contains("Mission completed\nReward 300 saved", output);
+        Assert.EndsWith("Loaded level Menu\n", output);
+
+        string next = RunPlayer(null);
+        Assert.DoesNotContain("Stage data", next);
+        Assert.Contains("Splash gone after", next);
+        Assert.Contains("level Menu", next);
+    }
+
+    [Fact]
+    public void FirstStartNeverFiringLetsTheZombiesKillTheHeroAndLosesTheTutorial()
+    {
+        string output = RunPlayer("tutorial-lost.txt");
+        Assert.Contains("Zombie born: walker (2/2)", output);
+        Assert.DoesNotContain("Zombie killed", output);
+        Assert.Contains("Hero hit: hp 0\nMission failed\n", output);
+        Assert.DoesNotContain("Reward", output);
+        Assert.EndsWith("Loaded level Menu\n", output);
+    }
+
+    // The tutorial stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level (GameLoader and
+    // the stage's loader), the map level, the hero with the M629 and the stage.
+    private static LogicRoot LoadTutorial()
+    {
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        Constants.isTutorial = false;
+        StageLevels.Register();
+        GameStgLoader.missionName = CMissionName.MainLine;
+        GameStgLoader.mapIndex = 0;
+        GameStgLoader.stgConfig = new StgDataConfigure { configureName = "Town_00_00" };
+        GameStgLoader.baseReward = 300;
+        GameWeaponController.gun1Name = "M629";
+        GameWeaponController.gun2Name = string.Empty;
+        GameWeaponController.dmgReduce = 0.1f;
+        GameWeaponController.gun1Reduce = 1f;
+        Application.LoadLevel("_gameLoader");
+        LogicRoot root = null;
+        for (int i = 0; i < 100 && (root == null || !HeroController.INSTANCE.weaponController.isLoadEnd); i++)
+        {
+            EngineLoop.Step();
+            root = Object.FindObjectOfType<LogicRoot>();
+        }
+        Assert.True(HeroController.INSTANCE.weaponController.nowWeapon.gameObject.activeSelf);
+        return root;
+    }
+
+    private static void RunUntil(System.Func<bool> done, float seconds)
+    {
+        float end = Time.realtimeSinceStartup + seconds;
+        while (!done() && Time.realtimeSinceStartup < end)
+        {
+            EngineLoop.Step();
+        }
+        Assert.True(done());
+    }
+
+    private static void Input(string message, string path, object value)
+    {
+        GameObject.Find("GameMenu/Controller/" + path).SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+        EngineLoop.Step();
+    }
+
+    [Fact]
+    public void NodesWaitTheirDelayRunAndHandOnAndAWaveIsBornOnlyWhenItsNodeRuns()
+    {
+        LogicRoot root = LoadTutorial();
+        ZombieBornNode wave1 = root.transform.Find("Wave1").GetComponent<ZombieBornNode>();
+        ZombieBornNode wave2 = root.transform.Find("Wave2").GetComponent<ZombieBornNode>();
+        RunUntil(() => wave1.isActive, 0.1f);
+        Assert.False(root.transform.Find("HeroBorn").GetComponent<HeroBornNode>().isActive);
+        Assert.True(wave1.isWaiting);
+        Assert.False(wave2.isActive);
+
+        float begun = Time.time;
+        while (wave1.isWaiting)
+        {
+            Assert.Empty(StgZombieBornDealer.zombies);
+            EngineLoop.Step();
+        }
+        Assert.InRange(Time.time - begun, 2.98f, 3.06f);
+        EngineLoop.Step();
+        Assert.Single(StgZombieBornDealer.zombies);
+
+        StgZombieBornDealer.zombies[0].hp = 0f;
+        EngineLoop.Step();
+        Assert.Empty(StgZombieBornDealer.zombies);
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 4.1f);
+        Assert.True(wave1.isActive);
+        StgZombieBornDealer.zombies[0].hp = 0f;
+        EngineLoop.Run(2);
+        Assert.False(wave1.isActive);
+        Assert.True(wave2.isActive && wave2.isWaiting);
+        Assert.Empty(StgZombieBornDealer.zombies);
+        begun = Time.time;
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 2.1f);
+        Assert.True(Time.time - begun > 2f);
+        Assert.False(wave2.isWaiting);
+    }
+
+    [Fact]
+    public void ShotsAlongTheViewHitTheZombiesCollidersAndKillItShotsElsewhereMiss()
+    {
+        LoadTutorial();
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 4f);
+        ZombieAbs zombie = StgZombieBornDealer.zombies[0];
+        zombie.hp = 1000f;
+        GameWeapon gun = HeroController.INSTANCE.weaponController.nowWeapon;
+        Input("OnDrag", "TouchPad", new Vector2(800f, -27f));
+        Input("OnPress", "Fire", true);
+        Input("OnPress", "Fire", false);
+        Assert.Equal(7, gun.currentClipBullet);
+        Assert.Equal(1000f, zombie.hp);
+
+        Input("OnDrag", "TouchPad", new Vector2(-800f, 0f));
+        EngineLoop.Run(50);
+        Input("OnPress", "Fire", true);
+        RunUntil(() => zombie.hp < 1000f, 1f);
+        Assert.Equal(600f, zombie.hp);
+        RunUntil(() => zombie.isDead, 2.5f);
+        Input("OnPress", "Fire", false);
+        Assert.DoesNotContain(zombie, StgZombieBornDealer.zombies);
+        Assert.Equal(1, StgZombieBornDealer.normalKillCount);
+    }
+
+    [Fact]
+    public void ZombiesBlowsTakeTheHerosHpToZeroWhichLosesTheStageWithoutRewardAndLoadsTheMenu()
+    {
+        LoadTutorial();
+        int cash = Profile.Cash;
+        RunUntil(() => HeroController.INSTANCE.hp < 100f, 30f);
+        Assert.Equal(90f, HeroController.INSTANCE.hp);
+        HeroController.INSTANCE.Hit(85f, false);
+        Assert.False(HeroController.INSTANCE.isLoaded);
+        HeroController.INSTANCE.Hit(10f, false);
+        Assert.Equal(0f, HeroController.INSTANCE.hp);
+        Assert.True(HeroController.INSTANCE.isLoaded);
+        Assert.False(Constants.IsMissionComplete);
+        Assert.Equal(cash, Profile.Cash);
+        RunUntil(() => Application.loadedLevelName == "Menu", 3.1f);
+    }
+
+    [Fact]
+    public void AWonStageWritesItsRewardAndTheNextMissionToTheProfile()
+    {
+        LoadTutorial();
+        Profile.Cash = 50;
+        int mission = ProfileStgData.GetStgData(0).GetIndex(CMissionName.MainLine);
+        Object.FindObjectOfType<LogicRoot>().Finish();
+        Assert.True(Constants.IsMissionComplete);
+        Assert.Equal(mission + 1, ProfileStgData.GetStgData(0).GetIndex(CMissionName.MainLine));
+
+        PlayerPrefs.Save();
+        EngineLoop.Reset();
+        Profile.LoadCash();
+        Assert.Equal(350, Profile.Cash);
+    }
+}
