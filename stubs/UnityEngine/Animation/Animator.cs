@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update), sending the state's animation events. State lengths and events come from `states`, which description files set (see ClipInfo), e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long.
+// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update), sending the state's animation events. State lengths, events and transitions come from `states`, which description files set (see ClipInfo), e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long.
 using System.Collections.Generic;
 
 namespace UnityEngine
