@@ -7,5 +7,6 @@ public static class Levels
     public static void Register()
     {
         LevelBuilders.Register(MenuLoader.targetScene, MenuLevel.Build);
+        StageLevels.Register();
     }
 }

@@ -58,6 +58,7 @@ public class HeroController : MonoBehaviour
 		}
 		hp -= dmg;
 		isHurt = true;
+		Debug.Log("Hero hit: hp " + Mathf.Max(hp, 0f));
 		GameMenu.INSTANCE.colorFlash.FlashToForced(new Color(1f, 0f, 0f, 0.35f), 0.5f);
 		GameCameraController.INSTANCE.ApplyForce(new Vector3(0f, 0f, isMirror ? 30f : -30f));
 		if (hp <= 0f)
@@ -115,7 +116,8 @@ public class HeroController : MonoBehaviour
 
 	/// <summary>
 	/// The kills go to the profile's counts; a won stage also gives its reward, moves the mission on and counts a
-	/// mission without a blow. The tutorial is over either way; after endDelay the menu level loads.
+	/// mission without a blow. After endDelay (real time) the menu level loads. Constants.isTutorial stays as it is:
+	/// the menu that follows the tutorial stage plays its own part of the tutorial, and the next start is no more one.
 	/// </summary>
 	private void EndStage(bool isWin)
 	{
@@ -126,7 +128,6 @@ public class HeroController : MonoBehaviour
 		isLoaded = true;
 		Debug.Log(isWin ? "Mission completed" : "Mission failed");
 		Constants.IsMissionComplete = isWin;
-		Constants.isTutorial = false;
 		if (GameMenu.INSTANCE != null)
 		{
 			GameMenu.INSTANCE.gameController.canControl = false;
@@ -153,6 +154,7 @@ public class HeroController : MonoBehaviour
 			}
 			Profile.UpdateCash(GameStgLoader.baseReward);
 			Profile.UpdateStg(GameStgLoader.mapIndex);
+			Debug.Log("Reward " + GameStgLoader.baseReward + " saved: cash " + Profile.Cash);
 		}
 		Profile.UpdateAchievement();
 		StartCoroutine(LoadMenu());
