@@ -44,6 +44,7 @@ public static class MenuLevel
 		SceneBuilder.Sample<MenuArsenalItemTab>(bars.bArsenalItem.itemSampleTrans);
 		SceneBuilder.Sample<MenuBottomUpgradeWeaponTab>(bars.bUpgradeWeapon.gunSampleTrans);
 		SceneBuilder.Sample<MenuMissionActRewardItem>(box.mReward.itemSampleTrans);
+		AddShop(menu, root);
 		scene.Wire();
 
 		// Tweens wait for the code to play them; pages fade in 0.15 s (MenuUpgrade opens a 0.2 s sale during its own).
@@ -77,6 +78,7 @@ public static class MenuLevel
 
 		MenuTopbar top = menu.mTopbar;
 		top.transform.Find("BackClick").parent = top.backBtn.transform;
+		menu.mMain.transform.Find("PromotionClick").parent = menu.mMain.promotionBtnObj.transform;
 		foreach (UISprite bar in top.energyBar.barSprites)
 		{
 			bar.spriteName = "energy";
@@ -133,5 +135,62 @@ public static class MenuLevel
 			}
 		}
 		scene.Finish();
+	}
+
+	// What each coin and gem pack of the shop holds, by index (the scene's data); gem packs 0, 1, 2 and 5 are the
+	// gem sales' four packs.
+	private static readonly int[] CashCounts = { 10000, 20000, 40000, 80000, 120000, 200000 };
+	private static readonly int[] GoldCounts = { 100, 200, 400, 800, 1200, 2800 };
+	private static readonly int[] GemIndex = { 0, 1, 2, -1, -1, 3 };
+	// the four weapon packages (AK47, M4, AUG, M249) by package index
+	private static readonly int[] GunPacks = { 0, 6, 7, 8 };
+
+	// The shop's items on their tabs, each with the price label the code finds by name; the top bar's pack offer; the
+	// failed-stage sales, which the scene holds though no field points at it.
+	private static void AddShop(Menu menu, GameObject root)
+	{
+		MenuShop shop = menu.mShop;
+		shop.cashItems = new MenuShopItemCommon[CashCounts.Length];
+		shop.goldItems = new MenuShopItemCommon[GoldCounts.Length];
+		for (int i = 0; i < CashCounts.Length; i++)
+		{
+			shop.cashItems[i] = ShopItem(shop.cashObj, "cash", 0, i, CashCounts[i], -1);
+			shop.goldItems[i] = ShopItem(shop.goldObj, "gold", 1, i, GoldCounts[i], GemIndex[i]);
+		}
+		shop.packageGrid.transform.parent = shop.packageObj.transform;
+		shop.packageItems = new MenuShopItemPackage[Constants.packagePrice.Length];
+		for (int i = 0; i < shop.packageItems.Length; i++)
+		{
+			MenuShopItemPackage item = SceneBuilder.Child("package" + i, shop.packageGrid.gameObject).AddComponent<MenuShopItemPackage>();
+			SceneBuilder.Child("CostLabel", item.gameObject).AddComponent<UILabel>();
+			item.index = i;
+			item.gunIndex = Array.IndexOf(GunPacks, i);
+			item.isGunPack = item.gunIndex >= 0;
+			item.purchasedObj = SceneBuilder.Child("purchasedObj", item.gameObject);
+			if (item.isGunPack)
+			{
+				item.purchasedObj.AddComponent<UILabel>();
+			}
+			shop.packageItems[i] = item;
+		}
+		SceneBuilder.Child("offerwall", shop.offerwallObj).AddComponent<MenuShopItemOfferwall>();
+		SceneBuilder.Child("pack", menu.mTopbar.gameObject).AddComponent<MenuTopbarPack>();
+		SceneBuilder.Child("mFailedSales", root).AddComponent<MenuFailedSales>();
+	}
+
+	private static MenuShopItemCommon ShopItem(GameObject tab, string name, int type, int index, int count, int gemIndex)
+	{
+		MenuShopItemCommon item = SceneBuilder.Child(name + index, tab).AddComponent<MenuShopItemCommon>();
+		SceneBuilder.Child("CostLabel", item.gameObject).AddComponent<UILabel>();
+		item.type = type;
+		item.index = index;
+		item.count = count;
+		item.isGemPack = gemIndex >= 0;
+		item.gemIndex = gemIndex;
+		item.addObj = SceneBuilder.Child("addObj", item.gameObject);
+		item.descLabel = SceneBuilder.Child("descLabel", item.addObj).AddComponent<UILabel>();
+		item.addLabel = SceneBuilder.Child("addLabel", item.addObj).AddComponent<UILabel>();
+		item.infoLabel = SceneBuilder.Child("infoLabel", item.addObj).AddComponent<UILabel>();
+		return item;
 	}
 }

@@ -192,6 +192,7 @@ public static class Program
         menuLoader.SetActive(false);
         splash.menuLoader = menuLoader.AddComponent<MenuLoader>();
 
+        SplashServices.Make();
         audio.SetActive(true);
         root.SetActive(true);
         return splash;

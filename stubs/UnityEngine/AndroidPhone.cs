@@ -49,6 +49,8 @@ namespace UnityEngine
                         listener.Invoke("onActivityResult", new object[] { args[1], 0, null });
                     }
                     return null;
+                case "com.unity3d.player.UnityPlayerActivity.getPackageName":
+                    return "com.example.game";
                 case "com.lantevan.zf3d.util.UUID.getMyUUID":
                     return DeviceId();
                 case "com.lantevan.zf3d.util.InstallUtil.IsInstalled":
