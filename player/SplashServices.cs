@@ -9,8 +9,8 @@ public static class SplashServices
 	// names the four weapon packages' contents in MenuPackageSales, the others are the scene's choice).
 	public static readonly string[] PackageRewards =
 	{
-		"ak47,1;gold,20;cash,2500;silver,15", "gold,40;cash,10000;grenade,5", "gold,60;cash,15000;bloodbox,5",
-		"gold,100;cash,25000;silver,50", "gold,150;cash,40000;ammobox,5", "awp,1;gold,100;cash,30000",
+		"ak47,1;gold,20;cash,2500;silver,15", "gold,40;cash,10000;boxcopper,1", "gold,60;cash,15000;boxsilver,1",
+		"gold,100;cash,25000;silver,50", "gold,150;cash,40000;boxgold,1", "awp,1;gold,100;cash,30000",
 		"m4,1;gold,50;cash,20000;silver,100", "aug,1;gold,100;cash,80000", "m249,1;gold,800;cash,100000",
 	};
 

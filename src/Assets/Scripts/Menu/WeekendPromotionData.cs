@@ -6,7 +6,11 @@ public class WeekendPromotionData
 	// seconds left of this weekend's promotion, or -1 outside it
 	public static int RemainSeconds ()
 	{
-		DateTime now = DateTime.Now;
+		return RemainSeconds (DateTime.Now);
+	}
+
+	public static int RemainSeconds (DateTime now)
+	{
 		if (now.DayOfWeek != DayOfWeek.Saturday && now.DayOfWeek != DayOfWeek.Sunday)
 			return -1;
 		DateTime end = now.Date.AddDays (now.DayOfWeek == DayOfWeek.Saturday ? 2 : 1);
