@@ -44,6 +44,7 @@ public static class MenuLevel
 		SceneBuilder.Sample<MenuArsenalItemTab>(bars.bArsenalItem.itemSampleTrans);
 		SceneBuilder.Sample<MenuBottomUpgradeWeaponTab>(bars.bUpgradeWeapon.gunSampleTrans);
 		SceneBuilder.Sample<MenuMissionActRewardItem>(box.mReward.itemSampleTrans);
+		Missions(menu);
 		scene.Wire();
 
 		// Tweens wait for the code to play them; pages fade in 0.15 s (MenuUpgrade opens a 0.2 s sale during its own).
@@ -133,5 +134,40 @@ public static class MenuLevel
 			}
 		}
 		scene.Finish();
+	}
+
+	// The missions screen: a mark a map (and its activity), the difficulty's stars, the activity's boards, and the
+	// daily tasks with their places in Profile.dailyRewardState and their rewards (coins, gems). A reward button
+	// stands on the object that shows when the reward can be taken.
+	private static void Missions(Menu menu)
+	{
+		MenuMission mission = menu.mMission;
+		SceneBuilder.Fill(mission.indexBar, "sprites", ProfileStgData.totalBlock);
+		SceneBuilder.Fill(mission.indexBar, "actSprites", ProfileStgData.totalBlock);
+		SceneBuilder.Fill(mission.diffStars, "sprites", 5);
+		SceneBuilder.Sample<MenuMissionActLeaderBoarderItem>(mission.missionAct.missionLeaderBoard.itemSampleTrans);
+		SceneBuilder.Sample<MenuMissionActRankItem>(mission.missionAct.missionRankReward.itemSampleTrans);
+		SceneBuilder.Fill(mission.missionAct.missionMilestone, "rewardItems", 4);
+		SceneBuilder.Fill(mission.missionAct.missionLeaderBoardPrev, "rewardItems", 4);
+		MenuMissionActMilestone milestone = mission.missionAct.missionMilestone;
+		milestone.transform.Find("RewardClick").parent = milestone.rewardBtnObj.transform;
+
+		MenuDailyTask daily = menu.mDailyTask;
+		MenuDailyTaskItem[] tasks = { daily.offerwallTask, daily.videoTask, daily.energyTask, daily.kill1Task, daily.kill2Task,
+			daily.kill3Task, daily.headshot1Task, daily.headshot2Task, daily.headshot3Task, daily.videoTask2 };
+		int[] golds = { 0, 0, 500, 300, 800, 2000, 300, 800, 2000, 0 };
+		int[] gems = { 5, 2, 0, 0, 0, 3, 0, 0, 3, 5 };
+		for (int i = 0; i < tasks.Length; i++)
+		{
+			tasks[i].index = i;
+			tasks[i].goldReward = golds[i];
+			tasks[i].gemReward = gems[i];
+			tasks[i].transform.Find("RewardClick").parent = tasks[i].rewardObj.transform;
+			if (i >= 2 && i <= 8)
+			{
+				UnityEngine.Object.DestroyImmediate(tasks[i].goObj);
+				tasks[i].goObj = null;
+			}
+		}
 	}
 }

@@ -67,6 +67,11 @@ public class Menu : MonoBehaviour
 			AudioManager.INSTANCE.PlayBG("BG/menu");
 		}
 		mCameraController.ShowCameraScene();
+		if (MenuMission.isStageStarted)
+		{
+			mMission.ShowAfterStage();
+			return;
+		}
 		mMain.Show();
 		mBottomBar.bMain.Show();
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The missions screen (Menu.mMission): the story missions of a map (block), one kind at a time, or the sniper
 // missions (DLC). Starting one spends its energy, sets up GameStgLoader and the guns, and loads the game level
-// through the overlay. It also fits the gun upgrades whose time is over, and opens the activity, the daily
+// through the overlay (after the bundles it needs are downloaded). The menu after the stage comes back to it. It also fits the gun upgrades whose time is over, and opens the activity, the daily
 // tasks and the daily reward.
 public class MenuMission : MenuAbs
 {
@@ -30,12 +30,18 @@ public class MenuMission : MenuAbs
 	public MenuMissionAct missionAct;
 	public MenuDailyReward dailyReward;
 	public MenuOverlay overlay;
+	public MenuFailedTips failedTips;
+	public UILabel downloadLabel;
+
+	// a stage started from here: the menu that follows it comes back to this screen
+	public static bool isStageStarted;
 
 	[HideInInspector]
 	public MissionInfo missionInfo;
 
 	private bool isDlc;
 	private float timer;
+	private MenuMissionBundleLoader bundleLoader;
 
 	public override int TAG {
 		get { return MTag; }
@@ -77,6 +83,18 @@ public class MenuMission : MenuAbs
 		panelTweener.eventReceiver = gameObject;
 		panelTweener.callWhenFinished = "HideEnd";
 		panelTweener.Play (true);
+	}
+
+	// back from a stage: the screen, and after a lost one the tips (else the sales, when they may show)
+	public void ShowAfterStage ()
+	{
+		isStageStarted = false;
+		isDlc = GameStgLoader.missionName == CMissionName.Sniper;
+		Show ();
+		if (!Constants.IsMissionComplete && MenuFailedTips.canShow)
+			failedTips.Show ();
+		else
+			Menu.INSTANCE.mGoldSales.Show ();
 	}
 
 	public void ShowEnd ()
@@ -173,6 +191,40 @@ public class MenuMission : MenuAbs
 		AudioManager.INSTANCE.Play ("UI/tab");
 	}
 
+	public void PrevIndexClick ()
+	{
+		ChangeIndex (-1);
+	}
+
+	public void NextIndexClick ()
+	{
+		ChangeIndex (1);
+	}
+
+	// the missions of the kind played so far and the next one
+	private void ChangeIndex (int add)
+	{
+		CMissionName kind = missionInfo.missionName;
+		ProfileStgData stgData = ProfileStgData.GetStgData (missionInfo.mapIndex);
+		int index = missionInfo.missionIndex + add;
+		if (index >= 0 && index <= stgData.GetIndex (kind) && index < StgDataMapResource.INSTANCE ().MissionLength (missionInfo.mapIndex, kind)) {
+			if (kind == CMissionName.MainLine)
+				stgData.selectedMainMissionIndex = index;
+			else if (kind == CMissionName.MoneyEasy)
+				stgData.selectedMoneyEasyMissionIndex = index;
+			else if (kind == CMissionName.ACTIVITY)
+				stgData.selectedMoneyHardMissionIndex = index;
+			else if (kind == CMissionName.Boss)
+				stgData.selectedBossMissionIndex = index;
+			else if (kind == CMissionName.WeaponLearn)
+				stgData.selectedWeaponLearnMissionIndex = index;
+			else
+				ProfileStgData.selectedSniperMissionIndex = index;
+		}
+		Refresh ();
+		AudioManager.INSTANCE.Play ("UI/tab");
+	}
+
 	public void StartClick ()
 	{
 		AudioManager.INSTANCE.Play ("UI/button1");
@@ -186,7 +238,42 @@ public class MenuMission : MenuAbs
 			MessageBox.INSTANCE.Show (MessageBox.TAG_NOT_EQUIP_RIGHT, 0, 0, 0);
 			return;
 		}
+		if (bundleLoader != null)
+			return;
+		// the stage's bundles (the sniper maps' are not in the game) and the guns', downloaded before the stage loads
+		bundleLoader = MenuMissionBundleLoader.GetLoader (missionInfo.missionName == CMissionName.Sniper ? ProfileStgData.sniperBunldeString : "_StgDatas_" + missionInfo.mapIndex);
+		if (!bundleLoader.shouldDownload) {
+			DownloadEnd (bundleLoader);
+			return;
+		}
+		Menu.SetTouchable (false);
+		bundleLoader.downloadRoutineDelegate = DownloadRoutine;
+		bundleLoader.downloadEndDelegate = DownloadEnd;
+		bundleLoader.downloadFailedDelegate = DownloadFailed;
+		bundleLoader.Download ();
+	}
+
+	private void DownloadRoutine (MenuMissionBundleLoader loader, float progress)
+	{
+		downloadLabel.text = Mathf.RoundToInt (progress * 100f) + "%";
+	}
+
+	private void DownloadEnd (MenuMissionBundleLoader loader)
+	{
+		loader.ReleaseAndDestroy ();
+		bundleLoader = null;
+		downloadLabel.text = string.Empty;
 		StartGame ();
+	}
+
+	private void DownloadFailed (MenuMissionBundleLoader loader)
+	{
+		Debug.Log ("Download failed: " + loader.failedError);
+		loader.ReleaseAndDestroy ();
+		bundleLoader = null;
+		downloadLabel.text = string.Empty;
+		Menu.SetTouchable (true);
+		Toast.Show ("دانلود شکست خورد", 3f);
 	}
 
 	// a sniper mission is played with a sniper rifle, the others with any gun
@@ -205,6 +292,9 @@ public class MenuMission : MenuAbs
 		GameWeaponController.gun2Name = Profile.Gun2Name;
 		GameWeaponController.isGun1Right = IsGunRight (Profile.Gun1Name);
 		GameWeaponController.isGun2Right = IsGunRight (Profile.Gun2Name);
+		GameWeaponController.dmgReduce = 1f;
+		GameWeaponController.gun1Reduce = 1f;
+		isStageStarted = true;
 
 		// a full energy bar starts recovering from now
 		if (Profile.Energy >= Profile.EnergyMax)
@@ -243,8 +333,7 @@ public class MenuMission : MenuAbs
 				continue;
 			ProfileGunData data = ProfileGunData.GetGunData (guns [g]);
 			for (int i = 0; i < data.levels.Length; i++) {
-				GunAccessory up = GunDataResources.GetGun (guns [g]).GetFromMenu (data.levels [i] + 1, i);
-				if (data.IsUpgrading (i) && data.UpgradePastSeconds (i) >= up.upgradeTime) {
+				if (data.IsUpgrading (i) && data.UpgradePastSeconds (i) >= GunDataResources.GetGun (guns [g]).GetFromMenu (data.levels [i] + 1, i).upgradeTime) {
 					MessageBox.INSTANCE.ShowWithMsg (MessageBox.TAG_UPGRADE_GUN_END, 0, 0, i, guns [g]);
 					return;
 				}
