@@ -1,5 +1,5 @@
 // The start: does the Unity player's part for the game's first scene. It makes the splash scene's objects
-// (GameSplash and what its fields point at, and the AudioManager), then runs frames until the splash is gone; or,
+// (GameSplash and what its fields point at, the AudioManager and the video controllers), then runs frames until the splash is gone; or,
 // given an input file, plays its lines: the stand-in for the touchscreen and the look at it.
 using System;
 using System.Globalization;
@@ -171,6 +171,10 @@ public static class Program
         GameObject audio = new GameObject("AudioManager");
         audio.SetActive(false);
         audio.AddComponent<AudioManager>();
+
+        // the phone's reward videos, kept from scene to scene
+        new GameObject("VungleController").AddComponent<VungleController>();
+        new GameObject("VideoController").AddComponent<VideoController>();
 
         GameObject root = new GameObject("GameSplash");
         root.SetActive(false);
