@@ -62,12 +62,17 @@ public class MissionTests : World
 
     private static string Output(params string[] lines)
     {
+        return Output(() => Play(lines));
+    }
+
+    private static string Output(Action act)
+    {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            Play(lines);
+            act();
         }
         finally
         {
@@ -121,10 +126,7 @@ public class MissionTests : World
     // The stage started from the screen, loaded with the hero's guns, then won or lost; back on the menu's screen.
     private static string PlayStage(Action start, bool win)
     {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
+        return Output(() =>
         {
             start();
             RunUntil(() => UnityEngine.Object.FindObjectOfType<LogicRoot>() != null && HeroController.INSTANCE.weaponController.isLoadEnd, 10f);
@@ -138,12 +140,7 @@ public class MissionTests : World
             }
             RunUntil(() => Application.loadedLevelName == "Menu", 5f);
             Play("wait 0.5");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
+        });
     }
 
     private static string Example(string name)

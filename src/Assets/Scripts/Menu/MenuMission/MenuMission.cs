@@ -1,9 +1,9 @@
 using UnityEngine;
 
 // The missions screen (Menu.mMission): the story missions of a map (block), one kind at a time, or the sniper
-// missions (DLC). Starting one spends its energy, sets up GameStgLoader and the guns, and loads the game level
-// through the overlay (after the bundles it needs are downloaded). The menu after the stage comes back to it. It also fits the gun upgrades whose time is over, and opens the activity, the daily
-// tasks and the daily reward.
+// missions (DLC). Starting one downloads the bundles it needs, spends its energy, sets up GameStgLoader and the
+// guns, and loads the game level through the overlay; the menu after the stage comes back here. It also fits the
+// gun upgrades whose time is over, and opens the activity, the daily tasks and the daily reward.
 public class MenuMission : MenuAbs
 {
 	public const int MTag = 12;

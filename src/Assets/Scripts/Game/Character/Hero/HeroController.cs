@@ -115,7 +115,7 @@ public class HeroController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The kills go to the profile's counts and the daily tasks'; a won stage also gives its reward, moves the mission on and counts a
+	/// The kills go to the profile's counts; a won stage also gives its reward, moves the mission on and counts a
 	/// mission without a blow. After endDelay (real time) the menu level loads. Constants.isTutorial stays as it is:
 	/// the menu that follows the tutorial stage plays its own part of the tutorial, and the next start is no more one.
 	/// </summary>
