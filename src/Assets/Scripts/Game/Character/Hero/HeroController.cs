@@ -140,6 +140,9 @@ public class HeroController : MonoBehaviour
 		Profile.killCount += StgZombieBornDealer.normalKillCount + StgZombieBornDealer.specialKillCount;
 		Profile.specialKillCount += StgZombieBornDealer.specialKillCount;
 		Profile.headshotCount += StgZombieBornDealer.normalHeadshotCount + StgZombieBornDealer.specialHeadshotCount;
+		Profile.dailyCount += StgZombieBornDealer.normalKillCount + StgZombieBornDealer.specialKillCount;
+		Profile.dailyHeadshot += StgZombieBornDealer.normalHeadshotCount + StgZombieBornDealer.specialHeadshotCount;
+		Profile.UpdateDailyTask();
 		if (isWin)
 		{
 			CMissionName mission = GameStgLoader.missionName;
