@@ -38,6 +38,7 @@ namespace UnityEngine
             pendingLevelOps.Clear();
             fixedTimeLeft = 0f;
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             Resources.Reset();
             PlayerPrefs.Reload();

@@ -1,11 +1,16 @@
-// Stand-in for Unity's Random: the global random source, backed by System.Random.
+// Stand-in for Unity's Random: the global random source, backed by System.Random, seeded alike in each fresh world (EngineLoop.Reset) so that runs play the same each time.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_Rng = new System.Random();
+        private static System.Random s_Rng = new System.Random(0);
+
+        internal static void Reset()
+        {
+            s_Rng = new System.Random(0);
+        }
 
         // Uniform in [0, 1], both ends included.
         public static float value

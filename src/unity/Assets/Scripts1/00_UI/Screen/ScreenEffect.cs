@@ -558,6 +558,7 @@ namespace C_SCREEN_EFFECT{
 			if(effectList.Contains(push)){
 				return;
 			}
+			Debug.Log("Screen effect push "+push);
 
 
 
@@ -607,6 +608,7 @@ namespace C_SCREEN_EFFECT{
 				_stackPush = false;
 				effectList.Remove(pop);
 				int size = effectList.Count;
+				Debug.Log("Screen effect pop "+pop+", back to "+PeekEffect);
 				if(size > 0 ){
 					ChangeEffect(effectList[size-1],currentExitTime,nextEnterTimeScale);
 				}
