@@ -120,7 +120,7 @@ public static class Program
         return target;
     }
 
-    // Prints the active objects under PATH (every scene root without one), each label's text, sprite and fill.
+    // Prints the active objects under PATH (every scene root without one), each label's text, sprite and fill, and alpha.
     private static void Show(string path)
     {
         StringBuilder text = new StringBuilder();
@@ -151,7 +151,7 @@ public static class Program
         UILabel label = t.GetComponent<UILabel>();
         if (label != null)
         {
-            text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+            text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"').Append(label.alpha < 1f ? " alpha " + label.alpha.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty);
         }
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null)

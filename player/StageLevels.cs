@@ -1,7 +1,7 @@
 // The scene's part of the stage levels: `_gameLoader` (the mission's loading screen: GameLoader with its widgets and the
 // stage's loader) and the map level `GameLoader.targetScene` (what a stage needs there that no code instantiates:
-// the ground on layer Scene, a light, the screen effect with its materials and curves, and the HUD).
-using System.Collections.Generic;
+// the ground on layer Scene, a light, the curves and the screen effect with its air-effect prefabs and blooms, and the
+// HUD; the screen effect's materials are given here).
 using System.Reflection;
 using C_SCREEN_EFFECT;
 using UnityEngine;
@@ -24,12 +24,7 @@ public static class StageLevels
 	{
 		LevelBuilders.Instantiate("Levels/" + GameLoader.targetScene);
 		LevelBuilders.Instantiate("Levels/GameMenu");
-		GameObject screen = new GameObject("ScreenEffect");
-		screen.SetActive(false);
-		screen.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Screen/mesh"));
-		screen.AddComponent<MeshFilter>();
-		ScreenEffect effect = screen.AddComponent<ScreenEffect>();
-		effect.includeCams = new List<Camera>();
+		ScreenEffect effect = ScreenEffect.INSTANCE;
 		foreach (FieldInfo f in typeof(ScreenEffect).GetFields())
 		{
 			if (f.FieldType == typeof(Material))
@@ -37,6 +32,5 @@ public static class StageLevels
 				f.SetValue(effect, new Material(Shader.Find("Screen/" + f.Name)));
 			}
 		}
-		screen.SetActive(true);
 	}
 }
