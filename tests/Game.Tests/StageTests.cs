@@ -7,7 +7,7 @@ using Xunit;
 public class StageTests : World
 {
     // The player on this test's prefs folder, playing the README's example file (none: the start alone).
-    private string RunPlayer(string example)
+    internal static string RunPlayer(string dataPath, string example)
     {
         string args = "\"" + typeof(Program).Assembly.Location + "\"";
         if (example != null)
@@ -35,7 +35,7 @@ public class StageTests : World
     [Fact]
     public void FirstStartAimingAndFiringWinsTheTutorialSavesTheRewardAndTheNextStartGoesToTheMenu()
     {
-        string output = RunPlayer("tutorial-won.txt");
+        string output = RunPlayer(dataPath, "tutorial-won.txt");
         Assert.Contains("Zombie wave: 2 of type 0", output);
         Assert.Contains("Zombie wave: 3 of type 0", output);
         Assert.Equal(5, Regex.Matches(output, "Zombie killed: walker").Count);
@@ -43,7 +43,7 @@ public class StageTests : World
         Assert.Contains("Mission completed\nReward 300 saved", output);
         Assert.EndsWith("Loaded level Menu\n", output);
 
-        string next = RunPlayer(null);
+        string next = RunPlayer(dataPath, null);
         Assert.DoesNotContain("Stage data", next);
         Assert.Contains("Splash gone after", next);
         Assert.Contains("level Menu", next);
@@ -52,7 +52,7 @@ public class StageTests : World
     [Fact]
     public void FirstStartNeverFiringLetsTheZombiesKillTheHeroAndLosesTheTutorial()
     {
-        string output = RunPlayer("tutorial-lost.txt");
+        string output = RunPlayer(dataPath, "tutorial-lost.txt");
         Assert.Contains("Zombie born: walker (2/2)", output);
         Assert.DoesNotContain("Zombie killed", output);
         Assert.Contains("Hero hit: hp 0\nMission failed\n", output);
@@ -62,7 +62,7 @@ public class StageTests : World
 
     // The tutorial stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level (GameLoader and
     // the stage's loader), the map level, the hero with the M629 and the stage.
-    private static LogicRoot LoadTutorial()
+    internal static LogicRoot LoadTutorial()
     {
         new GameObject("AudioManager").AddComponent<AudioManager>();
         Constants.isTutorial = false;
@@ -86,7 +86,7 @@ public class StageTests : World
         return root;
     }
 
-    private static void RunUntil(System.Func<bool> done, float seconds)
+    internal static void RunUntil(System.Func<bool> done, float seconds)
     {
         float end = Time.realtimeSinceStartup + seconds;
         while (!done() && Time.realtimeSinceStartup < end)
