@@ -247,4 +247,24 @@ public class EffectTests : World
         Assert.True(Screen.gameObject.activeSelf);
         Assert.Same(Screen.tmpRenderTexture, scene.targetTexture);
     }
+
+    // Town_00_02 starts with the hero's rush 15 m ahead (HeroSpecialMoveNode).
+    [Fact]
+    public void TheHerosRushPushesTheRunEffectAndItsAirWhichRiseInAFifthOfASecondAndPopsBackWhenTheHeroArrives()
+    {
+        StageTests.LoadTutorial("Town_00_02");
+        StageTests.RunUntil(() => Screen.PeekEffect == CEffect.HeroRun, 1f);
+        Wait(0.1f);
+        Assert.InRange(Screen.heroRunMat.GetFloat("_Amp"), 0.2f, 0.6f);
+        Wait(0.15f);
+        Assert.Equal(0.8f, Screen.heroRunMat.GetFloat("_Amp"), 4);
+        Assert.Equal(1f, Screen.heroRunMat.GetFloat("_Color"), 4);
+        Assert.True(GameObject.Find("HeroRunAir(Clone)").activeInHierarchy);
+
+        string log = Log(() => StageTests.RunUntil(() => Screen.currentEffect.type == CEffect.NoEffect, 2f));
+        Assert.Equal("pop HeroRun, back to NoEffect", Effects(log));
+        Assert.Equal(15f, HeroController.INSTANCE.transform.position.z, 4);
+        Assert.Equal(0f, Screen.heroRunMat.GetFloat("_Amp"));
+        Assert.Null(GameObject.Find("HeroRunAir(Clone)"));
+    }
 }

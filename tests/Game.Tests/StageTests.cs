@@ -62,14 +62,14 @@ public class StageTests : World
 
     // The tutorial stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level (GameLoader and
     // the stage's loader), the map level, the hero with the M629 and the stage.
-    internal static LogicRoot LoadTutorial()
+    internal static LogicRoot LoadTutorial(string stage = "Town_00_00")
     {
         new GameObject("AudioManager").AddComponent<AudioManager>();
         Constants.isTutorial = false;
         StageLevels.Register();
         GameStgLoader.missionName = CMissionName.MainLine;
         GameStgLoader.mapIndex = 0;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = "Town_00_00" };
+        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
         GameStgLoader.baseReward = 300;
         GameWeaponController.gun1Name = "M629";
         GameWeaponController.gun2Name = string.Empty;
