@@ -66,7 +66,7 @@ public class EffectTests : World
 
     // The test screen as its scene holds it, in a stage: the effect chosen in the inspector is its own TEST effect.
     [Fact]
-    public void TheEffectTestScreensStartPlaysItsEffectWhichPopsItselfAndNextAndPreChangeTheEffectShown()
+    public void TheEffectTestScreensStartPlaysItsEffectWhichPopsItselfAndNextAndPreShowEveryOtherEffectInTurn()
     {
         StageTests.LoadTutorial();
         new GameObject("ScreenGUI").AddComponent<ScreenGUIScript>().changedEffect = CEffect.TEST;
@@ -83,12 +83,21 @@ public class EffectTests : World
         Assert.Equal(0f, Screen.testMat.GetFloat("_Amp"));
         Assert.Contains("Label (10, 210, 200, 40) NoEffect:35", GUI.drawn);
 
-        Program.Execute("touch 110 440");
-        Wait(1f);
-        Assert.Equal(CEffect.LookAnother, Screen.currentEffect.type);
-        Program.Execute("touch 320 440");
-        Wait(1f);
-        Assert.Equal(CEffect.NoEffect, Screen.currentEffect.type);
+        // Next goes through every effect (each taking over in 1 s) and back to NoEffect; the stage's walkers may not end it.
+        HeroController.INSTANCE.hp = 1000f;
+        log = Log(() =>
+        {
+            for (int i = 0; i < ScreenEffect.EffectNum; i++)
+            {
+                Program.Execute("touch 110 440");
+                Wait(1f);
+                Assert.Equal((CEffect)i, Screen.currentEffect.type);
+            }
+            Program.Execute("touch 320 440");
+            Wait(1f);
+        });
+        Assert.DoesNotContain("Exception", log);
+        Assert.Equal(CEffect.DumpicateNoEffect, Screen.currentEffect.type);
     }
 
     private static T Box<T>(string behaviour) where T : GameItemInteractive
