@@ -22,6 +22,55 @@ public static class MenuLevel
 		{ typeof(TweenUIPanel), typeof(UIPanel) }, { typeof(TweenDragPanel), typeof(UIPanel) },
 	};
 
+	// The upgrade bar's accessory tabs, in GunAccessType order, as their sprites name them.
+	private static readonly string[] Accessories = { "stock", "muzzle", "bullet", "body", "scope", "clip" };
+
+	// What the arsenal and upgrade screens' scene sets beyond the wiring: each accessory tab's index and sprites, each
+	// texture button's level.
+	private static void AddArsenal(Menu menu)
+	{
+		MenuUpgradeTab[] tabs = menu.mBottomBar.bUpgrade.upgradeTabs;
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			tabs[i].index = i;
+			tabs[i].uncheckedName = "menu_" + Accessories[i] + "_up";
+			tabs[i].checkedName = "menu_" + Accessories[i] + "_down";
+		}
+		MenuUpgradeInfos upgrade = menu.mUpgrade.weaponInfos;
+		for (int i = 0; i < upgrade.textureButtons.Length; i++)
+		{
+			upgrade.textureButtons[i].textureLevel = i + 1;
+		}
+
+		// the labels and buttons that show or hide with their button
+		MenuArsenalWeaponInfos weapon = menu.mArsenalWeapon.weaponInfos;
+		Under(weapon.cashButtonObj, "cashLabel", "cashIconTrans", "cashSprite", "CashBuyClick");
+		Under(weapon.goldButtonObj, "goldLabel", "goldIconTrans", "GoldBuyClick");
+		Under(weapon.equipButtonObj, "EquipClick");
+		Under(weapon.upgradeButtonObj, "UpgradeClick");
+		Under(upgrade.cashButtonObj, "cashLabel", "cashIconTrans", "cashSprite", "timeLabel", "CashUpgradeClick");
+		Under(upgrade.goldButtonObj, "goldLabel", "goldIconTrans", "GoldUpgradeClick");
+		Under(upgrade.finishNowButtonObj, "finishCostLabel", "finshiGoldIconTrans", "remainTimeLabel", "FinishClick");
+		Under(upgrade.equipArrivedButtonObj, "EquipArrivedClick");
+		Under(upgrade.equipButtonObj, "EquipClick");
+		Under(upgrade.nextButtonObj, "NextClick");
+		MenuArsenalItem item = menu.mArsenalItem;
+		Under(item.buyBtnObj, "costLabel", "goldIconTrans", "BuyClick");
+		Under(item.equipBtnObj, "EquipClick");
+		Under(item.useBtnObj, "UseClick");
+		MenuArsenalFeature feature = menu.mArsenal.arsenalFeature;
+		Under(feature.rootObj, "nameLabel", "priceLabel", "cutoffLabel", "BuyClick");
+	}
+
+	// Moves the button's siblings of these names under it.
+	private static void Under(GameObject button, params string[] names)
+	{
+		foreach (string name in names)
+		{
+			button.transform.parent.Find(name).parent = button.transform;
+		}
+	}
+
 	public static void Build()
 	{
 		SceneBuilder scene = new SceneBuilder();
@@ -38,7 +87,7 @@ public static class MenuLevel
 		SceneBuilder.Fill(bars.bUpgrade, "upgradeTabs", 6);
 		SceneBuilder.Fill(bars.bWeaponTypeBar, "tabs", 4);
 		SceneBuilder.Fill(menu.mUpgrade.weaponInfos, "textureButtons", 3);
-		SceneBuilder.Fill(menu.mUpgrade.weaponInfos.upgradeStars, "sprites", 5);
+		SceneBuilder.Fill(menu.mUpgrade.weaponInfos.upgradeStars, "sprites", 6);
 		SceneBuilder.Fill(menu.mMission.dailyReward, "items", 7);
 		SceneBuilder.Sample<MenuArsenalWeaponTab>(bars.bArsenalWeapon.gunSampleTrans);
 		SceneBuilder.Sample<MenuArsenalItemTab>(bars.bArsenalItem.itemSampleTrans);
@@ -93,6 +142,7 @@ public static class MenuLevel
 			cam.AddComponent<Camera>();
 			cam.SetActive(false);
 		}
+		AddArsenal(menu);
 
 		MenuSetttings settings = menu.mSettings;
 		settings.sensitiveSlider.startX = -100f;

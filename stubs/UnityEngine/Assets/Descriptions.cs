@@ -170,6 +170,11 @@ namespace UnityEngine
             {
                 return t.IsValueType ? Activator.CreateInstance(t) : null;
             }
+            if (t == typeof(Material) && v.ValueKind == JsonValueKind.Object)
+            {
+                // a material of the prefab's own: its shader, by name
+                return new Material(Shader.Find(v.GetProperty("shader").GetString()));
+            }
             if (typeof(Object).IsAssignableFrom(t))
             {
                 return Reference(v.GetString(), t, root);
