@@ -60,6 +60,11 @@ public static class MenuLevel
 		Under(item.useBtnObj, "UseClick");
 		MenuArsenalFeature feature = menu.mArsenal.arsenalFeature;
 		Under(feature.rootObj, "nameLabel", "priceLabel", "cutoffLabel", "BuyClick");
+
+		// the coins that fly to the upgrade's price when a timed upgrade starts; the weapon tab's selected background
+		SceneBuilder.Sample<GoldBoomEffectItemTrace>(menu.goldEffect.tsampleTrans);
+		SceneBuilder.Sample<GoldBoomEffectItemTrace>(menu.goldEffect.tssampleTrans);
+		menu.mBottomBar.bUpgradeWeapon.gunSampleTrans.GetComponent<MenuBottomUpgradeWeaponTab>().bgSelectedSprite.SetActive(false);
 	}
 
 	// Moves the button's siblings of these names under it.

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,13 +10,10 @@ public class ArsenalTests : World
 	private const string Upgrade = "Menu/mUpgrade/weaponInfos/";
 	private const string Box = "Menu/MessageBox/rootObj/";
 
-	// The statics a new run of the program starts from, as far as the profile holds them.
+	// The statics a new run of the program starts from, as far as a start and these tests read them.
 	private static void NewRun()
 	{
-		foreach (Type type in new[] { typeof(Profile), typeof(ProfileGunData), typeof(ProfileItemConfigs) })
-		{
-			type.TypeInitializer.Invoke(null, null);
-		}
+		typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Constants.isTutorial = false;
 		MenuWeaponLoader.ClearLoaders();
 	}
@@ -24,6 +22,10 @@ public class ArsenalTests : World
 	private static void SecondStart(int cash, int gold, params string[] owned)
 	{
 		NewRun();
+		ProfileGunData.gunDatas.Clear();
+		ProfileItemConfigs.itemDataList.ForEach(item => item.count = 0);
+		Profile.Gun1Name = "M629";
+		Profile.Gun2Name = Profile.Item1Name = Profile.Item2Name = string.Empty;
 		Profile.LoadAll();
 		Profile.Cash = cash;
 		Profile.Gold = gold;
@@ -79,7 +81,7 @@ public class ArsenalTests : World
 		OpenArsenal("PistolClick");
 		Step(index);
 		Assert.Equal(gun, Text(Weapon + "titleLabel"));
-		Play("click " + Weapon + "UpgradeClick", "wait 1");
+		Play("click " + Weapon + "upgradeButtonObj/UpgradeClick", "wait 1");
 		Assert.Equal(MenuUpgrade.MTag, Menu.INSTANCE.currentMenuTag);
 	}
 
@@ -119,5 +121,176 @@ public class ArsenalTests : World
 		Play("click Menu/mBottomBar/bWeaponTypeBar/tabs3/Click", "wait 1");
 		Assert.Equal("LEEENFIELD", Text(Weapon + "titleLabel"));
 		Assert.Equal("menu_icon_silver", GameObject.Find(Weapon + "cashButtonObj/cashSprite").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void BuyingAWeaponWithEnoughGoldTakesTheGoldAndTheGunIsOwnedOnTheNextStart()
+	{
+		SecondStart(800, 100);
+		OpenArsenal("AssaultRifleClick");
+		Step(4);
+		Play("click " + Weapon + "goldButtonObj/GoldBuyClick", "wait 0.5", "click " + Box + "mConfirm/OKClick", "wait 0.5");
+		Assert.Equal(40, Profile.Gold);
+		Assert.True(ProfileGunData.GetGunData("HK416").isOwned);
+		Assert.True(Shown(Box + "mEquipGun"));
+		Assert.True(Shown(Weapon + "equipButtonObj"));
+		Assert.Equal("40", Text("Menu/mTopbar/goldTweener"));
+		Assert.Equal("1/9", Text("Menu/mBottomBar/bWeaponTypeBar/tabs1/ownLabel"));
+		Play("click " + Box + "mEquipGun/CancelClick", "wait 0.5");
+		Assert.Equal("M629", Profile.Gun1Name);
+		PlayerPrefs.Save();
+
+		NextStart();
+		Assert.True(ProfileGunData.GetGunData("HK416").isOwned);
+		Assert.False(ProfileGunData.GetGunData("SCAR").isOwned);
+		Assert.Equal(40, Profile.Gold);
+	}
+
+	[Fact]
+	public void AWeaponWithoutEnoughMoneyIsRefusedLeavingTheProfileAndItsYesOpensTheShop()
+	{
+		SecondStart(800, 59);
+		OpenArsenal("AssaultRifleClick");
+		Step(4);
+		Play("click " + Weapon + "goldButtonObj/GoldBuyClick", "wait 0.5");
+		Assert.True(Shown(Box + "mConfirm"));
+		Play("click " + Box + "mConfirm/CancelClick", "wait 0.5");
+		Assert.Equal(59, Profile.Gold);
+		Assert.False(ProfileGunData.GetGunData("HK416").isOwned);
+
+		Step(1);
+		Play("click " + Weapon + "cashButtonObj/CashBuyClick", "wait 0.5", "click " + Box + "mConfirm/OKClick", "wait 0.5");
+		Assert.Equal(800, Profile.Cash);
+		Assert.False(ProfileGunData.GetGunData("AK47").isOwned);
+		Assert.Equal(MenuShop.MTag, Menu.INSTANCE.currentMenuTag);
+	}
+
+	[Fact]
+	public void AnOwnedWeaponIsEquippedIntoEitherSlotAndAnOwnedItemIntoTheFirst()
+	{
+		SecondStart(800, 0, "M1911");
+		ProfileItemConfigs.GetItemData("grenade").count = 1;
+		OpenArsenal("PistolClick");
+		Step(1);
+		Play("click " + Weapon + "equipButtonObj/EquipClick", "wait 0.5", "click " + Box + "mEquipGun/Gun2Click", "wait 0.5");
+		Assert.Equal("M629", Profile.Gun1Name);
+		Assert.Equal("M1911", Profile.Gun2Name);
+		Assert.True(Shown(Weapon + "equipedLabelObj"));
+		Assert.Equal("menu_icon_equiped", GameObject.Find("Menu/mBottomBar/bArsenalWeapon/gunGrid/11/iconSprite").GetComponent<UISprite>().spriteName);
+
+		// into the other slot: the guns swap
+		Menu.INSTANCE.mArsenalWeapon.EquipWeaponClick();
+		Play("wait 0.5", "click " + Box + "mEquipGun/Gun1Click", "wait 0.5");
+		Assert.Equal("M1911", Profile.Gun1Name);
+		Assert.Equal("M629", Profile.Gun2Name);
+
+		Play("click Menu/mArsenalWeapon/BackClick", "wait 0.5", "click Menu/mArsenal/ItemClick", "wait 0.5",
+			"click Menu/mBottomBar/bArsenalItem/itemGrid/16", "wait 1");
+		Assert.Equal("GRENADE", Text("Menu/mArsenalItem/titleLabel"));
+		Assert.Equal("x1", Text("Menu/mArsenalItem/numLabel"));
+		Play("click Menu/mArsenalItem/equipBtnObj/EquipClick", "wait 0.5", "click " + Box + "mEquipItem/Item1Click", "wait 0.5");
+		Assert.Equal("grenade", Profile.Item1Name);
+		Assert.True(Shown("Menu/mArsenalItem/equipedLabelObj"));
+		PlayerPrefs.Save();
+
+		NextStart();
+		Assert.Equal("M1911", Profile.Gun1Name);
+		Assert.Equal("M629", Profile.Gun2Name);
+		Assert.Equal("grenade", Profile.Item1Name);
+	}
+
+	[Fact]
+	public void UpgradingAnAccessoryWithCashOrGoldRaisesItsLevelAndPropsAndTakesTheMoney()
+	{
+		SecondStart(300, 10, "M1911");
+		OpenUpgrade("M1911", 1);
+		Assert.Equal("10", Text("Menu/mUpgrade/weaponProps/stabLabel"));
+		Play("click Menu/mBottomBar/bUpgrade/StockClick", "wait 0.5");
+		Assert.Equal("10[ffffff] +1.0", Text("Menu/mUpgrade/weaponProps/stabLabel"));
+		Assert.Equal("100", Text(Upgrade + "cashButtonObj/cashLabel"));
+		Assert.Equal("Instant", Text(Upgrade + "cashButtonObj/timeLabel"));
+		Play("click " + Upgrade + "cashButtonObj/CashUpgradeClick", "wait 1");
+		Assert.Equal(1, ProfileGunData.GetGunData("M1911").levels[0]);
+		Assert.Equal(200, Profile.Cash);
+		Assert.Equal("11[ffffff] +1.0", Text("Menu/mUpgrade/weaponProps/stabLabel"));
+		Assert.Equal("lv.2", Text("Menu/mBottomBar/bUpgrade/upgradeTabs0/label3"));
+
+		Play("click Menu/mBottomBar/bUpgrade/BulletClick", "wait 0.5", "click " + Upgrade + "goldButtonObj/GoldUpgradeClick", "wait 1");
+		Assert.Equal(1, ProfileGunData.GetGunData("M1911").levels[2]);
+		Assert.Equal(8, Profile.Gold);
+		Assert.Equal("47[ffffff] +2.0", Text("Menu/mUpgrade/weaponProps/dmgLabel"));
+		PlayerPrefs.Save();
+
+		NextStart();
+		Assert.Equal(new[] { 1, 0, 1, 0, 0, 0 }, ProfileGunData.GetGunData("M1911").levels);
+	}
+
+	[Fact]
+	public void ACashUpgradeThatTakesTimeEndsInTheUpgradeEndBoxOnceItsTimeHasPassed()
+	{
+		SecondStart(1000, 0, "M1911");
+		ProfileGunData data = ProfileGunData.GetGunData("M1911");
+		data.levels[1] = 1;
+		Profile.Gun2Name = "M1911";
+		OpenUpgrade("M1911", 1);
+		Play("click Menu/mBottomBar/bUpgrade/MuzzleClick", "wait 0.5");
+		Assert.Equal("00:10:00", Text(Upgrade + "cashButtonObj/timeLabel"));
+		Play("click " + Upgrade + "cashButtonObj/CashUpgradeClick", "wait 1");
+		Assert.Equal(800, Profile.Cash);
+		Assert.Equal(1, data.levels[1]);
+		Assert.True(data.IsUpgrading(1));
+		Assert.True(Shown(Upgrade + "finishNowButtonObj"));
+		Assert.Equal("1", Text(Upgrade + "finishNowButtonObj/finishCostLabel"));
+
+		data.upgradeStartTimeStrs[1] = DateTime.Now.AddMinutes(-11).ToString();
+		Play("click Menu/mUpgrade/BackClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/MissionsClick", "wait 1");
+		Assert.True(Shown(Box + "mUpgradeEnd"));
+		Assert.Equal("M1911 UPGRADED", Text(Box + "mUpgradeEnd/titleLabel"));
+		Play("click " + Box + "mUpgradeEnd/OKClick", "wait 0.5");
+		Assert.Equal(2, data.levels[1]);
+		Assert.False(data.IsUpgrading(1));
+	}
+
+	[Fact]
+	public void TheThirdBodyLevelUnlocksTheSecondTextureWhichIsKeptWhenChosen()
+	{
+		SecondStart(0, 100, "M1911");
+		ProfileGunData.GetGunData("M1911").levels[3] = 2;
+		OpenUpgrade("M1911", 1);
+		Assert.True(Shown(Upgrade + "textureButtons1/lockObj"));
+		Play("click Menu/mBottomBar/bUpgrade/BodyClick", "wait 0.5", "click " + Upgrade + "goldButtonObj/GoldUpgradeClick", "wait 1");
+		Assert.Equal(94, Profile.Gold);
+		Assert.True(Shown(Box + "mTexture"));
+		Play("click " + Box + "mTexture/OKClick", "wait 1");
+		ProfileGunData data = ProfileGunData.GetGunData("M1911");
+		Assert.Equal(3, data.textureState);
+		Assert.Equal(2, data.textureLevel);
+		Assert.False(Shown(Upgrade + "textureButtons1/lockObj"));
+		Assert.Equal("menu_upgrade_box_checked", GameObject.Find(Upgrade + "textureButtons1/bgSprite").GetComponent<UISprite>().spriteName);
+		PlayerPrefs.Save();
+
+		NextStart();
+		Assert.Equal(2, ProfileGunData.GetGunData("M1911").textureLevel);
+	}
+
+	[Fact]
+	public void AnAccessoryStopsAtLevelFiveAndAHigherSavedLevelIsReadBackAsFive()
+	{
+		SecondStart(0, 100, "M1911");
+		ProfileGunData.GetGunData("M1911").levels[4] = 4;
+		OpenUpgrade("M1911", 1);
+		Play("click Menu/mBottomBar/bUpgrade/ScopeClick", "wait 0.5", "click " + Upgrade + "goldButtonObj/GoldUpgradeClick", "wait 1");
+		Assert.Equal(5, ProfileGunData.GetGunData("M1911").levels[4]);
+		Assert.Equal(90, Profile.Gold);
+		Assert.True(Shown(Upgrade + "lvMaxObj"));
+		Assert.False(Shown(Upgrade + "goldButtonObj") || Shown(Upgrade + "cashButtonObj"));
+		Assert.Equal("[ffff00]lv.MAX", Text("Menu/mBottomBar/bUpgrade/upgradeTabs4/label3"));
+		Assert.Equal("2.25", Text("Menu/mUpgrade/weaponProps/zoomLabel"));
+
+		ProfileGunData.GetGunData("M1911").levels[4] = 7;
+		Profile.UpdateGun("M1911");
+		PlayerPrefs.Save();
+		NextStart();
+		Assert.Equal(5, ProfileGunData.GetGunData("M1911").levels[4]);
 	}
 }
