@@ -229,24 +229,31 @@ public class ArsenalTests : World
 	public void ACashUpgradeThatTakesTimeEndsInTheUpgradeEndBoxOnceItsTimeHasPassed()
 	{
 		SecondStart(1000, 0, "M1911");
-		ProfileGunData data = ProfileGunData.GetGunData("M1911");
-		data.levels[1] = 1;
+		ProfileGunData.GetGunData("M1911").levels[1] = 1;
 		Profile.Gun2Name = "M1911";
+		Profile.UpdateEqiupment();
 		OpenUpgrade("M1911", 1);
 		Play("click Menu/mBottomBar/bUpgrade/MuzzleClick", "wait 0.5");
 		Assert.Equal("00:10:00", Text(Upgrade + "cashButtonObj/timeLabel"));
 		Play("click " + Upgrade + "cashButtonObj/CashUpgradeClick", "wait 1");
+		ProfileGunData data = ProfileGunData.GetGunData("M1911");
 		Assert.Equal(800, Profile.Cash);
 		Assert.Equal(1, data.levels[1]);
 		Assert.True(data.IsUpgrading(1));
 		Assert.True(Shown(Upgrade + "finishNowButtonObj"));
 		Assert.Equal("1", Text(Upgrade + "finishNowButtonObj/finishCostLabel"));
 
+		// the next start, when the ten minutes have passed
 		data.upgradeStartTimeStrs[1] = DateTime.Now.AddMinutes(-11).ToString();
-		Play("click Menu/mUpgrade/BackClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/MissionsClick", "wait 1");
+		Profile.UpdateGun("M1911");
+		PlayerPrefs.Save();
+		NextStart();
+		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/MissionsClick", "wait 1");
 		Assert.True(Shown(Box + "mUpgradeEnd"));
 		Assert.Equal("M1911 UPGRADED", Text(Box + "mUpgradeEnd/titleLabel"));
+		Assert.Equal("menu_muzzle_down", GameObject.Find(Box + "mUpgradeEnd/iconSprite").GetComponent<UISprite>().spriteName);
 		Play("click " + Box + "mUpgradeEnd/OKClick", "wait 0.5");
+		data = ProfileGunData.GetGunData("M1911");
 		Assert.Equal(2, data.levels[1]);
 		Assert.False(data.IsUpgrading(1));
 	}

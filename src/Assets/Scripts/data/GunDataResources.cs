@@ -8,8 +8,16 @@ public class GunDataResources
 	static private Dictionary<string, GunLevels> guns = new Dictionary<string, GunLevels>();
 	static private char[] sep = new char[]{ ',' };
 
+	static private bool isLoaded = false;
+
+	// every gun's data ships with the game (the menu prices guns before their bundles load); a gun bundle's own
+	// _Data asset, where it has one, is read over it
 	static public GunLevels GetGun(string name)
 	{
+		if (!isLoaded)
+		{
+			Load();
+		}
 		if (guns.ContainsKey(name))
 		{
 			return guns[name];
@@ -18,15 +26,31 @@ public class GunDataResources
 		return new GunLevels();
 	}
 
-	// A gun's data file: its name; a line of its own data; then for each accessory a line with its name
-	// (a GunAccessType) and one line an upgrade level. A data line is dmg, frate, reloadTime, clipVolume,
-	// stable, zoom, upgradeCash, upgradeGold, upgradeTime.
+	static private void Load()
+	{
+		isLoaded = true;
+		string path = "GameData/Configs/GunData";
+		TextAsset asset = Resources.Load(path, typeof(TextAsset)) as TextAsset;
+		if (asset == null)
+		{
+			Debug.LogError("Not Exist TextAsset Resource : " + path);
+			return;
+		}
+		ReadGunData(asset.text);
+	}
+
+	// Gun data, one gun or more: a gun's name; a line of its own data; then for each accessory a line with its name
+	// (a GunAccessType) and one line an upgrade level. A data line is dmg, frate, reloadTime, clipVolume, stable,
+	// zoom, upgradeCash, upgradeGold, upgradeTime.
 	static public void ReadGunData(string text)
 	{
+		if (!isLoaded)
+		{
+			Load();
+		}
 		TextReader reader = new StringReader(text);
 		GunFileReadState state = GunFileReadState.READ_STATE_START;
-		GunLevels gun = new GunLevels();
-		string gunName = string.Empty;
+		GunLevels gun = null;
 		int accessory = 0;
 		string line;
 		while ((line = reader.ReadLine()) != null)
@@ -36,9 +60,15 @@ public class GunDataResources
 			{
 				continue;
 			}
-			if (state == GunFileReadState.READ_STATE_START)
+			if (Enum.IsDefined(typeof(GunAccessType), line))
 			{
-				gunName = line;
+				accessory = (int)Enum.Parse(typeof(GunAccessType), line);
+				state = GunFileReadState.READ_STATE_NEW_STRONG_LEVEL_STOCK;
+			}
+			else if (char.IsLetter(line[0]))
+			{
+				gun = new GunLevels();
+				guns[line] = gun;
 				state = GunFileReadState.READ_STATE_NEWGUN_ORIG_DATA;
 			}
 			else if (state == GunFileReadState.READ_STATE_NEWGUN_ORIG_DATA)
@@ -46,19 +76,10 @@ public class GunDataResources
 				gun.origianlData = ReadAccessory(line);
 				state = GunFileReadState.SKIP_N_LINE;
 			}
-			else if (Enum.IsDefined(typeof(GunAccessType), line))
-			{
-				accessory = (int)Enum.Parse(typeof(GunAccessType), line);
-				state = GunFileReadState.READ_STATE_NEW_STRONG_LEVEL_STOCK;
-			}
 			else if (state == GunFileReadState.READ_STATE_NEW_STRONG_LEVEL_STOCK)
 			{
 				gun.accessories[accessory].Add(ReadAccessory(line));
 			}
-		}
-		if (gunName.Length > 0)
-		{
-			guns[gunName] = gun;
 		}
 	}
 
