@@ -89,7 +89,11 @@ public class ArsenalTests : World
 	public void TheArsenalShowsEachWeaponWithItsPropsAndItsPriceOrOwnedAndSwitchesWeaponType()
 	{
 		SecondStart(800, 0);
-		OpenArsenal("PistolClick");
+		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/ArsenalClick", "wait 0.5");
+		// the weapon on sale that the game's server names, its gold price cut
+		Assert.Equal("HK416", Text("Menu/mArsenal/arsenalFeature/rootObj/nameLabel"));
+		Assert.Equal("48", Text("Menu/mArsenal/arsenalFeature/rootObj/priceLabel"));
+		Play("click Menu/mArsenal/PistolClick", "wait 1");
 		Assert.Equal(MenuArsenalWeapon.MTag, Menu.INSTANCE.currentMenuTag);
 		Assert.Equal("M629", Text(Weapon + "titleLabel"));
 		Assert.True(Shown(Weapon + "equipedLabelObj"));
