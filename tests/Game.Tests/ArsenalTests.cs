@@ -203,30 +203,32 @@ public class ArsenalTests : World
 		Assert.Equal("grenade", Profile.Item1Name);
 	}
 
+	// The first page's upgrade button: the upgrade screen for the equipped guns, the first start's M629 first.
 	[Fact]
 	public void UpgradingAnAccessoryWithCashOrGoldRaisesItsLevelAndPropsAndTakesTheMoney()
 	{
-		SecondStart(300, 10, "M1911");
-		OpenUpgrade("M1911", 1);
-		Assert.Equal("10", Text("Menu/mUpgrade/weaponProps/stabLabel"));
+		SecondStart(300, 10);
+		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/UpgradesClick", "wait 1");
+		Assert.Equal("M629", Text(Upgrade + "titleLabel"));
+		Assert.Equal("5", Text("Menu/mUpgrade/weaponProps/stabLabel"));
 		Play("click Menu/mBottomBar/bUpgrade/StockClick", "wait 0.5");
-		Assert.Equal("10[ffffff] +1.0", Text("Menu/mUpgrade/weaponProps/stabLabel"));
+		Assert.Equal("5[ffffff] +1.0", Text("Menu/mUpgrade/weaponProps/stabLabel"));
 		Assert.Equal("100", Text(Upgrade + "cashButtonObj/cashLabel"));
 		Assert.Equal("Instant", Text(Upgrade + "cashButtonObj/timeLabel"));
 		Play("click " + Upgrade + "cashButtonObj/CashUpgradeClick", "wait 1");
-		Assert.Equal(1, ProfileGunData.GetGunData("M1911").levels[0]);
+		Assert.Equal(1, ProfileGunData.GetGunData("M629").levels[0]);
 		Assert.Equal(200, Profile.Cash);
-		Assert.Equal("11[ffffff] +1.0", Text("Menu/mUpgrade/weaponProps/stabLabel"));
+		Assert.Equal("6[ffffff] +1.0", Text("Menu/mUpgrade/weaponProps/stabLabel"));
 		Assert.Equal("lv.2", Text("Menu/mBottomBar/bUpgrade/upgradeTabs0/label3"));
 
 		Play("click Menu/mBottomBar/bUpgrade/BulletClick", "wait 0.5", "click " + Upgrade + "goldButtonObj/GoldUpgradeClick", "wait 1");
-		Assert.Equal(1, ProfileGunData.GetGunData("M1911").levels[2]);
+		Assert.Equal(1, ProfileGunData.GetGunData("M629").levels[2]);
 		Assert.Equal(8, Profile.Gold);
-		Assert.Equal("47[ffffff] +2.0", Text("Menu/mUpgrade/weaponProps/dmgLabel"));
+		Assert.Equal("42[ffffff] +2.0", Text("Menu/mUpgrade/weaponProps/dmgLabel"));
 		PlayerPrefs.Save();
 
 		NextStart();
-		Assert.Equal(new[] { 1, 0, 1, 0, 0, 0 }, ProfileGunData.GetGunData("M1911").levels);
+		Assert.Equal(new[] { 1, 0, 1, 0, 0, 0 }, ProfileGunData.GetGunData("M629").levels);
 	}
 
 	[Fact]
