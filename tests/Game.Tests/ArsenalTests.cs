@@ -63,7 +63,12 @@ public class ArsenalTests : World
 		return GameObject.Find(path).GetComponent<UILabel>().text;
 	}
 
-	// The arsenal's page of one weapon type (0 pistols, 1 rifles, 2 shotguns, 3 sniper rifles), the first weapon shown.
+	private static string Sprite(string path)
+	{
+		return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+	}
+
+	// The arsenal's page of one weapon type (its button on the arsenal screen), the type's first weapon shown.
 	private static void OpenArsenal(string typeClick)
 	{
 		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/ArsenalClick", "wait 0.5",
@@ -76,11 +81,12 @@ public class ArsenalTests : World
 		Play("click Menu/mBottomBar/bArsenalWeapon/gunGrid/" + (10 + index), "wait 1");
 	}
 
-	private static void OpenUpgrade(string gun, int index)
+	// The upgrade screen of the M1911, from its page in the arsenal.
+	private static void OpenUpgrade()
 	{
 		OpenArsenal("PistolClick");
-		Step(index);
-		Assert.Equal(gun, Text(Weapon + "titleLabel"));
+		Step(1);
+		Assert.Equal("M1911", Text(Weapon + "titleLabel"));
 		Play("click " + Weapon + "upgradeButtonObj/UpgradeClick", "wait 1");
 		Assert.Equal(MenuUpgrade.MTag, Menu.INSTANCE.currentMenuTag);
 	}
@@ -98,7 +104,7 @@ public class ArsenalTests : World
 		Assert.Equal("M629", Text(Weapon + "titleLabel"));
 		Assert.True(Shown(Weapon + "equipedLabelObj"));
 		Assert.False(Shown(Weapon + "cashButtonObj") || Shown(Weapon + "goldButtonObj"));
-		Assert.Equal("menu_icon_equiped", GameObject.Find("Menu/mBottomBar/bArsenalWeapon/gunGrid/10/iconSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("menu_icon_equiped", Sprite("Menu/mBottomBar/bArsenalWeapon/gunGrid/10/iconSprite"));
 
 		// the gun as bought beside the gun with every accessory at level 5
 		Step(1);
@@ -124,7 +130,7 @@ public class ArsenalTests : World
 		// a sniper rifle's cash price is paid in silver
 		Play("click Menu/mBottomBar/bWeaponTypeBar/tabs3/Click", "wait 1");
 		Assert.Equal("LEEENFIELD", Text(Weapon + "titleLabel"));
-		Assert.Equal("menu_icon_silver", GameObject.Find(Weapon + "cashButtonObj/cashSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("menu_icon_silver", Sprite(Weapon + "cashButtonObj/cashSprite"));
 	}
 
 	[Fact]
@@ -170,9 +176,9 @@ public class ArsenalTests : World
 	}
 
 	[Fact]
-	public void AnOwnedWeaponIsEquippedIntoEitherSlotAndAnOwnedItemIntoTheFirst()
+	public void OwnedWeaponsAreEquippedIntoEitherSlotAndAnOwnedItemIntoTheFirst()
 	{
-		SecondStart(800, 0, "M1911");
+		SecondStart(800, 0, "M1911", "M92F");
 		ProfileItemConfigs.GetItemData("grenade").count = 1;
 		OpenArsenal("PistolClick");
 		Step(1);
@@ -180,13 +186,14 @@ public class ArsenalTests : World
 		Assert.Equal("M629", Profile.Gun1Name);
 		Assert.Equal("M1911", Profile.Gun2Name);
 		Assert.True(Shown(Weapon + "equipedLabelObj"));
-		Assert.Equal("menu_icon_equiped", GameObject.Find("Menu/mBottomBar/bArsenalWeapon/gunGrid/11/iconSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("menu_icon_equiped", Sprite("Menu/mBottomBar/bArsenalWeapon/gunGrid/11/iconSprite"));
 
-		// into the other slot: the guns swap
-		Menu.INSTANCE.mArsenalWeapon.EquipWeaponClick();
-		Play("wait 0.5", "click " + Box + "mEquipGun/Gun1Click", "wait 0.5");
-		Assert.Equal("M1911", Profile.Gun1Name);
-		Assert.Equal("M629", Profile.Gun2Name);
+		// another into slot 1, in the place of the first start's M629
+		Step(2);
+		Play("click " + Weapon + "equipButtonObj/EquipClick", "wait 0.5", "click " + Box + "mEquipGun/Gun1Click", "wait 0.5");
+		Assert.Equal("M92F", Profile.Gun1Name);
+		Assert.Equal("M1911", Profile.Gun2Name);
+		Assert.Equal("menu_icon_owned", Sprite("Menu/mBottomBar/bArsenalWeapon/gunGrid/10/iconSprite"));
 
 		Play("click Menu/mArsenalWeapon/BackClick", "wait 0.5", "click Menu/mArsenal/ItemClick", "wait 0.5",
 			"click Menu/mBottomBar/bArsenalItem/itemGrid/16", "wait 1");
@@ -198,8 +205,8 @@ public class ArsenalTests : World
 		PlayerPrefs.Save();
 
 		NextStart();
-		Assert.Equal("M1911", Profile.Gun1Name);
-		Assert.Equal("M629", Profile.Gun2Name);
+		Assert.Equal("M92F", Profile.Gun1Name);
+		Assert.Equal("M1911", Profile.Gun2Name);
 		Assert.Equal("grenade", Profile.Item1Name);
 	}
 
@@ -238,7 +245,7 @@ public class ArsenalTests : World
 		ProfileGunData.GetGunData("M1911").levels[1] = 1;
 		Profile.Gun2Name = "M1911";
 		Profile.UpdateEqiupment();
-		OpenUpgrade("M1911", 1);
+		OpenUpgrade();
 		Play("click Menu/mBottomBar/bUpgrade/MuzzleClick", "wait 0.5");
 		Assert.Equal("00:10:00", Text(Upgrade + "cashButtonObj/timeLabel"));
 		Play("click " + Upgrade + "cashButtonObj/CashUpgradeClick", "wait 1");
@@ -257,7 +264,7 @@ public class ArsenalTests : World
 		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/MissionsClick", "wait 1");
 		Assert.True(Shown(Box + "mUpgradeEnd"));
 		Assert.Equal("M1911 UPGRADED", Text(Box + "mUpgradeEnd/titleLabel"));
-		Assert.Equal("menu_muzzle_down", GameObject.Find(Box + "mUpgradeEnd/iconSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("menu_muzzle_down", Sprite(Box + "mUpgradeEnd/iconSprite"));
 		Play("click " + Box + "mUpgradeEnd/OKClick", "wait 0.5");
 		data = ProfileGunData.GetGunData("M1911");
 		Assert.Equal(2, data.levels[1]);
@@ -269,7 +276,7 @@ public class ArsenalTests : World
 	{
 		SecondStart(0, 100, "M1911");
 		ProfileGunData.GetGunData("M1911").levels[3] = 2;
-		OpenUpgrade("M1911", 1);
+		OpenUpgrade();
 		Assert.True(Shown(Upgrade + "textureButtons1/lockObj"));
 		Play("click Menu/mBottomBar/bUpgrade/BodyClick", "wait 0.5", "click " + Upgrade + "goldButtonObj/GoldUpgradeClick", "wait 1");
 		Assert.Equal(94, Profile.Gold);
@@ -279,7 +286,7 @@ public class ArsenalTests : World
 		Assert.Equal(3, data.textureState);
 		Assert.Equal(2, data.textureLevel);
 		Assert.False(Shown(Upgrade + "textureButtons1/lockObj"));
-		Assert.Equal("menu_upgrade_box_checked", GameObject.Find(Upgrade + "textureButtons1/bgSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("menu_upgrade_box_checked", Sprite(Upgrade + "textureButtons1/bgSprite"));
 		PlayerPrefs.Save();
 
 		NextStart();
@@ -291,7 +298,7 @@ public class ArsenalTests : World
 	{
 		SecondStart(0, 100, "M1911");
 		ProfileGunData.GetGunData("M1911").levels[4] = 4;
-		OpenUpgrade("M1911", 1);
+		OpenUpgrade();
 		Play("click Menu/mBottomBar/bUpgrade/ScopeClick", "wait 0.5", "click " + Upgrade + "goldButtonObj/GoldUpgradeClick", "wait 1");
 		Assert.Equal(5, ProfileGunData.GetGunData("M1911").levels[4]);
 		Assert.Equal(90, Profile.Gold);
