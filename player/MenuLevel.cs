@@ -26,7 +26,7 @@ public static class MenuLevel
 	private static readonly string[] Accessories = { "stock", "muzzle", "bullet", "body", "scope", "clip" };
 
 	// What the arsenal and upgrade screens' scene sets beyond the wiring: each accessory tab's index and sprites, each
-	// texture button's level.
+	// texture button's level, the labels inside their buttons, the samples the code copies.
 	private static void AddArsenal(Menu menu)
 	{
 		MenuUpgradeTab[] tabs = menu.mBottomBar.bUpgrade.upgradeTabs;
