@@ -254,7 +254,7 @@ public class MissionTests : World
         // no pack: the items screen at the energy pack, bought with gems and eaten
         Play("click Menu/MessageBox/rootObj/mNoEnergy/Item1Click", "wait 0.5");
         Assert.Equal(MenuArsenalItem.MTag, Menu.INSTANCE.currentMenuTag);
-        Play("click Menu/mArsenalItem/BuyClick", "wait 0.5", "click Menu/MessageBox/rootObj/mConfirm/OKClick", "wait 0.5");
+        Play("click Menu/mArsenalItem/buyBtnObj/BuyClick", "wait 0.5", "click Menu/MessageBox/rootObj/mConfirm/OKClick", "wait 0.5");
         Assert.Equal(5, Profile.Gold);
         Assert.True(MessageBox.INSTANCE.mEatFood.gameObject.activeInHierarchy);
         Play("click Menu/MessageBox/rootObj/mEatFood/Item1Click", "wait 0.5");
