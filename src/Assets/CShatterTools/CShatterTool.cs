@@ -5,7 +5,7 @@ using Random = UnityEngine.Random;
 
 namespace CShatterSpace
 {
-    public class CShatterTool : MonoBehaviour
+    public partial class CShatterTool : MonoBehaviour
     {
         public const float MIN_SCALE = 0.0001f;
         static public Vector3 MIN_SCALE_V3 = new Vector3(MIN_SCALE, MIN_SCALE, MIN_SCALE);

@@ -17,6 +17,13 @@ namespace CShatterSpace
         public Action callAction;
         private float time;
 
+        void Start()
+        {
+            Rigidbody body = GetComponent<Rigidbody>();
+            Debug.Log("Piece broken off: " + mesh.vertices.Length + " vertices, mass " + mass.ToString("0.##") + ", at " + transform.position
+                + (body != null ? ", flying at " + body.velocity.magnitude.ToString("0.#") + " m/s" : string.Empty));
+        }
+
         void Update()
         {
             time += Time.deltaTime;

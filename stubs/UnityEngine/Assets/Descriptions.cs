@@ -259,7 +259,9 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                object nested = Activator.CreateInstance(t, true);
+                // as Unity's serializer, a class without a parameterless constructor is made without one
+                object nested = t.IsValueType || t.GetConstructor(Members & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
                 SetFields(nested, v, root, root.name);
                 return nested;
             }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody: forces change its velocities, and each fixed step gravity, drag and the velocities move its transform (inertia taken as the mass; no collisions).
+// Stand-in for Unity's Rigidbody: forces change its velocities, and each fixed step gravity, drag and the velocities move its transform (inertia taken as the mass); a falling body stops on the ground, and nothing else collides.
 namespace UnityEngine
 {
     public class Rigidbody : Component, IEngineStep
@@ -85,7 +85,20 @@ namespace UnityEngine
             }
             velocity *= Mathf.Clamp01(1f - drag * deltaTime);
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * deltaTime);
-            transform.position += velocity * deltaTime;
+            Vector3 step = velocity * deltaTime;
+            // a falling body comes to rest on the ground below it (the colliders of layer Scene)
+            Collider own = GetComponent<Collider>();
+            Vector3 foot = transform.position;
+            foot.y = own != null ? own.bounds.center.y - own.bounds.extents.y : foot.y;
+            RaycastHit ground;
+            if (step.y < 0f && Physics.Raycast(foot + Vector3.up * 0.01f, Vector3.down, out ground, 0.01f - step.y, 1 << LayerMask.NameToLayer("Scene")))
+            {
+                // it slides on, slowed by the ground
+                step.y = ground.point.y - foot.y;
+                velocity = new Vector3(velocity.x, 0f, velocity.z) * 0.9f;
+                angularVelocity = Vector3.zero;
+            }
+            transform.position += step;
             float turn = angularVelocity.magnitude * deltaTime * Mathf.Rad2Deg;
             if (turn > 0f)
             {
