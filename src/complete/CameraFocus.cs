@@ -38,6 +38,7 @@ public class CameraFocus : MonoBehaviour
 	public void CameraLook(GameObject target, CameraFocusStyle style, string showWord, bool isPause, Action endAction,
 		Vector3 customPosition, Vector3 customRotation, Vector3 centerOffset, C_SCREEN_EFFECT.CEffect effect, float duration, float showTime)
 	{
+		Debug.Log("Camera looks at " + target.name);
 		cam = GameCameraController.INSTANCE.mainCameraTrans;
 		localPosition = cam.localPosition;
 		localRotation = cam.localRotation;

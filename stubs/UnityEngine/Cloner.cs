@@ -158,7 +158,9 @@ namespace UnityEngine
             }
             if (IsSerializable(value.GetType()))
             {
-                object copy = Activator.CreateInstance(value.GetType(), true);
+                Type type = value.GetType();
+                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 CopyFields(value, copy, map);
                 return copy;
             }

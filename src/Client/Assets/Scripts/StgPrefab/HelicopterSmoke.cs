@@ -2,21 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// The dust a helicopter's downwash raises: taken off the helicopter (Helicopter.Start), it stays on the ground
-/// under it, and goes when the helicopter goes.
+/// (the colliders of layer Scene) under it, and goes when the helicopter goes.
 /// </summary>
 public class HelicopterSmoke : MonoBehaviour
 {
 	private Transform helicopter;
-	private float groundY;
 
 	void Awake()
 	{
 		helicopter = transform.parent;
-	}
-
-	void Start()
-	{
-		groundY = transform.position.y;
 	}
 
 	void Update()
@@ -27,7 +21,11 @@ public class HelicopterSmoke : MonoBehaviour
 			return;
 		}
 		Vector3 position = helicopter.position;
-		position.y = groundY;
+		RaycastHit ground;
+		if (Physics.Raycast(position, Vector3.down, out ground, 1000f, 1 << LayerMask.NameToLayer("Scene")))
+		{
+			position.y = ground.point.y;
+		}
 		transform.position = position;
 	}
 }
