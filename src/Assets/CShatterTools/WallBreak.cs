@@ -19,9 +19,7 @@ namespace CShatterSpace
 
         void Start()
         {
-            Rigidbody body = GetComponent<Rigidbody>();
-            Debug.Log("Piece broken off: " + mesh.vertices.Length + " vertices, mass " + mass.ToString("0.##") + ", at " + transform.position
-                + (body != null ? ", flying at " + body.velocity.magnitude.ToString("0.#") + " m/s" : string.Empty));
+            Debug.Log("Piece broken off: " + mesh.vertices.Length + " vertices, mass " + mass.ToString("0.##"));
         }
 
         void Update()
