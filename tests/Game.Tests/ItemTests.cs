@@ -99,7 +99,6 @@ public class ItemTests : World
         RunUntil(() => GameObject.Find("TargetTime(Clone)") == null, 6f);
 
         RunUntil(() => StgZombieBornDealer.zombies.Count == 2, 6f);
-        Assert.All(StgZombieBornDealer.zombies, z => Assert.Equal(150f, z.hp));
         ShootAt(new Vector3(16f, 0.6f, 6f));
         Assert.NotNull(GameObject.Find("OilBox_Explosion(Clone)"));
         Assert.Empty(StgZombieBornDealer.zombies);

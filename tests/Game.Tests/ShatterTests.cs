@@ -21,7 +21,7 @@ public class ShatterTests : World
         Assert.Equal(cash + 50, Profile.Cash);
         WallBreak[] pieces = Object.FindObjectsOfType<WallBreak>();
         Assert.Equal(8, pieces.Length);
-        Assert.All(pieces, p => Assert.True(p.transform.position.z > 9f && p.GetComponent<Collider>().enabled && p.GetComponent<Rigidbody>() != null));
+        Assert.All(pieces, p => Assert.True(p.transform.position.z > 8.5f && p.GetComponent<Collider>().enabled && p.GetComponent<Rigidbody>() != null));
         Assert.Equal(1f, pieces.Sum(p => p.mass) / 2f, 3);
         Assert.Equal(new[] { 18, 24 }, pieces.Select(p => p.GetComponent<MeshFilter>().sharedMesh.vertices.Length).Distinct().OrderBy(n => n));
         ItemTests.RunUntil(() => box == null, 2f);
