@@ -17,6 +17,11 @@ namespace CShatterSpace
         public Action callAction;
         private float time;
 
+        void Start()
+        {
+            Debug.Log("Piece broken off: " + mesh.vertices.Length + " vertices, mass " + mass.ToString("0.##"));
+        }
+
         void Update()
         {
             time += Time.deltaTime;
