@@ -76,19 +76,21 @@ namespace UnityEngine
             ClipInfo current = ClipInfo.Find(states, m_State);
             if (m_State.Length == 0 || !string.IsNullOrEmpty(current.when) && !GetBool(current.when) || !string.IsNullOrEmpty(current.next) && m_Time >= current.length)
             {
-                Play(string.IsNullOrEmpty(current.next) || m_State.Length == 0 ? states[0].name : current.next);
+                Play(m_State.Length > 0 && !string.IsNullOrEmpty(current.next) ? current.next : From(current));
             }
-            if (m_State == states[0].name)
+            foreach (ClipInfo state in states)
             {
-                foreach (ClipInfo state in states)
+                if (!string.IsNullOrEmpty(state.when) && GetBool(state.when) && m_State == From(state))
                 {
-                    if (!string.IsNullOrEmpty(state.when) && GetBool(state.when))
-                    {
-                        Play(state.name);
-                        return;
-                    }
+                    Play(state.name);
+                    return;
                 }
             }
+        }
+
+        private string From(ClipInfo state)
+        {
+            return string.IsNullOrEmpty(state.from) ? states[0].name : state.from;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

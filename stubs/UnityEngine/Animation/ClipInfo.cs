@@ -1,4 +1,4 @@
-// Part of the engine stand-in: a named clip (Animation.clips) or state (Animator.states) as a description file lists it: its length, whether it loops, and its animation events, e.g. {"name": "attack", "length": 1.2, "loop": false, "events": [{"time": 0.5, "function": "AnimatorAttack"}]}; one not listed is 1 s long, has no events and, on an Animation, plays once. An Animator state may also carry its controller's transitions: "when" (a bool parameter that takes the animator into it from its first listed state, and back when it turns false) and "next" (the state it goes on to at its end).
+// Part of the engine stand-in: a named clip (Animation.clips) or state (Animator.states) as a description file lists it: its length, whether it loops, and its animation events, e.g. {"name": "attack", "length": 1.2, "loop": false, "events": [{"time": 0.5, "function": "AnimatorAttack"}]}; one not listed is 1 s long, has no events and, on an Animation, plays once. An Animator state may also carry its controller's transitions: "when" (a bool parameter that takes the animator into it from the state "from", else from its first listed state, and back when it turns false) and "next" (the state it goes on to at its end).
 using System;
 
 namespace UnityEngine
@@ -10,6 +10,7 @@ namespace UnityEngine
         public float length = 1f;
         public bool loop;
         public string when;
+        public string from;
         public string next;
         public ClipEvent[] events = new ClipEvent[0];
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's NavMesh: a navmesh that is open everywhere (every point is on it, nothing blocks a straight walk), and the queries the game makes answered on it.
+// Stand-in for Unity's NavMesh: a navmesh that is open everywhere (nothing blocks a straight walk) and lies on the ground (the colliders on layer Scene): a point is sampled to the ground below it within the distance asked, else stays where it is; and the queries the game makes answered on it.
 namespace UnityEngine
 {
     public static class NavMesh
@@ -7,7 +7,8 @@ namespace UnityEngine
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit(sourcePosition);
+            RaycastHit ground;
+            hit = new NavMeshHit(Physics.Raycast(sourcePosition, Vector3.down, out ground, maxDistance, 1 << LayerMask.NameToLayer("Scene")) ? ground.point : sourcePosition);
             return true;
         }
 

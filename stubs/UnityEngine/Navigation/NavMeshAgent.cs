@@ -1,4 +1,4 @@
-// Stand-in for Unity's NavMeshAgent: each frame it walks straight to its destination at its speed (or at the velocity a script set for that frame), stops there, and turns to face its way at its angular speed.
+// Stand-in for Unity's NavMeshAgent: each frame it walks straight to its destination at its speed (or at the velocity a script set for that frame), stops there, and turns to face its way at its angular speed. Until a destination is set, its destination is where it stands.
 namespace UnityEngine
 {
     public class NavMeshAgent : Behaviour, IEngineStep
@@ -10,6 +10,7 @@ namespace UnityEngine
         public bool updateRotation = true;
         private Vector3 m_Destination;
         private bool m_HasPath;
+        private bool m_DestinationSet;
         private Vector3 m_Velocity;
         private bool m_VelocitySet;
 
@@ -17,12 +18,13 @@ namespace UnityEngine
         {
             m_Destination = target;
             m_HasPath = true;
+            m_DestinationSet = true;
             return true;
         }
 
         public Vector3 destination
         {
-            get { return m_Destination; }
+            get { return m_DestinationSet ? m_Destination : NavPosition; }
             set { SetDestination(value); }
         }
 

@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ZombieTests : World
+{
+    private readonly HashSet<string> heard = new HashSet<string>();
+    private readonly HashSet<Transform> playing = new HashSet<Transform>();
+    private readonly List<ZombieAbs> born = new List<ZombieAbs>();
+
+    // A stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level, the map level, the hero
+    // with the M629 and the stage of the map's bundle.
+    private static void LoadStage(string name, int map)
+    {
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        Constants.isTutorial = false;
+        StageLevels.Register();
+        GameStgLoader.missionName = map == 0 ? CMissionName.MoneyEasy : CMissionName.MainLine;
+        GameStgLoader.mapIndex = map;
+        GameStgLoader.stgConfig = new StgDataConfigure { configureName = name };
+        GameStgLoader.baseReward = 600;
+        GameWeaponController.gun1Name = "M629";
+        GameWeaponController.gun2Name = string.Empty;
+        GameWeaponController.dmgReduce = 0.1f;
+        GameWeaponController.gun1Reduce = 1f;
+        Application.LoadLevel("_gameLoader");
+        for (int i = 0; i < 100 && (HeroController.INSTANCE == null || !HeroController.INSTANCE.weaponController.isLoadEnd); i++)
+        {
+            EngineLoop.Step();
+        }
+        Assert.NotNull(Object.FindObjectOfType<LogicRoot>());
+    }
+
+    // The sounds listened to last a while (a blank clip is gone in its frame), so that Step hears them.
+    private static void Listen(params string[] sounds)
+    {
+        foreach (string sound in sounds)
+        {
+            Resources.Load<AudioClip>("Sound/" + sound).length = 0.5f;
+        }
+    }
+
+    // One frame; keeps the zombies born and the sounds heard.
+    private void Step()
+    {
+        EngineLoop.Step();
+        foreach (ZombieAbs zombie in StgZombieBornDealer.zombies)
+        {
+            if (!born.Contains(zombie))
+            {
+                born.Add(zombie);
+            }
+        }
+        for (int i = 0; i < AudioManager.INSTANCE.transform.childCount; i++)
+        {
+            Transform sound = AudioManager.INSTANCE.transform.GetChild(i);
+            if (playing.Add(sound))
+            {
+                heard.Add(sound.name);
+            }
+        }
+    }
+
+    private void RunUntil(System.Func<bool> done, float seconds)
+    {
+        float end = Time.realtimeSinceStartup + seconds;
+        while (!done() && Time.realtimeSinceStartup < end)
+        {
+            Step();
+        }
+        Assert.True(done(), string.Join(" ", born.Where(z => z != null).Select(z => z.typeName + ":" + z.state + ":" + z.lastAttackTime + ":" + z.transform.position)) + " | " + string.Join(",", heard));
+    }
+
+    private ZombieAbs Born(string typeName)
+    {
+        return born.First(z => z.typeName == typeName);
+    }
+
+    // A bullet of the hero's gun reaching the zombie's collider with that tag.
+    private static void Shoot(ZombieAbs zombie, string tag, float dmg)
+    {
+        Collider part = zombie.GetComponentsInChildren<Collider>().First(c => c.tag == tag);
+        GunBulletBase bullet = (Object.Instantiate(PrefabResources.Get("Weapon/Bullet/BulletNormal")) as Transform).GetComponent<GunBulletBase>();
+        bullet.baseDmg = dmg;
+        bullet.originalPos = HeroController.INSTANCE.transform.position + Vector3.up * 1.7f;
+        bullet.targetPos = part.bounds.center;
+        bullet.target = part.gameObject;
+        bullet.HitEffect();
+        Object.Destroy(bullet.gameObject);
+    }
+
+    private static int Blood(string effect)
+    {
+        Transform panel = GameMenu.INSTANCE.effect2PanelTrans;
+        int count = 0;
+        for (int i = 0; i < panel.childCount; i++)
+        {
+            count += panel.GetChild(i).name.StartsWith(effect + "(") ? 1 : 0;
+        }
+        return count;
+    }
+
+    private static readonly string[] kinds = { "walker", "crawler", "croucher", "fatguy", "fatguy_fast", "nurse", "nurse_fast", "lay",
+        "fallstand", "dog", "jumper", "hunter", "ironman", "polluter" };
+
+    [Fact]
+    public void EveryZombieKindComesItsOwnWayHitsTheHeroAndDiesByShotsWithItsSound()
+    {
+        LoadStage("Money_00_01", 0);
+        Listen("Hero/spitted", "Zombie/die_ms", "Zombie/die_mf", "Zombie/zjumper/die", "Zombie/zironman/die", "Zombie/zpolluter/die");
+        HeroController hero = HeroController.INSTANCE;
+        hero.hp = 100000f;
+        RunUntil(() => born.Count == kinds.Length, 1f);
+        Assert.Equal(kinds, born.Select(z => z.typeName));
+        Dictionary<ZombieAbs, float> highest = born.ToDictionary(z => z, z => z.transform.position.y);
+        Vector3 layAt = Born("lay").transform.position;
+        bool bloodShown = false;
+        System.Action watch = () =>
+        {
+            foreach (ZombieAbs z in born)
+            {
+                highest[z] = Mathf.Max(highest[z], z.transform.position.y);
+            }
+            bloodShown |= Blood("ZombieAttack") > 0;
+        };
+
+        // the lying one lies still and takes no shot until a shot wakes it
+        for (int i = 0; i < 150; i++, watch())
+        {
+            Step();
+        }
+        Assert.Equal(layAt, Born("lay").transform.position);
+        Shoot(Born("lay"), "EnemyBody", 50f);
+        Assert.Equal(100f, Born("lay").hp);
+
+        RunUntil(() => { watch(); return born.All(z => z.lastAttackTime > 0f || z.typeName == "polluter") && heard.Contains("Hero/spitted"); }, 25f);
+        Assert.True(hero.hp < 100000f);
+        Assert.True(bloodShown);
+        Assert.NotEqual(layAt, Born("lay").transform.position);
+        Assert.True(highest[Born("fallstand")] > 5f && Born("fallstand").transform.position.y < 0.01f);
+        foreach (string jumping in new[] { "jumper", "hunter" })
+        {
+            Assert.True(highest[Born(jumping)] > 2f);
+            Assert.InRange(Vector3.Distance(Born(jumping).transform.position, hero.transform.position), 1f, 5f);
+        }
+        Assert.All(born, z => Assert.InRange(Vector3.Distance(z.transform.position, hero.transform.position), 0f, z.typeName == "polluter" ? 30f : 5.5f));
+
+        // head shots take twice a body shot's hp; each kind dies with its own sound (the hunter has none)
+        Dictionary<string, string> dieSound = new Dictionary<string, string> { { "jumper", "Zombie/zjumper/die" }, { "ironman", "Zombie/zironman/die" },
+            { "polluter", "Zombie/zpolluter/die" }, { "hunter", null } };
+        foreach (ZombieAbs zombie in born)
+        {
+            float hp = zombie.hp;
+            Shoot(zombie, "EnemyBody", 10f);
+            Assert.Equal(hp - 10f, zombie.hp);
+            Shoot(zombie, "EnemyHead", 10f);
+            Assert.Equal(hp - 30f, zombie.hp);
+            float shot = Time.time;
+            RunUntil(() => Time.time > shot + 0.15f, 10f);
+            heard.Clear();
+            while (!zombie.isDead)
+            {
+                // no hit reaction: its sound would take the die sound's turn
+                zombie.lastAttackedTime = Time.time;
+                Shoot(zombie, "EnemyHead", 100f);
+                shot = Time.time;
+                RunUntil(() => zombie.isDead || Time.time > shot + 0.15f, 10f);
+            }
+            Assert.DoesNotContain(zombie, StgZombieBornDealer.zombies);
+            string sound;
+            if (!dieSound.TryGetValue(zombie.typeName, out sound))
+            {
+                sound = "Zombie/die" + ZombieAbs.TypeSuffix(zombie.typeName);
+            }
+            Assert.True(sound == null ? !heard.Any(s => s.Contains("die")) : heard.Contains(sound), zombie.typeName + " died with " + string.Join(",", heard));
+        }
+        RunUntil(() => hero.isLoaded, 1f);
+        Assert.True(Constants.IsMissionComplete);
+    }
+}
