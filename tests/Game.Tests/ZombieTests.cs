@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,18 @@ public class ZombieTests : World
         Assert.True(done(), string.Join(" ", born.Where(z => z != null).Select(z => z.typeName + ":" + z.state + ":" + z.lastAttackTime + ":" + z.transform.position)) + " | " + string.Join(",", heard));
     }
 
+    // Plays frames, each run by frame (which steps once), until it returns true.
+    private static void Frames(System.Func<bool> frame, float seconds)
+    {
+        float end = Time.realtimeSinceStartup + seconds;
+        bool done = false;
+        while (!done && Time.realtimeSinceStartup < end)
+        {
+            done = frame();
+        }
+        Assert.True(done);
+    }
+
     private ZombieAbs Born(string typeName)
     {
         return born.First(z => z.typeName == typeName);
@@ -134,7 +147,7 @@ public class ZombieTests : World
         Shoot(Born("lay"), "EnemyBody", 50f);
         Assert.Equal(100f, Born("lay").hp);
 
-        RunUntil(() => { watch(); return born.All(z => z.lastAttackTime > 0f || z.typeName == "polluter") && heard.Contains("Hero/spitted"); }, 25f);
+        Frames(() => { Step(); watch(); return born.All(z => z.lastAttackTime > 0f || z.typeName == "polluter") && heard.Contains("Hero/spitted"); }, 25f);
         Assert.True(hero.hp < 100000f);
         Assert.True(bloodShown);
         Assert.NotEqual(layAt, Born("lay").transform.position);
@@ -177,5 +190,172 @@ public class ZombieTests : World
         }
         RunUntil(() => hero.isLoaded, 1f);
         Assert.True(Constants.IsMissionComplete);
+    }
+
+    // The stage item of that kind, once its node has placed it.
+    private T Placed<T>() where T : Component
+    {
+        RunUntil(() => Object.FindObjectOfType<T>() != null, 1f);
+        return Object.FindObjectOfType<T>();
+    }
+
+    private static int Percent(UILabel label)
+    {
+        return int.Parse(label.text.TrimEnd('%'));
+    }
+
+    [Fact]
+    public void ZombiesGoForTheTargetsToProtectTakeTheirHpAndTheStageFailsWhenOneBreaks()
+    {
+        LoadStage("Town_01_01", 1);
+        ZombieTargetPersonCallInCar car = Placed<ZombieTargetPersonCallInCar>();
+        int carHp = 100;
+        Frames(() => { Step(); carHp = Mathf.Min(carHp, Percent(car.hpMarkLabel)); return HeroController.INSTANCE.isLoaded; }, 30f);
+        Assert.False(Constants.IsMissionComplete);
+        Assert.Equal(100f, HeroController.INSTANCE.hp);
+        Assert.NotEmpty(born);
+        Assert.All(born, z => Assert.NotNull(z.target.GetComponent<ZombieTarget>()));
+        Assert.True(carHp < 100);
+    }
+
+    [Fact]
+    public void ATargetsHpReachingZeroFailsTheStage()
+    {
+        LoadStage("Town_01_01", 1);
+        ZombieTargetPersonCallInCar car = Placed<ZombieTargetPersonCallInCar>();
+        car.Hit(99f);
+        Step();
+        Assert.Equal("1%", car.hpMarkLabel.text);
+        Assert.False(HeroController.INSTANCE.isLoaded);
+        car.Hit(1f);
+        Step();
+        Assert.True(HeroController.INSTANCE.isLoaded);
+        Assert.False(Constants.IsMissionComplete);
+    }
+
+    [Fact]
+    public void ABrokenGlassFailsTheStageThreeSecondsLater()
+    {
+        LoadStage("Town_01_01", 1);
+        ZombieTarget glass = Placed<ZombieTargetBreaks>();
+        glass.Hit(39f);
+        Step();
+        glass.Hit(1f);
+        float broken = Time.time;
+        RunUntil(() => HeroController.INSTANCE.isLoaded, 4f);
+        Assert.InRange(Time.time - broken, 2.98f, 3.04f);
+        Assert.False(Constants.IsMissionComplete);
+    }
+
+    private static ZombieAbs TargetOf(Component person)
+    {
+        return (ZombieAbs)person.GetType().GetField("targetZombie", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(person);
+    }
+
+    [Fact]
+    public void ThePistolShootsTheNearestZombieTheRiflesTheWeakestAndTheirKillsWinTheStage()
+    {
+        MissionActDatas.dict["0"] = MissionActData.MapJson("{ \"ACT_ID\": \"1\", \"AREA_ID\": \"0\", \"WEAPON_ID\": \"AK47\" }");
+        LoadStage("Money_00_00", 0);
+        ZombieTargetPersonPistol pistol = Placed<ZombieTargetPersonPistol>();
+        List<ZombieAbs> alive = StgZombieBornDealer.zombies;
+        int aims = 0;
+        while (Object.FindObjectOfType<GamePersonAR>() == null)
+        {
+            int state = pistol.state;
+            Step();
+            if (state == ZombieTargetPersonPistol.STATE_IDLE && pistol.state == ZombieTargetPersonPistol.STATE_SHOOT)
+            {
+                aims++;
+                Assert.Equal(alive.OrderBy(z => Vector3.Distance(z.transform.position + Vector3.up * 3f, pistol.muzzleTrans.position)).First(), TargetOf(pistol));
+            }
+        }
+        Assert.True(aims > 0 && StgZombieBornDealer.normalKillCount > 0);
+
+        // the rifles take the most dangerous for its hp (all of these are as dangerous): the weakest
+        MonoBehaviour[] rifles = { Object.FindObjectOfType<GamePersonAR>(), Placed<GamePersonSR>() };
+        int ownKills = StgZombieBornDealer.normalKillCount;
+        aims = 0;
+        Frames(() =>
+        {
+            int[] states = rifles.Select(r => (int)r.GetType().GetField("state").GetValue(r)).ToArray();
+            Step();
+            for (int i = 0; i < rifles.Length; i++)
+            {
+                if (states[i] == 0 && (int)rifles[i].GetType().GetField("state").GetValue(rifles[i]) == 1)
+                {
+                    aims++;
+                    Assert.Equal(alive.Min(z => z.hp), TargetOf(rifles[i]).hp);
+                }
+            }
+            return HeroController.INSTANCE.isLoaded;
+        }, 40f);
+        Assert.True(aims > 0);
+        Assert.True(Constants.IsMissionComplete);
+        GameWeapon gun = HeroController.INSTANCE.weaponController.nowWeapon;
+        Assert.Equal(gun.clipCapacity, gun.currentClipBullet);
+        // the rifles' kills are not the hero's
+        Assert.InRange(StgZombieBornDealer.normalKillCount, ownKills, 9);
+    }
+
+    [Fact]
+    public void TheWoundedWalksToTheHeroWhileTheMachineGunShootsItsChasersAndItsArrivalWinsTheStage()
+    {
+        LoadStage("Town_01_00", 1);
+        ZombieTargetPersonWounded wounded = Placed<ZombieTargetPersonWounded>();
+        Vector3 hero = HeroController.INSTANCE.transform.position;
+        float distance = Vector3.Distance(wounded.transform.position, hero);
+        RunUntil(() => StgZombieBornDealer.zombies.Count > 0 && wounded.state == ZombieTargetPersonWounded.STATE_MOVE, 2f);
+
+        // a shot of the hero scares it: it stands still a while
+        GunBulletBase bullet = (Object.Instantiate(PrefabResources.Get("Weapon/Bullet/BulletNormal")) as Transform).GetComponent<GunBulletBase>();
+        bullet.target = wounded.GetComponentInChildren<ZombieTargetPersonWoundedCollider>().gameObject;
+        bullet.HitEffect();
+        Vector3 scared = wounded.transform.position;
+        RunUntil(() => wounded.state != ZombieTargetPersonWounded.STATE_SCARED, 5.1f);
+        Assert.True(Vector3.Distance(scared, wounded.transform.position) < 0.1f);
+
+        Frames(() =>
+        {
+            Step();
+            float now = Vector3.Distance(wounded.transform.position, hero);
+            Assert.True(now <= distance + 1e-3f);
+            distance = now;
+            return HeroController.INSTANCE.isLoaded;
+        }, 25f);
+        Assert.True(distance <= 1f);
+        Assert.True(Constants.IsMissionComplete);
+        Assert.True(StgZombieBornDealer.normalKillCount > 0);
+        Assert.Equal(100f, HeroController.INSTANCE.hp);
+    }
+
+    [Fact]
+    public void ThePorterCarriesItsBoxesFromItsFirstPointToItsSecondOneByOneAndTheLastWinsTheStage()
+    {
+        LoadStage("Town_01_01", 1);
+        ZombieTargetPersonPorter porter = Placed<ZombieTargetPersonPorter>();
+        List<Vector3> stops = new List<Vector3>();
+        Frames(() =>
+        {
+            int state = porter.state;
+            foreach (ZombieAbs zombie in StgZombieBornDealer.zombies.ToArray())
+            {
+                zombie.hp = 0f;
+            }
+            Step();
+            if (porter.state != state && (porter.state == ZombieTargetPersonPorter.STATE_PICKUP || porter.state == ZombieTargetPersonPorter.STATE_PUTDOWN))
+            {
+                stops.Add(porter.transform.position);
+            }
+            return HeroController.INSTANCE.isLoaded;
+        }, 40f);
+        Assert.True(Constants.IsMissionComplete);
+        Assert.Equal(4, stops.Count);
+        for (int i = 0; i < stops.Count; i++)
+        {
+            Assert.InRange(Vector3.Distance(stops[i], i % 2 == 0 ? porter.targetPos : porter.targetPos2), 0f, 1f);
+        }
+        Assert.Equal(0, porter.itemParentTrans.childCount);
+        Assert.Equal(2, Object.FindObjectsOfType<GameObject>().Count(o => o.name == "WoodenBox(Clone)"));
     }
 }
