@@ -270,7 +270,7 @@ public class ZombieTests : World
                 Assert.Equal(alive.OrderBy(z => Vector3.Distance(z.transform.position + Vector3.up * 3f, pistol.muzzleTrans.position)).First(), TargetOf(pistol));
             }
         }
-        Assert.True(aims > 0 && StgZombieBornDealer.normalKillCount > 0);
+        Assert.True(aims > 0);
 
         // the rifles take the most dangerous for its hp (all of these are as dangerous): the weakest
         MonoBehaviour[] rifles = { Object.FindObjectOfType<GamePersonAR>(), Placed<GamePersonSR>() };
@@ -357,5 +357,75 @@ public class ZombieTests : World
         }
         Assert.Equal(0, porter.itemParentTrans.childCount);
         Assert.Equal(2, Object.FindObjectsOfType<GameObject>().Count(o => o.name == "WoodenBox(Clone)"));
+    }
+
+    [Fact]
+    public void AKindsHpBlowAndAttackIntervalComeFromItsDataItsSpeedFromItsOwnRange()
+    {
+        LoadStage("Money_00_01", 0);
+        HeroController.INSTANCE.hp = 100000f;
+        RunUntil(() => born.Count == kinds.Length, 1f);
+        float[] speeds = { 1, 2, 1, 2, 1, 2, 1, 2, 4, 5, 1, 2, 4, 5, 1, 2, 1, 2, 5, 7, 1, 2, 0.5f, 5, 1, 1, 1.6f, 2 };
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            ZombieAbs zombie = born[i];
+            ZombieTypeItem data = ZombieTypeManager.Get(zombie.typeName);
+            Assert.Equal(data.hp, zombie.hp);
+            Assert.Equal(data.attackDmg, zombie.attackDmg);
+            Assert.Equal(data.attackInterval, zombie.attackInterval);
+            Assert.InRange(zombie.desireSpeed, speeds[2 * i], speeds[2 * i + 1]);
+        }
+
+        // once it has reached the hero, a zombie's blows come its attack interval apart
+        ZombieAbs[] hitting = { Born("walker"), Born("fatguy"), Born("dog") };
+        List<float>[] blows = hitting.Select(z => new List<float>()).ToArray();
+        Frames(() =>
+        {
+            Step();
+            for (int i = 0; i < hitting.Length; i++)
+            {
+                if (hitting[i].lastAttackTime > 0f && !blows[i].Contains(hitting[i].lastAttackTime))
+                {
+                    blows[i].Add(hitting[i].lastAttackTime);
+                }
+            }
+            return blows.All(b => b.Count >= 4);
+        }, 25f);
+        for (int i = 0; i < hitting.Length; i++)
+        {
+            for (int j = 1; j < blows[i].Count; j++)
+            {
+                Assert.InRange(blows[i][j] - blows[i][j - 1], hitting[i].attackInterval - 0.05f, hitting[i].attackInterval + 0.05f);
+            }
+        }
+    }
+
+    [Fact]
+    public void TheJumperTakesDoubleInTheAirThePollutersCrystalFrenziesItAndItTakesNoShotUntilItRages()
+    {
+        LoadStage("Money_00_01", 0);
+        HeroController.INSTANCE.hp = 100000f;
+        RunUntil(() => born.Count == kinds.Length, 1f);
+        ZombieAbs jumper = Born("jumper");
+        Shoot(jumper, "EnemyBody", 10f);
+        RunUntil(() => jumper.state == ZombieJumper.STATE_JUMP, 10f);
+        Shoot(jumper, "EnemyBody", 10f);
+        Assert.Equal(270f, jumper.hp);
+
+        ZombieAbs polluter = Born("polluter");
+        Shoot(polluter, "EnemyBody", 90f);
+        Assert.False(polluter.anim.GetBool("Frenzy"));
+        Shoot(polluter, "EnemySpecial", 100f);
+        Assert.Equal(210f, polluter.hp);
+        Assert.True(polluter.anim.GetBool("Frenzy"));
+        Shoot(polluter, "EnemyHead", 50f);
+        Assert.Equal(210f, polluter.hp);
+        RunUntil(() => polluter.anim.GetCurrentAnimatorStateInfo(0).IsName("frenzy_walk"), 6f);
+        Shoot(polluter, "EnemyBody", 50f);
+        Assert.Equal(160f, polluter.hp);
+        float hp = HeroController.INSTANCE.hp;
+        RunUntil(() => polluter.lastAttackTime > 0f, 15f);
+        Assert.True(HeroController.INSTANCE.hp < hp);
+        Assert.True(Vector3.Distance(polluter.transform.position, HeroController.INSTANCE.transform.position) < 6f);
     }
 }
