@@ -161,6 +161,10 @@ public class ZombieTests : World
         }
         Assert.All(born, z => Assert.InRange(Vector3.Distance(z.transform.position, hero.transform.position), 0f, z.typeName == "polluter" ? 30f : 5.5f));
 
+        // the fat one holds its spanner in a hand until it dies
+        Transform spanner = Born("fatguy").GetComponentsInChildren<Transform>().First(t => t.name == "Spanner(Clone)");
+        Assert.Equal("WeaponNode", spanner.parent.name);
+
         // head shots take twice a body shot's hp; each kind dies with its own sound (the hunter has none)
         Dictionary<string, string> dieSound = new Dictionary<string, string> { { "jumper", "Zombie/zjumper/die" }, { "ironman", "Zombie/zironman/die" },
             { "polluter", "Zombie/zpolluter/die" }, { "hunter", null } };
@@ -183,6 +187,7 @@ public class ZombieTests : World
                 RunUntil(() => zombie.isDead || Time.time > shot + 0.15f, 10f);
             }
             Assert.DoesNotContain(zombie, StgZombieBornDealer.zombies);
+            Assert.True(zombie.typeName != "fatguy" || spanner.parent == null);
             string sound;
             if (!dieSound.TryGetValue(zombie.typeName, out sound))
             {
