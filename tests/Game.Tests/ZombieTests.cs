@@ -72,7 +72,7 @@ public class ZombieTests : World
         {
             Step();
         }
-        Assert.True(done(), string.Join(" ", born.Where(z => z != null).Select(z => z.typeName + ":" + z.state + ":" + z.lastAttackTime + ":" + z.transform.position)) + " | " + string.Join(",", heard));
+        Assert.True(done());
     }
 
     // Plays frames, each run by frame (which steps once), until it returns true.
@@ -105,6 +105,7 @@ public class ZombieTests : World
         Object.Destroy(bullet.gameObject);
     }
 
+    // The marks of zombies' blows (or of other blood) on the HUD.
     private static int Blood(string effect)
     {
         Transform panel = GameMenu.INSTANCE.effect2PanelTrans;
@@ -318,6 +319,7 @@ public class ZombieTests : World
         GunBulletBase bullet = (Object.Instantiate(PrefabResources.Get("Weapon/Bullet/BulletNormal")) as Transform).GetComponent<GunBulletBase>();
         bullet.target = wounded.GetComponentInChildren<ZombieTargetPersonWoundedCollider>().gameObject;
         bullet.HitEffect();
+        Assert.Equal(ZombieTargetPersonWounded.STATE_SCARED, wounded.state);
         Vector3 scared = wounded.transform.position;
         RunUntil(() => wounded.state != ZombieTargetPersonWounded.STATE_SCARED, 5.1f);
         Assert.True(Vector3.Distance(scared, wounded.transform.position) < 0.1f);
