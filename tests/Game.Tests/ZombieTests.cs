@@ -313,7 +313,7 @@ public class ZombieTests : World
         ZombieTargetPersonWounded wounded = Placed<ZombieTargetPersonWounded>();
         Vector3 hero = HeroController.INSTANCE.transform.position;
         float distance = Vector3.Distance(wounded.transform.position, hero);
-        RunUntil(() => StgZombieBornDealer.zombies.Count > 0 && wounded.state == ZombieTargetPersonWounded.STATE_MOVE, 2f);
+        RunUntil(() => Time.time > 2.5f, 3f);
 
         // a shot of the hero scares it: it stands still a while
         GunBulletBase bullet = (Object.Instantiate(PrefabResources.Get("Weapon/Bullet/BulletNormal")) as Transform).GetComponent<GunBulletBase>();
@@ -321,7 +321,9 @@ public class ZombieTests : World
         bullet.HitEffect();
         Assert.Equal(ZombieTargetPersonWounded.STATE_SCARED, wounded.state);
         Vector3 scared = wounded.transform.position;
-        RunUntil(() => wounded.state != ZombieTargetPersonWounded.STATE_SCARED, 5.1f);
+        float scaredAt = Time.time;
+        RunUntil(() => wounded.state != ZombieTargetPersonWounded.STATE_SCARED, 10f);
+        Assert.InRange(Time.time - scaredAt, 5f, 5.05f);
         Assert.True(Vector3.Distance(scared, wounded.transform.position) < 0.1f);
 
         Frames(() =>
