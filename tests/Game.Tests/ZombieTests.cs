@@ -440,33 +440,13 @@ public class ZombieTests : World
         Assert.True(Vector3.Distance(polluter.transform.position, HeroController.INSTANCE.transform.position) < 6f);
     }
 
-    // The README's example from the moment its stage has loaded (the missions screen starts it and loads the
-    // activity's data the rifleman reads): the kills and the protected man's hp, as the player prints them.
+    // The README's example, a later start: the missions screen starts the stage (and loads the activity's data the
+    // rifleman reads); the kills and the protected man's hp, as the player prints them.
     [Fact]
     public void TheExampleShowsSeveralKindsKilledAndTheProtectedMansHp()
     {
-        MissionActDatas.dict["0"] = MissionActData.MapJson("{ \"ACT_ID\": \"1\", \"AREA_ID\": \"0\", \"WEAPON_ID\": \"AK47\" }");
-        LoadStage("Money_00_00", 0);
-        DirectoryInfo dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
-        {
-            dir = dir.Parent;
-        }
-        TextWriter console = System.Console.Out;
-        StringWriter output = new StringWriter();
-        System.Console.SetOut(output);
-        try
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(dir.FullName, "player", "examples", "zombies.txt")))
-            {
-                Program.Execute(line);
-            }
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        string text = output.ToString();
+        StageTests.RunPlayer(dataPath, null);
+        string text = StageTests.RunPlayer(dataPath, "zombies.txt").Replace("\r", string.Empty);
         Assert.Equal(10, Regex.Matches(text, "Zombie killed: (dog|nurse|fatguy|crawler)\n").Count);
         int[] hp = Regex.Matches(text, "HpMark\n  Label \"(\\d+)%\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(2, hp.Length);
