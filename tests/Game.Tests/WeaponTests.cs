@@ -1,0 +1,230 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The guns in a stage, as a mission starts it: WeaponLearn_00_00 (the hero runs to his place, then two walkers
+// ahead one after the other, then two side by side) and Sniper_00_00 (two walkers far ahead, one after the other).
+public class WeaponTests : World
+{
+    private static GameWeaponController Load(CMissionName mission, string stage, string gun1, string gun2)
+    {
+        // the guns other than M629 are downloads from the game's server
+        if (Environment.GetEnvironmentVariable(WWW.GameServerVariable) == null)
+        {
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
+        }
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        Constants.isTutorial = false;
+        StageLevels.Register();
+        GameStgLoader.missionName = mission;
+        GameStgLoader.mapIndex = 0;
+        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
+        GameWeaponController.gun1Name = gun1;
+        GameWeaponController.gun2Name = gun2;
+        GameWeaponController.dmgReduce = 1f;
+        Application.LoadLevel("_gameLoader");
+        RunUntil(() => HeroController.INSTANCE != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
+        return HeroController.INSTANCE.weaponController;
+    }
+
+    private static void RunUntil(Func<bool> done, float seconds)
+    {
+        float end = Time.realtimeSinceStartup + seconds;
+        while (!done() && Time.realtimeSinceStartup < end)
+        {
+            EngineLoop.Step();
+        }
+        Assert.True(done());
+    }
+
+    private static void Input(string message, string path, object value)
+    {
+        GameObject.Find("GameMenu/Controller/" + path).SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+        EngineLoop.Step();
+    }
+
+    private static void Click(string button)
+    {
+        Input("OnClick", button, null);
+    }
+
+    // One shot: the fire button pressed for a frame; then the bullets fly.
+    private static void Shoot()
+    {
+        Input("OnPress", "Fire", true);
+        Input("OnPress", "Fire", false);
+        EngineLoop.Run(15);
+    }
+
+    // The walkers of WeaponLearn's first wave are put down as they come, until the second wave's two stand there.
+    private static ZombieAbs[] SecondWave()
+    {
+        RunUntil(() =>
+        {
+            StgZombieBornDealer.zombies.ForEach(z => z.hp = z.transform.position.z > 13f ? 0f : z.hp);
+            return StgZombieBornDealer.zombies.FindAll(z => z.transform.position.z <= 13f).Count == 2;
+        }, 12f);
+        return StgZombieBornDealer.zombies.ToArray();
+    }
+
+    private static float Fov
+    {
+        get { return GameCameraController.INSTANCE.sceneCamera.fieldOfView; }
+    }
+
+    [Fact]
+    public void ARifleShotDealsItsGunsDamageToABodyTwiceToAHeadAndAMissHitsNothing()
+    {
+        GameWeapon gun = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "AK47", "SPAS12").nowWeapon;
+        float dmg = GunDataResources.GetGun("AK47").origianlData.dmg;
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 3f);
+        ZombieAbs zombie = StgZombieBornDealer.zombies[0];
+        zombie.hp = 1000f;
+        // aimed, the shot goes where the camera looks: at its height, the head
+        Click("Aim");
+        EngineLoop.Run(20);
+        Shoot();
+        Assert.Equal(1000f - 2 * dmg, zombie.hp);
+        Input("OnDrag", "TouchPad", new Vector2(0f, -27f));
+        Shoot();
+        Assert.Equal(1000f - 3 * dmg, zombie.hp);
+        Input("OnDrag", "TouchPad", new Vector2(800f, 0f));
+        Shoot();
+        Assert.Equal(1000f - 3 * dmg, zombie.hp);
+        Assert.Equal(gun.clipCapacity - 3, gun.currentClipBullet);
+        Assert.Equal(gun.clipCapacity * 5 - 3, gun.currentBullet);
+    }
+
+    [Fact]
+    public void ASniperRifleAimsThroughItsScopeZoomsWithTheRegulatorAndItsLastKillFollowsTheBulletInSlowMotion()
+    {
+        GameWeapon gun = Load(CMissionName.Sniper, "Sniper_00_00", "AWP", string.Empty).nowWeapon;
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 2f);
+        ZombieAbs first = StgZombieBornDealer.zombies[0];
+        Click("Aim");
+        EngineLoop.Run(20);
+        GameScopeImageSniper scope = (GameScopeImageSniper)gun.scope;
+        Assert.True(scope.gameObject.activeInHierarchy);
+        GameScopeRegulator regulator = scope.GetComponentInChildren<GameScopeRegulator>();
+        Assert.Equal("6.0X", regulator.zoomRateLabel.text);
+        Assert.Equal(7.31f, Fov, 2);
+
+        regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, -50f), SendMessageOptions.DontRequireReceiver);
+        EngineLoop.Run(50);
+        Assert.Equal("4.8X", regulator.zoomRateLabel.text);
+        Assert.Equal(9.23f, Fov, 1);
+
+        // the first of two: a plain bullet, no slow motion
+        float pitch = (float)Math.Atan2(0.925, first.transform.position.z) * Mathf.Rad2Deg;
+        Input("OnDrag", "TouchPad", new Vector2(0f, -pitch / (0.15f * Fov / 60f)));
+        Shoot();
+        Assert.True(first.hp <= 0f);
+        Assert.Equal(1f, Time.timeScale);
+        Click("Aim");
+        Assert.False(scope.gameObject.activeSelf);
+        Assert.Equal(45f, Fov);
+
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1 && StgZombieBornDealer.zombies[0] != first, 7f);
+        ZombieAbs last = StgZombieBornDealer.zombies[0];
+        Click("Aim");
+        EngineLoop.Run(20);
+        Assert.Equal("4.8X", regulator.zoomRateLabel.text);
+        Input("OnPress", "Fire", true);
+        Assert.False(scope.gameObject.activeSelf);
+        Assert.Equal(0f, RealTimeScale.timeScale);
+        Assert.True(Time.timeScale < 0.01f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<SniperBulletAdvance>());
+        EngineLoop.Run(50);
+        Assert.Equal(100f, last.hp);
+        RunUntil(() => last.hp <= 0f, 3f);
+        RunUntil(() => Constants.IsMissionComplete, 3f);
+    }
+
+    [Fact]
+    public void AShotgunsTenPelletsSpreadInTheirConeAndHitBothZombiesOfTheRow()
+    {
+        GameWeapon gun = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "SPAS12", "AK47").nowWeapon;
+        ZombieAbs[] row = SecondWave();
+        row[0].hp = row[1].hp = 1000f;
+        // at the bodies' middle, 8.5 m ahead
+        Input("OnDrag", "TouchPad", new Vector2(0f, -55f));
+        Transform cam = GameCameraController.INSTANCE.mainCameraTrans;
+        Input("OnPress", "Fire", true);
+        GunBulletBase[] pellets = UnityEngine.Object.FindObjectsOfType<GunBulletBase>();
+        Assert.Equal(10, pellets.Length);
+        float nearest = 90f;
+        foreach (GunBulletBase pellet in pellets)
+        {
+            // a pellet that hits nothing flies 60 m from the muzzle
+            Assert.Equal(pellet.target == null ? 1f : gun.baseDmg / 2f, pellet.baseDmg);
+            float angle = Vector3.Angle(cam.forward, pellet.targetPos - cam.position);
+            Assert.True(angle < 8.5f);
+            nearest = Mathf.Min(nearest, angle);
+        }
+        Assert.True(nearest < 0.1f);
+        Input("OnPress", "Fire", false);
+        EngineLoop.Run(35);
+        Shoot();
+        Assert.True(row[0].hp < 1000f && row[1].hp < 1000f);
+        Assert.Equal(0f, (2000f - row[0].hp - row[1].hp) % (gun.baseDmg / 2f));
+        Assert.Equal(gun.clipCapacity - 2, gun.currentClipBullet);
+    }
+
+    [Fact]
+    public void TheHeroRunsWithHisGunDownAndStopsThenReloadsOnAnEmptyClipAndOnTheButtonAndChangesGuns()
+    {
+        GameWeaponController guns = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "AK47", "SPAS12");
+        GameWeapon rifle = guns.nowWeapon;
+        RunUntil(() => rifle.isRunning, 0.5f);
+        Assert.False(GameMenu.INSTANCE.gameController.canControl);
+        RunUntil(() => !rifle.isRunning, 2f);
+        Assert.InRange(HeroController.INSTANCE.transform.position.z, 3.5f, 4f);
+        RunUntil(() => GameMenu.INSTANCE.gameController.canControl, 1f);
+
+        int clip = rifle.clipCapacity;
+        Input("OnPress", "Fire", true);
+        RunUntil(() => rifle.currentClipBullet == 0, clip * 0.14f);
+        RunUntil(() => rifle.currentClipBullet == clip, 2.1f);
+        Input("OnPress", "Fire", false);
+        Assert.Equal(clip * 4, rifle.currentBullet);
+        // the clip is full at 90% of the reload; the gun is ready at its end
+        EngineLoop.Run(10);
+        Shoot();
+        Click("Reload");
+        RunUntil(() => rifle.currentClipBullet == clip, 2.1f);
+        Assert.Equal(clip * 4 - 1, rifle.currentBullet);
+
+        Click("Change");
+        RunUntil(() => guns.nowWeapon != rifle, 0.5f);
+        Assert.False(rifle.gameObject.activeSelf);
+        GameWeapon shotgun = guns.nowWeapon;
+        Assert.Equal("SPAS12", shotgun.weaponName);
+        Assert.Equal(shotgun.clipCapacity, shotgun.currentClipBullet);
+        EngineLoop.Run(30);
+        Click("Change");
+        RunUntil(() => guns.nowWeapon == rifle && rifle.gameObject.activeSelf, 0.5f);
+        Assert.Equal(clip * 4 - 1, rifle.currentBullet);
+    }
+
+    [Fact]
+    public void WithTheClipEmptyAndNoSpareBulletsFireAndReloadDoNothing()
+    {
+        GameWeapon gun = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "AK47", "SPAS12").nowWeapon;
+        RunUntil(() => GameMenu.INSTANCE.gameController.canControl && Time.time > 2f, 3f);
+        gun.currentClipBullet = 1;
+        gun.currentBullet = 1;
+        Input("OnPress", "Fire", true);
+        EngineLoop.Run(50);
+        Assert.Equal(0, gun.currentClipBullet);
+        Assert.Equal(0, gun.currentBullet);
+        Assert.False(gun.isFiring);
+        Input("OnPress", "Fire", false);
+        Input("OnPress", "Fire", true);
+        Input("OnPress", "Fire", false);
+        Click("Reload");
+        EngineLoop.Run(10);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<GunBulletBase>());
+        Assert.Equal(0, gun.currentClipBullet);
+    }
+}
