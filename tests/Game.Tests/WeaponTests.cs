@@ -215,7 +215,8 @@ public class WeaponTests : World
         gun.currentClipBullet = 1;
         gun.currentBullet = 1;
         Input("OnPress", "Fire", true);
-        EngineLoop.Run(50);
+        // the shot's bullet flies up to 500 m
+        EngineLoop.Run(100);
         Assert.Equal(0, gun.currentClipBullet);
         Assert.Equal(0, gun.currentBullet);
         Assert.False(gun.isFiring);
@@ -226,5 +227,98 @@ public class WeaponTests : World
         EngineLoop.Run(10);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<GunBulletBase>());
         Assert.Equal(0, gun.currentClipBullet);
+    }
+
+    [Fact]
+    public void AShotgunReloadsAShellALoopUpToItsClipOrItsBulletsARifleAClipAtOnceAndAFullClipIsNotReloaded()
+    {
+        GameWeaponController guns = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "SPAS12", "AK47");
+        GameWeapon shotgun = guns.nowWeapon;
+        RunUntil(() => GameMenu.INSTANCE.gameController.canControl && Time.time > 2f, 3f);
+        int clip = shotgun.clipCapacity;
+        Shoot();
+        EngineLoop.Run(25);
+        Shoot();
+        Click("Reload");
+        RunUntil(() => shotgun.currentClipBullet == clip - 1, 0.9f);
+        EngineLoop.Run(20);
+        Assert.Equal(clip - 1, shotgun.currentClipBullet);
+        RunUntil(() => shotgun.currentClipBullet == clip, 0.3f);
+        EngineLoop.Run(60);
+        Assert.Equal(clip, shotgun.currentClipBullet);
+        Assert.Equal(clip * 5 - 2, shotgun.currentBullet);
+
+        Shoot();
+        EngineLoop.Run(25);
+        Shoot();
+        shotgun.currentBullet = clip - 1;
+        Click("Reload");
+        EngineLoop.Run(100);
+        Assert.Equal(clip - 1, shotgun.currentClipBullet);
+
+        Click("Change");
+        RunUntil(() => guns.nowWeapon != shotgun, 0.5f);
+        GameWeapon rifle = guns.nowWeapon;
+        EngineLoop.Run(30);
+        Click("Reload");
+        Shoot();
+        Assert.Equal(rifle.clipCapacity - 1, rifle.currentClipBullet);
+        // the last bullets: 5 in the clip and 5 spare
+        rifle.currentClipBullet = 5;
+        rifle.currentBullet = 10;
+        Click("Reload");
+        RunUntil(() => rifle.currentClipBullet == 10, 2.1f);
+        Assert.Equal(10, rifle.currentBullet);
+    }
+
+    [Fact]
+    public void TheRegulatorZoomsBetweenOnceAndTheGunsZoomAndAtOnceItClosesTheScope()
+    {
+        GameWeapon gun = Load(CMissionName.Sniper, "Sniper_00_00", "AWP", string.Empty).nowWeapon;
+        EngineLoop.Run(40);
+        Click("Aim");
+        EngineLoop.Run(20);
+        GameScopeRegulator regulator = gun.scope.GetComponentInChildren<GameScopeRegulator>();
+        regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, 500f), SendMessageOptions.DontRequireReceiver);
+        EngineLoop.Run(50);
+        Assert.Equal("6.0X", regulator.zoomRateLabel.text);
+        Assert.Equal(7.31f, Fov, 2);
+        regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, -1000f), SendMessageOptions.DontRequireReceiver);
+        Assert.Equal("1.0X", regulator.zoomRateLabel.text);
+        EngineLoop.Step();
+        Assert.False(gun.isAimed);
+        Assert.False(gun.scope.gameObject.activeSelf);
+        Assert.Equal(45f, Fov);
+        Click("Aim");
+        EngineLoop.Run(20);
+        Assert.Equal("6.0X", regulator.zoomRateLabel.text);
+    }
+
+    [Fact]
+    public void AFireIsRefusedWhileTheGunReloadsOrChanges()
+    {
+        GameWeaponController guns = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "AK47", "SPAS12");
+        GameWeapon rifle = guns.nowWeapon;
+        RunUntil(() => GameMenu.INSTANCE.gameController.canControl && Time.time > 2f, 3f);
+        Shoot();
+        int bullets = rifle.currentBullet;
+        Click("Reload");
+        Input("OnPress", "Fire", true);
+        EngineLoop.Run(95);
+        Assert.Equal(bullets, rifle.currentBullet);
+        // the fire held through the reload goes on at its end
+        EngineLoop.Run(10);
+        Assert.True(rifle.currentBullet < bullets);
+        Input("OnPress", "Fire", false);
+
+        EngineLoop.Run(10);
+        bullets = rifle.currentBullet;
+        Click("Change");
+        Input("OnPress", "Fire", true);
+        RunUntil(() => guns.nowWeapon != rifle, 0.5f);
+        EngineLoop.Run(20);
+        Input("OnPress", "Fire", false);
+        Assert.Equal(bullets, rifle.currentBullet);
+        Assert.Equal(guns.nowWeapon.clipCapacity * 5, guns.nowWeapon.currentBullet);
     }
 }
