@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -320,5 +321,45 @@ public class WeaponTests : World
         Input("OnPress", "Fire", false);
         Assert.Equal(bullets, rifle.currentBullet);
         Assert.Equal(guns.nowWeapon.clipCapacity * 5, guns.nowWeapon.currentBullet);
+    }
+
+    // A later start whose profile equips the AK47 and the SPAS12, playing the README's example file.
+    [Fact]
+    public void TheExamplePlaysAStageFiringBothEquippedGunsWithAReloadAndAChange()
+    {
+        FieldInfo loaded = typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static);
+        loaded.SetValue(null, false);
+        Profile.LoadAll();
+        Profile.Gun1Name = "AK47";
+        Profile.Gun2Name = "SPAS12";
+        Profile.UpdateEqiupment();
+        PlayerPrefs.Save();
+        loaded.SetValue(null, false);
+        Constants.isTutorial = false;
+        Program.Start();
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
+        {
+            dir = dir.Parent;
+        }
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            foreach (string line in File.ReadAllLines(Path.Combine(dir.FullName, "player", "examples", "weapons.txt")))
+            {
+                Program.Execute(line);
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        string text = output.ToString();
+        Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"30/120\"(.|\\n)*Bullet \"30/90\"(.|\\n)*Bullet \"30/81\"(.|\\n)*Bullet \"6/24\"", text);
+        Assert.Equal(4, text.Split("Zombie killed: walker").Length - 1);
+        Assert.Contains("Mission completed\nReward 500 saved", text);
+        Assert.EndsWith("Loaded level Menu\n", text);
     }
 }
