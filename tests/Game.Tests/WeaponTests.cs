@@ -95,6 +95,11 @@ public class WeaponTests : World
         Assert.Equal(1000f - 3 * dmg, zombie.hp);
         Assert.Equal(gun.clipCapacity - 3, gun.currentClipBullet);
         Assert.Equal(gun.clipCapacity * 5 - 3, gun.currentBullet);
+        // aimed again: the scope's regulator at the gun's zoom keeps it open
+        Click("Aim");
+        Click("Aim");
+        EngineLoop.Run(30);
+        Assert.True(gun.isAimed);
     }
 
     [Fact]
