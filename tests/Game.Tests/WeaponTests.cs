@@ -58,6 +58,12 @@ public class WeaponTests : World
         EngineLoop.Run(15);
     }
 
+    // Shots that kill nothing: no headshot's slow motion slows the fire.
+    private static void AimAtTheSky()
+    {
+        Input("OnDrag", "TouchPad", new Vector2(0f, 300f));
+    }
+
     // The walkers of WeaponLearn's first wave are put down as they come, until the second wave's two stand there.
     private static ZombieAbs[] SecondWave()
     {
@@ -113,13 +119,13 @@ public class WeaponTests : World
         GameScopeImageSniper scope = (GameScopeImageSniper)gun.scope;
         Assert.True(scope.gameObject.activeInHierarchy);
         GameScopeRegulator regulator = scope.GetComponentInChildren<GameScopeRegulator>();
-        Assert.Equal("6.0X", regulator.zoomRateLabel.text);
-        Assert.Equal(7.31f, Fov, 2);
+        Assert.Equal("8.0X", regulator.zoomRateLabel.text);
+        Assert.Equal(5.48f, Fov, 2);
 
-        regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, -50f), SendMessageOptions.DontRequireReceiver);
+        regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, -100f), SendMessageOptions.DontRequireReceiver);
         EngineLoop.Run(50);
-        Assert.Equal("4.8X", regulator.zoomRateLabel.text);
-        Assert.Equal(9.23f, Fov, 1);
+        Assert.Equal("4.5X", regulator.zoomRateLabel.text);
+        Assert.InRange(Fov, 9.7f, 9.8f);
 
         // the first of two: a plain bullet, no slow motion
         float pitch = (float)Math.Atan2(0.925, first.transform.position.z) * Mathf.Rad2Deg;
@@ -135,7 +141,7 @@ public class WeaponTests : World
         ZombieAbs last = StgZombieBornDealer.zombies[0];
         Click("Aim");
         EngineLoop.Run(20);
-        Assert.Equal("4.8X", regulator.zoomRateLabel.text);
+        Assert.Equal("4.5X", regulator.zoomRateLabel.text);
         Input("OnPress", "Fire", true);
         Assert.False(scope.gameObject.activeSelf);
         Assert.Equal(0f, RealTimeScale.timeScale);
@@ -187,18 +193,19 @@ public class WeaponTests : World
         RunUntil(() => !rifle.isRunning, 2f);
         Assert.InRange(HeroController.INSTANCE.transform.position.z, 3.5f, 4f);
         RunUntil(() => GameMenu.INSTANCE.gameController.canControl, 1f);
+        AimAtTheSky();
 
         int clip = rifle.clipCapacity;
         Input("OnPress", "Fire", true);
-        RunUntil(() => rifle.currentClipBullet == 0, clip * 0.14f);
-        RunUntil(() => rifle.currentClipBullet == clip, 2.1f);
+        RunUntil(() => rifle.currentClipBullet == 0, clip * rifle.baseFrate * 1.2f);
+        RunUntil(() => rifle.currentClipBullet == clip, rifle.baseReloadTime);
         Input("OnPress", "Fire", false);
         Assert.Equal(clip * 4, rifle.currentBullet);
         // the clip is full at 90% of the reload; the gun is ready at its end
-        EngineLoop.Run(10);
+        EngineLoop.Run(15);
         Shoot();
         Click("Reload");
-        RunUntil(() => rifle.currentClipBullet == clip, 2.1f);
+        RunUntil(() => rifle.currentClipBullet == clip, rifle.baseReloadTime);
         Assert.Equal(clip * 4 - 1, rifle.currentBullet);
 
         Click("Change");
@@ -218,6 +225,7 @@ public class WeaponTests : World
     {
         GameWeapon gun = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "AK47", "SPAS12").nowWeapon;
         RunUntil(() => GameMenu.INSTANCE.gameController.canControl && Time.time > 2f, 3f);
+        AimAtTheSky();
         gun.currentClipBullet = 1;
         gun.currentBullet = 1;
         Input("OnPress", "Fire", true);
@@ -241,16 +249,21 @@ public class WeaponTests : World
         GameWeaponController guns = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "SPAS12", "AK47");
         GameWeapon shotgun = guns.nowWeapon;
         RunUntil(() => GameMenu.INSTANCE.gameController.canControl && Time.time > 2f, 3f);
+        AimAtTheSky();
+        // the walkers' blows in the half minute of reloads don't end the stage
+        HeroController.INSTANCE.hp = 1000f;
         int clip = shotgun.clipCapacity;
         Shoot();
         EngineLoop.Run(25);
         Shoot();
+        // its data's reload time is a shell's; the start and the end take the clips' share of it
+        float shell = shotgun.baseReloadTime;
         Click("Reload");
-        RunUntil(() => shotgun.currentClipBullet == clip - 1, 0.9f);
-        EngineLoop.Run(20);
+        RunUntil(() => shotgun.currentClipBullet == clip - 1, 1.7f * shell);
+        EngineLoop.Run((int)(shell * 40f));
         Assert.Equal(clip - 1, shotgun.currentClipBullet);
-        RunUntil(() => shotgun.currentClipBullet == clip, 0.3f);
-        EngineLoop.Run(60);
+        RunUntil(() => shotgun.currentClipBullet == clip, shell * 0.3f);
+        EngineLoop.Run((int)(shell * 100f));
         Assert.Equal(clip, shotgun.currentClipBullet);
         Assert.Equal(clip * 5 - 2, shotgun.currentBullet);
 
@@ -259,7 +272,7 @@ public class WeaponTests : World
         Shoot();
         shotgun.currentBullet = clip - 1;
         Click("Reload");
-        EngineLoop.Run(100);
+        EngineLoop.Run((int)(shell * 150f));
         Assert.Equal(clip - 1, shotgun.currentClipBullet);
 
         Click("Change");
@@ -273,7 +286,7 @@ public class WeaponTests : World
         rifle.currentClipBullet = 5;
         rifle.currentBullet = 10;
         Click("Reload");
-        RunUntil(() => rifle.currentClipBullet == 10, 2.1f);
+        RunUntil(() => rifle.currentClipBullet == 10, rifle.baseReloadTime);
         Assert.Equal(10, rifle.currentBullet);
     }
 
@@ -287,8 +300,8 @@ public class WeaponTests : World
         GameScopeRegulator regulator = gun.scope.GetComponentInChildren<GameScopeRegulator>();
         regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, 500f), SendMessageOptions.DontRequireReceiver);
         EngineLoop.Run(50);
-        Assert.Equal("6.0X", regulator.zoomRateLabel.text);
-        Assert.Equal(7.31f, Fov, 2);
+        Assert.Equal("8.0X", regulator.zoomRateLabel.text);
+        Assert.Equal(5.48f, Fov, 2);
         regulator.touchpad.SendMessage("OnDrag", new Vector2(0f, -1000f), SendMessageOptions.DontRequireReceiver);
         Assert.Equal("1.0X", regulator.zoomRateLabel.text);
         EngineLoop.Step();
@@ -297,7 +310,7 @@ public class WeaponTests : World
         Assert.Equal(45f, Fov);
         Click("Aim");
         EngineLoop.Run(20);
-        Assert.Equal("6.0X", regulator.zoomRateLabel.text);
+        Assert.Equal("8.0X", regulator.zoomRateLabel.text);
     }
 
     [Fact]
@@ -306,11 +319,12 @@ public class WeaponTests : World
         GameWeaponController guns = Load(CMissionName.WeaponLearn, "WeaponLearn_00_00", "AK47", "SPAS12");
         GameWeapon rifle = guns.nowWeapon;
         RunUntil(() => GameMenu.INSTANCE.gameController.canControl && Time.time > 2f, 3f);
+        AimAtTheSky();
         Shoot();
         int bullets = rifle.currentBullet;
         Click("Reload");
         Input("OnPress", "Fire", true);
-        EngineLoop.Run(95);
+        EngineLoop.Run((int)(rifle.baseReloadTime * 48f));
         Assert.Equal(bullets, rifle.currentBullet);
         // the fire held through the reload goes on at its end
         EngineLoop.Run(10);
@@ -362,9 +376,10 @@ public class WeaponTests : World
             Console.SetOut(console);
         }
         string text = output.ToString();
-        Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"30/120\"(.|\\n)*Bullet \"30/90\"(.|\\n)*Bullet \"30/81\"(.|\\n)*Bullet \"6/24\"", text);
-        Assert.Equal(4, text.Split("Zombie killed: walker").Length - 1);
-        Assert.Contains("Mission completed\nReward 500 saved", text);
+        // the rifle's shots, the button's reload (the clip filled from the spare bullets), the shotgun taken by the change
+        Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"30/120\"\\nZombie killed: walker\\nBullet \"19/120\"\\n(.|\\n)*"
+            + "Bullet \"30/109\"\\nZombie killed: walker\\nBullet \"8/32\"\\n(.|\\n)*Zombie killed: walker\\nZombie killed: walker\\n"
+            + "Mission completed\\nReward 500 saved", text);
         Assert.EndsWith("Loaded level Menu\n", text);
     }
 }
