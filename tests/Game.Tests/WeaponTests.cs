@@ -346,15 +346,13 @@ public class WeaponTests : World
     [Fact]
     public void TheExamplePlaysAStageFiringBothEquippedGunsWithAReloadAndAChange()
     {
-        FieldInfo loaded = typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static);
-        loaded.SetValue(null, false);
         Profile.LoadAll();
-        Profile.Gun1Name = "AK47";
-        Profile.Gun2Name = "SPAS12";
-        Profile.UpdateEqiupment();
+        ProfileGunData.GetGunData("M1911").isOwned = true;
+        Profile.Gun1Name = "M629";
+        Profile.Gun2Name = "M1911";
+        Profile.UpdateAll();
         PlayerPrefs.Save();
-        loaded.SetValue(null, false);
-        Constants.isTutorial = false;
+        NewRun();
         Program.Start();
         DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
         while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
@@ -376,9 +374,9 @@ public class WeaponTests : World
             Console.SetOut(console);
         }
         string text = output.ToString();
-        // the rifle's shots, the button's reload (the clip filled from the spare bullets), the shotgun taken by the change
-        Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"30/120\"\\nZombie killed: walker\\nBullet \"19/120\"\\n(.|\\n)*"
-            + "Bullet \"30/109\"\\nZombie killed: walker\\nBullet \"8/32\"\\n(.|\\n)*Zombie killed: walker\\nZombie killed: walker\\n"
+        // the M629's shots, the button's reload (the clip filled from the spare bullets), the M1911 taken by the change
+        Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Bullet \"1/32\"\\n"
+            + "Bullet \"8/25\"\\nBullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Zombie killed: walker\\n(.|\\n)*Zombie killed: walker\\n"
             + "Mission completed\\nReward 500 saved", text);
         Assert.EndsWith("Loaded level Menu\n", text);
     }
