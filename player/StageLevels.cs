@@ -37,6 +37,7 @@ public static class StageLevels
 				f.SetValue(effect, new Material(Shader.Find("Screen/" + f.Name)));
 			}
 		}
+		effect.bossFaceAirPrefab = Resources.Load("Prefabs/Effect/BossFaceAir", typeof(BossFaceAir)) as BossFaceAir;
 		screen.SetActive(true);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update), sending the state's animation events. State lengths, events and transitions come from `states`, which description files set (see ClipInfo), e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long.
+// Stand-in for Unity's Animator: keeps its parameters and its current state, whose time runs at its speed each frame (or by Update), sending the state's animation events. State lengths, events and transitions come from `states`, which description files set (see ClipInfo), e.g. "states": [{"name": "run", "length": 0.8}]; a state not listed is 1 s long. `parameters` gives float parameters their default values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +8,8 @@ namespace UnityEngine
         public ClipInfo[] states = new ClipInfo[0];
         public float speed = 1f;
         public RuntimeAnimatorController runtimeAnimatorController;
+        // The controller's float parameters with their default values (those the clips' curves drive, e.g. a walk's speed curve).
+        public AnimatorParameter[] parameters = new AnimatorParameter[0];
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         private string m_State = string.Empty;
@@ -21,7 +23,18 @@ namespace UnityEngine
         public float GetFloat(string name)
         {
             float value;
-            return m_Floats.TryGetValue(name, out value) ? value : 0f;
+            if (m_Floats.TryGetValue(name, out value))
+            {
+                return value;
+            }
+            foreach (AnimatorParameter p in parameters)
+            {
+                if (p.name == name)
+                {
+                    return p.value;
+                }
+            }
+            return 0f;
         }
 
         public void SetBool(string name, bool value)
@@ -123,6 +136,13 @@ namespace UnityEngine
         {
             Update(deltaTime);
         }
+    }
+
+    [System.Serializable]
+    public class AnimatorParameter
+    {
+        public string name;
+        public float value;
     }
 
     public struct AnimatorStateInfo
