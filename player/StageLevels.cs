@@ -38,6 +38,7 @@ public static class StageLevels
 			}
 		}
 		effect.bossFaceAirPrefab = Resources.Load("Prefabs/Effect/BossFaceAir", typeof(BossFaceAir)) as BossFaceAir;
+		effect.dismissCirclePrefab = Resources.Load("Prefabs/Effect/DismissCircle", typeof(DismissCircle)) as DismissCircle;
 		screen.SetActive(true);
 	}
 }

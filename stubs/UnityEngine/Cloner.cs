@@ -158,7 +158,7 @@ namespace UnityEngine
             }
             if (IsSerializable(value.GetType()))
             {
-                object copy = Activator.CreateInstance(value.GetType(), true);
+                object copy = Descriptions.NewSerialized(value.GetType());
                 CopyFields(value, copy, map);
                 return copy;
             }

@@ -259,11 +259,18 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                object nested = Activator.CreateInstance(t, true);
+                object nested = NewSerialized(t);
                 SetFields(nested, v, root, root.name);
                 return nested;
             }
             throw new FormatException("can't make a " + t.Name + " of " + v.GetRawText());
+        }
+
+        // A serialized class made as Unity's serializer makes it: one without a parameterless constructor runs none.
+        internal static object NewSerialized(Type t)
+        {
+            return t.IsValueType || t.GetConstructor(Members & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         }
 
         private static float[] Numbers(JsonElement v)
