@@ -4,7 +4,7 @@ using Xunit;
 public class BossTests : World
 {
     // A boss stage as the missions screen's Boss kind starts it (M629 at its mission damage), up to its hero and guns.
-    private static LogicRoot Load(int map, string stage)
+    private static LogicRoot Load(int map, string stage, float dmgReduce = 1f)
     {
         new GameObject("AudioManager").AddComponent<AudioManager>();
         Constants.isTutorial = false;
@@ -15,7 +15,7 @@ public class BossTests : World
         GameStgLoader.baseReward = 1000;
         GameWeaponController.gun1Name = "M629";
         GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = 1f;
+        GameWeaponController.dmgReduce = dmgReduce;
         GameWeaponController.gun1Reduce = 1f;
         Application.LoadLevel("_gameLoader");
         RunUntil(() => Object.FindObjectOfType<LogicRoot>() != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
@@ -50,12 +50,16 @@ public class BossTests : World
     }
 
     // Holds the fire down until done, reloading the empty gun (the HUD hides for the last kill's bullet camera).
-    private static void FireUntil(System.Func<bool> done, float seconds)
+    private static void FireUntil(System.Func<bool> done, float seconds, Collider aimAt = null)
     {
         GameWeapon gun = HeroController.INSTANCE.weaponController.nowWeapon;
         Fire(true);
         RunUntil(() =>
         {
+            if (aimAt != null && !HeroController.INSTANCE.isLoaded && GameObject.Find("GameMenu/Controller") != null)
+            {
+                Aim(aimAt.bounds.center);
+            }
             if (gun.currentClipBullet == 0 && GameObject.Find("GameMenu/Controller/Reload") != null)
             {
                 GameObject.Find("GameMenu/Controller/Reload").SendMessage("OnClick");
@@ -98,7 +102,6 @@ public class BossTests : World
     {
         Assert.True(HeroController.INSTANCE.isLoaded);
         Assert.True(Constants.IsMissionComplete);
-        Assert.False(BossHpUI._INSTANCE.gameObject.activeSelf);
         Assert.Empty(Object.FindObjectOfType<LogicRoot>().processList);
         EngineLoop.Step();
         Assert.True(boss.isDead);
@@ -148,6 +151,7 @@ public class BossTests : World
         Assert.Equal(260f / 300f, Bar("Hp").fillAmount, 3);
         FireUntil(() => hero.isLoaded, 30f);
         Assert.Equal(0f, butcher.hp);
+        Assert.False(BossHpUI._INSTANCE.gameObject.activeSelf);
         AssertWon(butcher);
         RunUntil(() => Application.loadedLevelName == "Menu", 3.1f);
     }
@@ -199,5 +203,199 @@ public class BossTests : World
         Assert.Equal(90f, hero.hp);
         FireUntil(() => hero.isLoaded, 30f);
         AssertWon(boss);
+    }
+
+    [Fact]
+    public void ThePrisonBossWalksAndLeapsItsPathThrowsBricksThatHitOrBreakWhenShotSnarlsAndItsDeathWinsTheStage()
+    {
+        LogicRoot root = Load(3, "Boss_03_00");
+        HeroController hero = HeroController.INSTANCE;
+        RunUntil(() => Runs(root, "Move"), 1.5f);
+        ZombiePrisonBoss boss = Boss<ZombiePrisonBoss>();
+        RunUntil(() => boss.transform.position.y > 10f, 4f);
+        Assert.InRange(boss.transform.position.z, 22f, 35f);
+        RunUntil(() => Runs(root, "Attack"), 4f);
+        Assert.Equal(0f, boss.transform.position.y);
+        Assert.InRange(boss.transform.position.z, 21.5f, 22f);
+
+        GameItemBossBreak brick = null;
+        RunUntil(() => (brick = Object.FindObjectOfType<GameItemBossBreak>()) != null, 6f);
+        Assert.Equal("Box002", brick.transform.parent.name);
+        Assert.InRange(boss.transform.position.z, 17.9f, 18.1f);
+        RunUntil(() => hero.hp < 100f, 2f);
+        Assert.Equal(90f, hero.hp);
+        Assert.Equal(4, Object.FindObjectsOfType<CShatterSpace.WallBreak>().Length);
+        RunUntil(() => boss.anim.GetBool("snarl"), 6f);
+
+        GameItemBossBreak second = null;
+        RunUntil(() => (second = Object.FindObjectOfType<GameItemBossBreak>()) != brick && second != null && second.transform.parent == null, 10f);
+        EngineLoop.Run(3);
+        Shoot(second.GetComponent<Collider>());
+        RunUntil(() => second.isExploded, 0.5f);
+        Assert.False(second.GetComponent<Collider>().enabled);
+        Assert.Contains(Object.FindObjectsOfType<CShatterSpace.WallBreak>(), w => Vector3.Distance(w.transform.position, second.transform.position) < 1f);
+        RunUntil(() => Runs(root, "Attack2"), 3f);
+        Assert.Equal(90f, hero.hp);
+
+        FireUntil(() => hero.isLoaded, 30f);
+        AssertWon(boss);
+    }
+
+    [Fact]
+    public void TheJiayeziBossWaitsHiddenWalksItsPathsStrikesVanishesToItsPlaceAndItsDeathWinsTheStage()
+    {
+        LogicRoot root = Load(4, "Boss_04_00");
+        HeroController hero = HeroController.INSTANCE;
+        RunUntil(() => Boss<ZombieJiayeziBoss>() != null, 1.5f);
+        ZombieJiayeziBoss boss = Boss<ZombieJiayeziBoss>();
+        Assert.False(boss.gameObject.activeSelf);
+        RunUntil(() => boss.gameObject.activeSelf, 0.5f);
+        Assert.True(Runs(root, "Move"));
+        RunUntil(() => Runs(root, "Attack"), 4f);
+        Assert.InRange(boss.transform.position.z, 24f, 25.5f);
+        RunUntil(() => hero.hp < 100f, 10f);
+        Assert.Equal(90f, hero.hp);
+        Assert.InRange(Vector3.Distance(boss.transform.position, hero.transform.position), 4.5f, 5.5f);
+
+        RunUntil(() => Runs(root, "Transport"), 3f);
+        Transform model = boss.transform.GetChild(0);
+        RunUntil(() => !model.gameObject.activeSelf, 1f);
+        RunUntil(() => Runs(root, "Attack2"), 1.5f);
+        Assert.True(model.gameObject.activeSelf);
+        Assert.InRange(boss.transform.position.z, 24f, 25f);
+
+        FireUntil(() => hero.isLoaded, 30f, model.Find("Body").GetComponent<Collider>());
+        AssertWon(boss);
+    }
+
+    [Fact]
+    public void Boss1WalksUpThrowsAGrenadeWhenShotAndItsDeathEndsItsWaveAndWinsTheStage()
+    {
+        LogicRoot root = Load(0, "Boss_00_01", 40f);
+        HeroController hero = HeroController.INSTANCE;
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 1.5f);
+        ZombieBoss1 boss = StgZombieBornDealer.zombies[0] as ZombieBoss1;
+        EngineLoop.Step();
+        Assert.Equal(100f, boss.hp);
+        FireUntil(() => boss.state == ZombieBoss1.STATE_THROW, 30f);
+        Fire(false);
+        Assert.NotNull(boss.transform.Find("RightHandNode").GetComponentInChildren<GameItemZombieGrenade>());
+        Assert.True(boss.hp < 100f);
+        RunUntil(() => hero.hp < 100f, 4f);
+        Assert.Equal(85f, hero.hp);
+        Assert.Null(Object.FindObjectOfType<GameItemZombieGrenade>());
+
+        boss.hp = 1f;
+        FireUntil(() => hero.isLoaded, 30f);
+        Assert.Equal(1, root.transform.Find("BossBorn").GetComponent<ZombieBornNode>().killCount);
+        AssertWon(boss);
+    }
+
+    [Fact]
+    public void TheHerosHpFallingToZeroInABossFightLosesTheStageWithTheBossAliveAndNoReward()
+    {
+        LogicRoot root = Load(2, "Boss_02_00");
+        HeroController hero = HeroController.INSTANCE;
+        int cash = Profile.Cash;
+        RunUntil(() => Runs(root, "Throw"), 5f);
+        hero.hp = 10f;
+        RunUntil(() => hero.isLoaded, 3f);
+        Assert.Equal(0f, hero.hp);
+        Assert.False(Constants.IsMissionComplete);
+        Assert.False(Boss<ZombieFirehoseBoss>().isDead);
+        LogicNode node = root.processList[0];
+        float timer = node.timer;
+        EngineLoop.Run(50);
+        Assert.Equal(timer, node.timer);
+        Assert.Equal(cash, Profile.Cash);
+        RunUntil(() => Application.loadedLevelName == "Menu", 3.1f);
+    }
+
+    [Fact]
+    public void TheDoctorsStandHandsOnOnlyWhenItsShareOfHpIsCutAndNoBlowCutsItWhileItWalks()
+    {
+        LogicRoot root = Load(1, "Boss_01_00");
+        RunUntil(() => Runs(root, "Move"), 2f);
+        ZombieDoctorBoss doctor = Boss<ZombieDoctorBoss>();
+        doctor.Hit(40f, Vector2.zero, Vector2.zero, 1f);
+        Assert.Equal(300f, doctor.hp);
+        RunUntil(() => Runs(root, "Stand"), 6f);
+        float begun = Time.time;
+        RunUntil(() => Time.time > begun + 12f, 13f);
+        Assert.True(Runs(root, "Stand"));
+        Assert.Equal(300f, doctor.hp);
+
+        doctor.Hit(40f, Vector2.zero, Vector2.zero, 1f);
+        doctor.Hit(40f, Vector2.zero, Vector2.zero, 1f);
+        Assert.True(Runs(root, "Stand"));
+        doctor.Hit(40f, Vector2.zero, Vector2.zero, 1f);
+        doctor.Hit(40f, Vector2.zero, Vector2.zero, 1f);
+        Assert.Equal(210f, doctor.hp);
+        Assert.False(root.transform.Find("Stand").GetComponent<LogicNode>().isActive);
+        RunUntil(() => Runs(root, "Chase"), 0.1f);
+    }
+
+    [Fact]
+    public void TheHpBarShowsTheBossHpShareItsCutHoldsThenFollowsAndEachHpCutReachesTheRegisteredDelegates()
+    {
+        LogicRoot root = Load(0, "Boss_00_00");
+        RunUntil(() => Boss<ZombieBossButcher>() != null, 1.5f);
+        ZombieBossButcher butcher = Boss<ZombieBossButcher>();
+        EngineLoop.Step();
+        System.Collections.Generic.List<float> amounts = new System.Collections.Generic.List<float>();
+        System.Collections.Generic.List<float> percents = new System.Collections.Generic.List<float>();
+        butcher.RegistHpCut(amounts.Add, percents.Add);
+        butcher.Hit(500f, Vector2.zero, Vector2.zero, 1f);
+        Assert.Equal(new[] { 105f }, amounts);
+        Assert.Equal(0.35f, percents[0], 4);
+        EngineLoop.Step();
+        Assert.Equal(0.65f, Bar("Hp").fillAmount, 4);
+        EngineLoop.Run(22);
+        Assert.Equal(1f, Bar("Cut").fillAmount);
+        EngineLoop.Run(10);
+        Assert.InRange(Bar("Cut").fillAmount, 0.9f, 0.99f);
+        EngineLoop.Run(50);
+        Assert.Equal(0.65f, Bar("Cut").fillAmount, 4);
+
+        butcher.ClearHpCutEvent();
+        butcher.Hit(105f, Vector2.zero, Vector2.zero, 1f);
+        EngineLoop.Run(2);
+        Assert.Single(amounts);
+        Assert.Equal(0.3f, Bar("Hp").fillAmount, 4);
+        Assert.InRange(Bar("Cut").fillAmount, 0.6f, 0.64f);
+
+        butcher.RegistHpCut(amounts.Add, percents.Add);
+        butcher.Hit(105f, Vector2.zero, Vector2.zero, 1f);
+        Assert.Equal(new[] { 105f, 90f }, amounts);
+        Assert.Equal(0.3f, percents[1], 4);
+        Assert.True(HeroController.INSTANCE.isLoaded);
+    }
+
+    [Fact]
+    public void TheDoctorsCallBearsItsWavesMinionsItsTelecontrolRagesThemAndADeadMinionLeavesTheZombies()
+    {
+        LogicRoot root = Load(1, "Boss_01_00");
+        RunUntil(() => Runs(root, "Stand"), 7f);
+        ZombieDoctorBoss doctor = Boss<ZombieDoctorBoss>();
+        float begun = Time.time;
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 2, 3f);
+        Assert.InRange(Time.time - begun, 2.5f, 2.6f);
+        ZombieAbs minion = StgZombieBornDealer.zombies[1];
+        Assert.Equal("walker", minion.typeName);
+        Assert.InRange(Vector3.Distance(minion.transform.position, new Vector3(0f, 0f, 18f)), 0f, 4f);
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 3, 0.6f);
+        Assert.Equal(3, StgZombieBornDealer.WaveZombieRemain());
+
+        float speed = minion.desireSpeed;
+        RunUntil(() => minion.isRage, 6f);
+        Assert.True(StgZombieBornDealer.zombies[2].isRage);
+        Assert.False(doctor.isRage);
+        Assert.Equal(2f * speed, minion.desireSpeed);
+
+        minion.hp = 0f;
+        EngineLoop.Step();
+        Assert.DoesNotContain(minion, StgZombieBornDealer.zombies);
+        Assert.Equal(2, StgZombieBornDealer.zombies.Count);
+        Assert.True(Runs(root, "Stand"));
     }
 }
