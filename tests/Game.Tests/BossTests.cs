@@ -251,8 +251,13 @@ public class BossTests : World
         Assert.False(boss.gameObject.activeSelf);
         RunUntil(() => boss.gameObject.activeSelf, 0.5f);
         Assert.True(Runs(root, "Move"));
-        RunUntil(() => Runs(root, "Attack"), 4f);
-        Assert.InRange(boss.transform.position.z, 24f, 25.5f);
+        RunUntil(() => Runs(root, "RotateToBoss"), 4f);
+        Vector3 spot = boss.transform.position;
+        Assert.InRange(Vector3.Distance(spot, new Vector3(10f, 0f, 25f)), 0f, 0.5f);
+        RunUntil(() => Runs(root, "Attack"), 1f);
+        Transform view = GameCameraController.INSTANCE.sceneCamera.transform;
+        EngineLoop.Run(15);
+        Assert.InRange(Vector3.Angle(view.forward, new Vector3(spot.x, view.position.y, spot.z) - view.position), 0f, 1f);
         RunUntil(() => hero.hp < 100f, 10f);
         Assert.Equal(90f, hero.hp);
         Assert.InRange(Vector3.Distance(boss.transform.position, hero.transform.position), 4.5f, 5.5f);
