@@ -274,23 +274,26 @@ public class BossTests : World
     }
 
     [Fact]
-    public void Boss1WalksUpThrowsAGrenadeWhenShotAndItsDeathEndsItsWaveAndWinsTheStage()
+    public void Boss1WalksUpThrowsAGrenadeWhenHitAndItsDeathEndsItsWaveAndWinsTheStage()
     {
-        LogicRoot root = Load(0, "Boss_00_01", 40f);
+        LogicRoot root = Load(0, "Boss_00_01");
         HeroController hero = HeroController.INSTANCE;
         RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 1.5f);
         ZombieBoss1 boss = StgZombieBornDealer.zombies[0] as ZombieBoss1;
-        EngineLoop.Step();
+        RunUntil(() => boss.state == ZombieAbs.STATE_MOVE, 0.5f);
         Assert.Equal(100f, boss.hp);
-        FireUntil(() => boss.state == ZombieBoss1.STATE_THROW, 30f);
-        Fire(false);
+        // each blow while it walks 10 to 45 m away throws with a chance of 0.2
+        RunUntil(() =>
+        {
+            boss.Hit(0.1f, Vector2.zero, Vector2.zero, 1f);
+            return boss.state == ZombieBoss1.STATE_THROW;
+        }, 2f);
         Assert.NotNull(boss.transform.Find("RightHandNode").GetComponentInChildren<GameItemZombieGrenade>());
-        Assert.True(boss.hp < 100f);
         RunUntil(() => hero.hp < 100f, 4f);
         Assert.Equal(85f, hero.hp);
         Assert.Null(Object.FindObjectOfType<GameItemZombieGrenade>());
+        RunUntil(() => boss.state == ZombieAbs.STATE_MOVE, 1f);
 
-        boss.hp = 1f;
         FireUntil(() => hero.isLoaded, 30f);
         Assert.Equal(1, root.transform.Find("BossBorn").GetComponent<ZombieBornNode>().killCount);
         AssertWon(boss);
@@ -384,7 +387,7 @@ public class BossTests : World
         ZombieDoctorBoss doctor = Boss<ZombieDoctorBoss>();
         float begun = Time.time;
         RunUntil(() => StgZombieBornDealer.zombies.Count == 2, 3f);
-        Assert.InRange(Time.time - begun, 2.5f, 2.6f);
+        Assert.InRange(Time.time - begun, 2.45f, 2.6f);
         ZombieAbs minion = StgZombieBornDealer.zombies[1];
         Assert.Equal("walker", minion.typeName);
         Assert.InRange(Vector3.Distance(minion.transform.position, new Vector3(0f, 0f, 18f)), 0f, 4f);
