@@ -4,7 +4,7 @@ using Xunit;
 public class BossTests : World
 {
     // A boss stage as the missions screen's Boss kind starts it (M629 at its mission damage), up to its hero and guns.
-    private static LogicRoot Load(int map, string stage, float dmgReduce = 1f)
+    private static LogicRoot Load(int map, string stage)
     {
         new GameObject("AudioManager").AddComponent<AudioManager>();
         Constants.isTutorial = false;
@@ -15,7 +15,7 @@ public class BossTests : World
         GameStgLoader.baseReward = 1000;
         GameWeaponController.gun1Name = "M629";
         GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = dmgReduce;
+        GameWeaponController.dmgReduce = 1f;
         GameWeaponController.gun1Reduce = 1f;
         Application.LoadLevel("_gameLoader");
         RunUntil(() => Object.FindObjectOfType<LogicRoot>() != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
