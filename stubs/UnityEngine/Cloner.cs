@@ -158,9 +158,7 @@ namespace UnityEngine
             }
             if (IsSerializable(value.GetType()))
             {
-                Type type = value.GetType();
-                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                object copy = Descriptions.NewSerialized(value.GetType());
                 CopyFields(value, copy, map);
                 return copy;
             }
