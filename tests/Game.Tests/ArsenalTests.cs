@@ -45,24 +45,6 @@ public class ArsenalTests : World
 		Play("wait 2");
 	}
 
-	private static void Play(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Execute(line);
-		}
-	}
-
-	private static bool Shown(string path)
-	{
-		return GameObject.Find(path) != null;
-	}
-
-	private static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
 	private static string Sprite(string path)
 	{
 		return GameObject.Find(path).GetComponent<UISprite>().spriteName;

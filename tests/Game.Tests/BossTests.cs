@@ -22,16 +22,6 @@ public class BossTests : World
         return Object.FindObjectOfType<LogicRoot>();
     }
 
-    private static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
     private static bool Runs(LogicRoot root, string node)
     {
         LogicNode n = root.transform.Find(node).GetComponent<LogicNode>();
@@ -45,8 +35,7 @@ public class BossTests : World
 
     private static void Fire(bool down)
     {
-        GameObject.Find("GameMenu/Controller/Fire").SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
-        EngineLoop.Step();
+        Input("OnPress", "Fire", down);
     }
 
     // Holds the fire down until done, reloading the empty gun (the HUD hides for the last kill's bullet camera).

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using C_SCREEN_EFFECT;
@@ -14,31 +13,16 @@ public class EffectTests : World
         get { return ScreenEffect.INSTANCE; }
     }
 
-    private static string Log(Action play)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            play();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     // The log's lines of the screen effects' stack, joined.
     private static string Effects(string log)
     {
         return string.Join(", ", Array.FindAll(log.Split('\n'), l => l.StartsWith("Screen effect ")).Select(l => l.Substring(14)));
     }
 
-    private static string Shown(string path)
+    // The HUD's marks, as the player shows them.
+    private static string Marks()
     {
-        return Log(() => Program.Execute("show " + path));
+        return Output("show GameMenu/Effect2");
     }
 
     private static void Wait(float seconds)
@@ -49,7 +33,7 @@ public class EffectTests : World
     [Fact]
     public void TheExamplesBlowHeadshotAndStreakShowTheirMarksFadingAndTheScopesEffectIsPushedAndPopped()
     {
-        string output = StageTests.RunPlayer(dataPath, "effects.txt");
+        string output = RunPlayer("effects.txt");
         Assert.Contains("Hero hit: hp 90\nColorFlash [flash alpha 0.34]\nEffect2\n  ZombieAttack(Clone) [zombie_attack]\n", output);
         int push = output.IndexOf("Screen effect push AimHigh\nZombie killed: walker\nEffect2\n  ZombieAttack(Clone) [zombie_attack alpha 0.");
         Assert.True(push > 0);
@@ -72,20 +56,20 @@ public class EffectTests : World
         new GameObject("ScreenGUI").AddComponent<ScreenGUIScript>().changedEffect = CEffect.TEST;
         EngineLoop.Step();
         Assert.Contains("Button (10, 40, 200, 40) start", GUI.drawn);
-        string log = Log(() => Program.Execute("touch 110 660"));
+        string log = Output("touch 110 660");
         Assert.Equal("push NoEffect, push TEST", Effects(log));
         Wait(0.5f);
         Assert.Equal(CEffect.TEST, Screen.currentEffect.type);
         Assert.Contains("Label (10, 210, 200, 40) TEST:33", GUI.drawn);
         Assert.InRange(Screen.testMat.GetFloat("_Amp"), 0.3f, 0.6f);
-        log = Log(() => Wait(6f));
+        log = Output(() => Wait(6f));
         Assert.Matches("^Great\n(Zombie .*\n)*Finish\nScreen effect pop TEST, back to NoEffect\n", log);
         Assert.Equal(0f, Screen.testMat.GetFloat("_Amp"));
         Assert.Contains("Label (10, 210, 200, 40) NoEffect:35", GUI.drawn);
 
         // Next goes through every effect (each taking over in 1 s) and back to NoEffect; the stage's walkers may not end it.
         HeroController.INSTANCE.hp = 1000f;
-        log = Log(() =>
+        log = Output(() =>
         {
             for (int i = 0; i < ScreenEffect.EffectNum; i++)
             {
@@ -129,24 +113,24 @@ public class EffectTests : World
         Box<GameItemGiftBox>("25,0");
         Shoot();
         Assert.Equal(cash + 25, Profile.Cash);
-        Assert.Contains("GameAddCoin(Clone) \"+25\"", Shown("GameMenu/Effect2"));
+        Assert.Contains("GameAddCoin(Clone) \"+25\"", Marks());
         Wait(1f);
-        Assert.Matches("GameAddCoin\\(Clone\\) \"\\+25\" alpha 0\\.[1-4]", Shown("GameMenu/Effect2"));
+        Assert.Matches("GameAddCoin\\(Clone\\) \"\\+25\" alpha 0\\.[1-4]", Marks());
 
         GameWeapon gun = HeroController.INSTANCE.weaponController.nowWeapon;
         int bullets = gun.currentBullet;
         Box<GameItemItemBox>("10,bullet,2");
         Shoot();
         Assert.Equal(bullets - 1 + 2 * gun.clipCapacity, gun.currentBullet);
-        Assert.Contains("GameAddBullet(Clone) \"+" + 2 * gun.clipCapacity + "\"", Shown("GameMenu/Effect2"));
+        Assert.Contains("GameAddBullet(Clone) \"+" + 2 * gun.clipCapacity + "\"", Marks());
         Wait(1.6f);
-        Assert.DoesNotContain("GameAdd", Shown("GameMenu/Effect2"));
+        Assert.DoesNotContain("GameAdd", Marks());
     }
 
     // A killing headshot as a bullet gives it.
     private static void KillWithHeadshot()
     {
-        StageTests.RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 7f);
+        RunUntil(() => StgZombieBornDealer.zombies.Count == 1, 7f);
         GunBulletBase bullet = ((Transform)UnityEngine.Object.Instantiate(PrefabResources.Get("Weapon/Bullet/BulletNormal"))).GetComponent<GunBulletBase>();
         bullet.baseDmg = 100f;
         bullet.target = StgZombieBornDealer.zombies[0].transform.Find("Head").gameObject;
@@ -164,16 +148,16 @@ public class EffectTests : World
         Assert.Equal(2, StgZombieBornDealer.continuousKillCount);
         KillWithHeadshot();
         Assert.Equal(3, StgZombieBornDealer.continuousKillCount);
-        string shown = Shown("GameMenu/Effect2");
+        string shown = Marks();
         Assert.Contains("GameContinuousKill3(Clone) [kill3]", shown);
         Assert.Contains("GameModeHeadshotEffect(Clone) \"x3\"", shown);
         Assert.Equal(1, Profile.trebleKillCount);
 
         float died = StgZombieBornDealer.lastDieTime;
-        StageTests.RunUntil(() => Time.realtimeSinceStartup > died + 5f, 6f);
+        RunUntil(() => Time.realtimeSinceStartup > died + 5f, 6f);
         KillWithHeadshot();
         Assert.Equal(1, StgZombieBornDealer.continuousKillCount);
-        Assert.DoesNotContain("GameContinuousKill", Shown("GameMenu/Effect2"));
+        Assert.DoesNotContain("GameContinuousKill", Marks());
     }
 
     // Effects lower in CEffect are shown over higher ones; NoEffect lies under all and stays.
@@ -181,7 +165,7 @@ public class EffectTests : World
     public void TheStackShowsItsLowestEffectPushesAnEffectOnceAndAPopGoesBackToTheOneBefore()
     {
         StageTests.LoadTutorial();
-        string log = Log(() =>
+        string log = Output(() =>
         {
             Screen.PushEffect(CEffect.AimHigh);
             EngineLoop.Run(10);
@@ -194,7 +178,7 @@ public class EffectTests : World
         Assert.Equal(CEffect.RedScene, Screen.currentEffect.type);
 
         Screen.PopEffect(CEffect.NoEffect);
-        log = Log(() => Screen.PopEffect(CEffect.RedScene));
+        log = Output(() => Screen.PopEffect(CEffect.RedScene));
         Assert.Equal("pop RedScene, back to AimHigh", Effects(log));
         EngineLoop.Run(5);
         Assert.Equal(CEffect.RedScene, Screen.currentEffect.type);
@@ -246,7 +230,7 @@ public class EffectTests : World
         Screen.PopEffect(CEffect.RedScene);
         Wait(7.9f);
         Assert.True(Screen.gameObject.activeSelf);
-        string log = Log(() => Wait(0.2f));
+        string log = Output(() => Wait(0.2f));
         Assert.Equal("Change quality NOMESH\n", log);
         Assert.False(Screen.gameObject.activeSelf);
         Assert.Null(scene.targetTexture);
@@ -262,7 +246,7 @@ public class EffectTests : World
     public void TheHerosRushPushesTheRunEffectAndItsAirWhichRiseInAFifthOfASecondAndPopsBackWhenTheHeroArrives()
     {
         StageTests.LoadTutorial("Town_00_02");
-        StageTests.RunUntil(() => Screen.PeekEffect == CEffect.HeroRun, 1f);
+        RunUntil(() => Screen.PeekEffect == CEffect.HeroRun, 1f);
         Wait(0.1f);
         Assert.InRange(Screen.heroRunMat.GetFloat("_Amp"), 0.2f, 0.6f);
         Wait(0.15f);
@@ -270,7 +254,7 @@ public class EffectTests : World
         Assert.Equal(1f, Screen.heroRunMat.GetFloat("_Color"), 4);
         Assert.True(GameObject.Find("HeroRunAir(Clone)").activeInHierarchy);
 
-        string log = Log(() => StageTests.RunUntil(() => Screen.currentEffect.type == CEffect.NoEffect, 2f));
+        string log = Output(() => RunUntil(() => Screen.currentEffect.type == CEffect.NoEffect, 2f));
         Assert.Equal("pop HeroRun, back to NoEffect", Effects(log));
         Assert.Equal(15f, HeroController.INSTANCE.transform.position.z, 4);
         Assert.Equal(0f, Screen.heroRunMat.GetFloat("_Amp"));

@@ -29,16 +29,6 @@ public class ItemTests : World
         return root;
     }
 
-    internal static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        float end = Time.time + seconds;
-        while (!done() && Time.time < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
     internal static void Run(float seconds)
     {
         float end = Time.time + seconds;

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Net.Http;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -24,35 +22,6 @@ public class MenuTests : World
     {
         typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Constants.isTutorial = false;
-    }
-
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Program.Execute(line);
-        }
-    }
-
-    private static string Output(params string[] lines)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Play(lines);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
-    private static int CurrentTag
-    {
-        get { return Menu.INSTANCE.currentMenuTag; }
     }
 
     [Fact]
@@ -139,14 +108,6 @@ public class MenuTests : World
         Assert.Equal("no such word", label.text);
     }
 
-    private static string Kept(string key)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/game-app/q?k=" + key).Result;
-        }
-    }
-
     [Fact]
     public void AnEmptyNameIsRefusedAndAGoodOneIsSavedAndPostedToTheServer()
     {
@@ -159,7 +120,7 @@ public class MenuTests : World
         Play("click Menu/mSettings/EditNameClick", "type Zed", "wait 1");
         Assert.Equal("Zed", Menu.INSTANCE.mSettings.nameInputBox.contentLabel.text);
         Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
-        Assert.Equal("Zed", Kept("addPlayer&para=" + Profile.userID));
+        Assert.Equal("Zed", Kept("game-app", "addPlayer&para=" + Profile.userID));
         Restart();
         Program.Start();
         Play("wait 2");
@@ -192,11 +153,7 @@ public class MenuTests : World
     public void AGiftCodeTheServerKeepsGivesItsRewardOnce()
     {
         SecondStart();
-        using (HttpClient client = new HttpClient())
-        {
-            client.PostAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/com.example.game/i?k=gift&para=XMAS_" + Profile.userID,
-                new StringContent("gold,7")).Result.EnsureSuccessStatusCode();
-        }
+        Keep("com.example.game", "gift&para=XMAS_" + Profile.userID, "gold,7");
         int gold = Profile.Gold;
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/GiftClick", "type XMAS", "wait 1");
         Assert.Equal(gold + 7, Profile.Gold);

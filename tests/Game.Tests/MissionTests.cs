@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -52,75 +51,9 @@ public class MissionTests : World
         Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mFirstpage/MissionsClick", "wait 1");
     }
 
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Program.Execute(line);
-        }
-    }
-
-    private static string Output(params string[] lines)
-    {
-        return Output(() => Play(lines));
-    }
-
-    private static string Output(Action act)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
-    private static void RunUntil(Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
     private static MenuMission Mission
     {
         get { return Menu.INSTANCE.mMission; }
-    }
-
-    private static bool Shown(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    private static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
-    private static string Kept(string key)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/game/q?k=" + key).Result;
-        }
-    }
-
-    private static void Keep(string key, string body)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            client.PostAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/game/i?k=" + key, new StringContent(body)).Result.EnsureSuccessStatusCode();
-        }
     }
 
     // The stage started from the screen, loaded with the hero's guns, then won or lost; back on the menu's screen.
@@ -141,16 +74,6 @@ public class MissionTests : World
             RunUntil(() => Application.loadedLevelName == "Menu", 5f);
             Play("wait 0.5");
         });
-    }
-
-    private static string Example(string name)
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
-        {
-            dir = dir.Parent;
-        }
-        return Path.Combine(dir.FullName, "player", "examples", name);
     }
 
     [Fact]
@@ -209,7 +132,7 @@ public class MissionTests : World
         Assert.False(Mission.startButton.isEnabled);
         Play("click Menu/mMission/StartClick", "wait 0.1");
         Assert.Equal(Profile.EnergyMax - 4, Profile.Energy);
-        Assert.Contains("\"countTimes\":1", Kept("record&para=1_" + Profile.userID));
+        Assert.Contains("\"countTimes\":1", Kept("game", "record&para=1_" + Profile.userID));
     }
 
     [Fact]
@@ -318,7 +241,7 @@ public class MissionTests : World
         Assert.False(Shown("Menu/mMission/missionAct/missionMilestone/rewardBtnObj"));
 
         // a record of 1500 reached the first milestone: its reward is taken once and the record goes back to the server
-        Keep("record&para=1_" + Profile.userID, "{\"activityId\":\"1\",\"countTimes\":0,\"currTime\":\"0\",\"highestScore\":900,\"lastTime\":0,"
+        Keep("game", "record&para=1_" + Profile.userID, "{\"activityId\":\"1\",\"countTimes\":0,\"currTime\":\"0\",\"highestScore\":900,\"lastTime\":0,"
             + "\"milestoneRewardState\":\"\",\"playerId\":\"\",\"rankRewardState\":\"\",\"totalScore\":1500,\"selfRank\":\"7\"}");
         MissionActDatas.isLoaded = false;
         MissionActPlayerDatas.isLoaded = false;
@@ -330,7 +253,7 @@ public class MissionTests : World
         Assert.Equal(1500, Profile.Cash);
         Assert.Equal("1500 / 5000", Text("Menu/mMission/missionAct/missionMilestone/scoreLabel"));
         Assert.False(Shown("Menu/mMission/missionAct/missionMilestone/rewardBtnObj"));
-        Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("record&para=1_" + Profile.userID));
+        Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("game", "record&para=1_" + Profile.userID));
     }
 
     [Fact]
@@ -381,7 +304,7 @@ public class MissionTests : World
         Assert.True(Mission.dailyReward.items[0].lightObj1.activeSelf);
         Play("click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(1500, Profile.Cash);
-        Assert.Contains("\"dailyRewardCount\":\"1\"", Kept("dlyrwd&para=" + Profile.userID));
+        Assert.Contains("\"dailyRewardCount\":\"1\"", Kept("game", "dlyrwd&para=" + Profile.userID));
         Play("click Menu/MessageBox/rootObj/OKClick", "wait 0.5", "click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(1500, Profile.Cash);
         Assert.True(Mission.dailyReward.items[0].rewardedObj.activeSelf);
@@ -394,12 +317,12 @@ public class MissionTests : World
 
         // the server's record taken yesterday: the second day's reward
         long yesterday = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds();
-        Keep("dlyrwd&para=" + Profile.userID, "{\"dailyRewardLastTime\":\"" + yesterday + "\",\"dailyRewardCount\":\"1\",\"currTime\":\"0\"}");
+        Keep("game", "dlyrwd&para=" + Profile.userID, "{\"dailyRewardLastTime\":\"" + yesterday + "\",\"dailyRewardCount\":\"1\",\"currTime\":\"0\"}");
         Play("click Menu/mMission/dailyReward/CloseClick", "wait 0.5", "click Menu/mMission/DailyRewardClick", "wait 1");
         Assert.True(Mission.dailyReward.items[1].lightObj1.activeSelf);
         Play("click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(2500, Profile.Cash);
-        Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("dlyrwd&para=" + Profile.userID));
+        Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("game", "dlyrwd&para=" + Profile.userID));
     }
 
     [Fact]

@@ -24,11 +24,11 @@ public class ShatterTests : World
         Assert.All(pieces, p => Assert.True(p.transform.position.z > 8.5f && p.GetComponent<Collider>().enabled && p.GetComponent<Rigidbody>() != null));
         Assert.Equal(1f, pieces.Sum(p => p.mass) / 2f, 3);
         Assert.Equal(new[] { 18, 24 }, pieces.Select(p => p.GetComponent<MeshFilter>().sharedMesh.vertices.Length).Distinct().OrderBy(n => n));
-        ItemTests.RunUntil(() => box == null, 2f);
+        RunUntil(() => box == null, 2f);
         Assert.All(pieces, p => Assert.True(p == null));
 
         CShatterTool wall = ItemTests.Item<CShatterTool>("BreakWall");
-        ItemTests.RunUntil(() => wall.isAllRemoved, 2f);
+        RunUntil(() => wall.isAllRemoved, 2f);
         Assert.Equal(wall.precalculateBorderMesh.vertex, wall.GetComponent<MeshFilter>().sharedMesh.vertices);
         WallBreaks[] groups = Object.FindObjectsOfType<WallBreaks>();
         Assert.Equal(2, groups.Length);

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Net.Http;
 using System.Reflection;
 using Lantevan.BannerAd;
 using UnityEngine;
@@ -50,48 +48,6 @@ public class ShopTests : World, IDisposable
     {
         Restart();
         Dispose();
-    }
-
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Program.Execute(line);
-        }
-    }
-
-    private static string Output(params string[] lines)
-    {
-        return Output(() => Play(lines));
-    }
-
-    private static string Output(Action run)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            run();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
-    private static string Kept(string key)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/com.example.game/q?k=" + key).Result;
-        }
-    }
-
-    private static int CurrentTag
-    {
-        get { return Menu.INSTANCE.currentMenuTag; }
     }
 
     private static int[] Money()
@@ -144,7 +100,7 @@ public class ShopTests : World, IDisposable
         Assert.False(Profile.isUserBuy);
         Assert.False(ProfileGunData.GetGunData("AK47").isOwned);
         Assert.Equal(0, MenuShop.timesData.GetPackagePurchaseTimes(0));
-        Assert.Equal("null", Kept("shopping&para=" + Profile.userID));
+        Assert.Equal("null", Kept("com.example.game", "shopping&para=" + Profile.userID));
         Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
         Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
     }
@@ -161,7 +117,7 @@ public class ShopTests : World, IDisposable
         Assert.Equal(gold + 240, Profile.Gold);
         Assert.True(Profile.isUserBuy);
         Assert.Equal(1, MenuShop.timesData.GetGoldPurchaseTimes(1));
-        Assert.Contains("\"GOLD\":[0,1,0,0,0,0]", Kept("shopping&para=" + Profile.userID));
+        Assert.Contains("\"GOLD\":[0,1,0,0,0,0]", Kept("com.example.game", "shopping&para=" + Profile.userID));
         Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
     }
 

@@ -1,41 +1,13 @@
-using System.Diagnostics;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class StageTests : World
 {
-    // The player on this test's prefs folder, playing the README's example file (none: the start alone).
-    internal static string RunPlayer(string dataPath, string example)
-    {
-        string args = "\"" + typeof(Program).Assembly.Location + "\"";
-        if (example != null)
-        {
-            DirectoryInfo dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
-            {
-                dir = dir.Parent;
-            }
-            args += " \"" + Path.Combine(dir.FullName, "player", "examples", example) + "\"";
-        }
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", args);
-        start.RedirectStandardOutput = true;
-        start.Environment[Application.PersistentDataPathVariable] = dataPath;
-        using (Process player = Process.Start(start))
-        {
-            string output = player.StandardOutput.ReadToEnd();
-            player.WaitForExit();
-            Assert.Equal(0, player.ExitCode);
-            Assert.DoesNotContain("Exception", output);
-            return output;
-        }
-    }
-
     [Fact]
     public void FirstStartAimingAndFiringWinsTheTutorialSavesTheRewardAndTheNextStartGoesToTheMenu()
     {
-        string output = RunPlayer(dataPath, "tutorial-won.txt");
+        string output = RunPlayer("tutorial-won.txt");
         Assert.Contains("Zombie wave: 2 of type 0", output);
         Assert.Contains("Zombie wave: 3 of type 0", output);
         Assert.Equal(5, Regex.Matches(output, "Zombie killed: walker").Count);
@@ -43,7 +15,7 @@ public class StageTests : World
         Assert.Contains("Mission completed\nReward 300 saved", output);
         Assert.EndsWith("Loaded level Menu\n", output);
 
-        string next = RunPlayer(dataPath, null);
+        string next = RunPlayer();
         Assert.DoesNotContain("Stage data", next);
         Assert.Contains("Splash gone after", next);
         Assert.Contains("level Menu", next);
@@ -52,7 +24,7 @@ public class StageTests : World
     [Fact]
     public void FirstStartNeverFiringLetsTheZombiesKillTheHeroAndLosesTheTutorial()
     {
-        string output = RunPlayer(dataPath, "tutorial-lost.txt");
+        string output = RunPlayer("tutorial-lost.txt");
         Assert.Contains("Zombie born: walker (2/2)", output);
         Assert.DoesNotContain("Zombie killed", output);
         Assert.Contains("Hero hit: hp 0\nMission failed\n", output);
@@ -84,22 +56,6 @@ public class StageTests : World
         }
         Assert.True(HeroController.INSTANCE.weaponController.nowWeapon.gameObject.activeSelf);
         return root;
-    }
-
-    internal static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
-    private static void Input(string message, string path, object value)
-    {
-        GameObject.Find("GameMenu/Controller/" + path).SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
-        EngineLoop.Step();
     }
 
     [Fact]

@@ -1,23 +1,7 @@
-using System.Diagnostics;
-using UnityEngine;
 using Xunit;
 
 public class StartTests : World
 {
-    private string RunPlayer()
-    {
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"");
-        start.RedirectStandardOutput = true;
-        start.Environment[Application.PersistentDataPathVariable] = dataPath;
-        using (Process player = Process.Start(start))
-        {
-            string output = player.StandardOutput.ReadToEnd();
-            player.WaitForExit();
-            Assert.Equal(0, player.ExitCode);
-            return output;
-        }
-    }
-
     [Fact]
     public void FirstStartMakesTheProfileAndLoadsTheTutorialThenSecondStartReachesTheMenu()
     {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,22 +26,6 @@ public class WeaponTests : World
         Application.LoadLevel("_gameLoader");
         RunUntil(() => HeroController.INSTANCE != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
         return HeroController.INSTANCE.weaponController;
-    }
-
-    private static void RunUntil(Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
-    private static void Input(string message, string path, object value)
-    {
-        GameObject.Find("GameMenu/Controller/" + path).SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
-        EngineLoop.Step();
     }
 
     private static void Click(string button)
@@ -354,26 +337,7 @@ public class WeaponTests : World
         PlayerPrefs.Save();
         NewRun();
         Program.Start();
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
-        {
-            dir = dir.Parent;
-        }
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(dir.FullName, "player", "examples", "weapons.txt")))
-            {
-                Program.Execute(line);
-            }
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        string text = output.ToString();
+        string text = Output(File.ReadAllLines(Example("weapons.txt")));
         // the M629's shots, the button's reload (the clip filled from the spare bullets), the M1911 taken by the change
         Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Bullet \"1/32\"\\n"
             + "Bullet \"8/25\"\\nBullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Zombie killed: walker\\n(.|\\n)*Zombie killed: walker\\n"

@@ -3,7 +3,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net.Http;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -109,6 +111,121 @@ public abstract class World : IDisposable
             return copy;
         }
         return value;
+    }
+
+    // The input lines played as the player plays a file's lines.
+    protected static void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Program.Execute(line);
+        }
+    }
+
+    // What the game prints while these lines are played (or while act runs).
+    protected static string Output(params string[] lines)
+    {
+        return Output(() => Play(lines));
+    }
+
+    protected static string Output(Action act)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    // Frames (EngineLoop.Step, or step) until done, which must come within that many seconds of the frames' real time.
+    protected static void RunUntil(Func<bool> done, float seconds, Action step = null)
+    {
+        step = step ?? EngineLoop.Step;
+        float end = Time.realtimeSinceStartup + seconds;
+        while (!done() && Time.realtimeSinceStartup < end)
+        {
+            step();
+        }
+        Assert.True(done());
+    }
+
+    // The README's example input file of that name (player/examples).
+    protected static string Example(string name)
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
+        {
+            dir = dir.Parent;
+        }
+        return Path.Combine(dir.FullName, "player", "examples", name);
+    }
+
+    // The player on this test's prefs folder, playing that example file (none: the start alone); what it prints.
+    protected string RunPlayer(string example = null)
+    {
+        string args = "\"" + typeof(Program).Assembly.Location + "\"";
+        if (example != null)
+        {
+            args += " \"" + Example(example) + "\"";
+        }
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", args);
+        start.RedirectStandardOutput = true;
+        start.Environment[Application.PersistentDataPathVariable] = dataPath;
+        using (Process player = Process.Start(start))
+        {
+            string output = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            Assert.Equal(0, player.ExitCode);
+            Assert.DoesNotContain("Exception", output);
+            return output;
+        }
+    }
+
+    // Whether the object at that path is shown (active); the text of its label.
+    protected static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
+    protected static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    protected static int CurrentTag
+    {
+        get { return Menu.INSTANCE.currentMenuTag; }
+    }
+
+    // What the game's server keeps under that key of that app's cache; Keep puts it there.
+    protected static string Kept(string app, string key)
+    {
+        using (HttpClient client = new HttpClient())
+        {
+            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/" + app + "/q?k=" + key).Result;
+        }
+    }
+
+    protected static void Keep(string app, string key, string body)
+    {
+        using (HttpClient client = new HttpClient())
+        {
+            client.PostAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/" + app + "/i?k=" + key, new StringContent(body)).Result.EnsureSuccessStatusCode();
+        }
+    }
+
+    // A message to the stage HUD's control (GameMenu/Controller/path), then a frame.
+    protected static void Input(string message, string path, object value)
+    {
+        GameObject.Find("GameMenu/Controller/" + path).SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+        EngineLoop.Step();
     }
 
     public void Dispose()

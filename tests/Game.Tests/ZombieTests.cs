@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -65,26 +64,17 @@ public class ZombieTests : World
         }
     }
 
+    // Frames with Step, so that what is born and heard meanwhile is kept.
     private void RunUntil(System.Func<bool> done, float seconds)
     {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            Step();
-        }
-        Assert.True(done());
+        World.RunUntil(done, seconds, Step);
     }
 
     // Plays frames, each run by frame (which steps once), until it returns true.
     private static void Frames(System.Func<bool> frame, float seconds)
     {
-        float end = Time.realtimeSinceStartup + seconds;
         bool done = false;
-        while (!done && Time.realtimeSinceStartup < end)
-        {
-            done = frame();
-        }
-        Assert.True(done);
+        World.RunUntil(() => done, seconds, () => done = frame());
     }
 
     private ZombieAbs Born(string typeName)
@@ -445,8 +435,8 @@ public class ZombieTests : World
     [Fact]
     public void TheExampleShowsSeveralKindsKilledAndTheProtectedMansHp()
     {
-        StageTests.RunPlayer(dataPath, null);
-        string text = StageTests.RunPlayer(dataPath, "zombies.txt").Replace("\r", string.Empty);
+        RunPlayer();
+        string text = RunPlayer("zombies.txt").Replace("\r", string.Empty);
         Assert.Equal(10, Regex.Matches(text, "Zombie killed: (dog|nurse|fatguy|crawler)\n").Count);
         int[] hp = Regex.Matches(text, "HpMark\n  Label \"(\\d+)%\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(2, hp.Length);
