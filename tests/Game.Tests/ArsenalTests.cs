@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,39 +9,18 @@ public class ArsenalTests : World
 	private const string Upgrade = "Menu/mUpgrade/weaponInfos/";
 	private const string Box = "Menu/MessageBox/rootObj/";
 
-	// The statics a new run of the program starts from, as far as a start and these tests read them.
-	private static void NewRun()
-	{
-		typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		Constants.isTutorial = false;
-		MenuWeaponLoader.ClearLoaders();
-	}
-
 	// A start after the first, with this money and these guns owned (and the first start's M629).
 	private static void SecondStart(int cash, int gold, params string[] owned)
 	{
-		NewRun();
-		ProfileGunData.gunDatas.Clear();
-		ProfileItemConfigs.itemDataList.ForEach(item => item.count = 0);
-		Profile.Gun1Name = "M629";
-		Profile.Gun2Name = Profile.Item1Name = Profile.Item2Name = string.Empty;
-		Profile.LoadAll();
-		Profile.Cash = cash;
-		Profile.Gold = gold;
-		foreach (string gun in owned)
+		LaterStart(() =>
 		{
-			ProfileGunData.GetGunData(gun).isOwned = true;
-		}
-		Profile.UpdateAll();
-		PlayerPrefs.Save();
-		NextStart();
-	}
-
-	private static void NextStart()
-	{
-		NewRun();
-		Program.Start();
-		Play("wait 2");
+			Profile.Cash = cash;
+			Profile.Gold = gold;
+			foreach (string gun in owned)
+			{
+				ProfileGunData.GetGunData(gun).isOwned = true;
+			}
+		});
 	}
 
 	private static string Sprite(string path)
@@ -132,7 +110,7 @@ public class ArsenalTests : World
 		Assert.Equal("M629", Profile.Gun1Name);
 		PlayerPrefs.Save();
 
-		NextStart();
+		Restart();
 		Assert.True(ProfileGunData.GetGunData("HK416").isOwned);
 		Assert.False(ProfileGunData.GetGunData("SCAR").isOwned);
 		Assert.Equal(40, Profile.Gold);
@@ -186,7 +164,7 @@ public class ArsenalTests : World
 		Assert.True(Shown("Menu/mArsenalItem/equipedLabelObj"));
 		PlayerPrefs.Save();
 
-		NextStart();
+		Restart();
 		Assert.Equal("M92F", Profile.Gun1Name);
 		Assert.Equal("M1911", Profile.Gun2Name);
 		Assert.Equal("grenade", Profile.Item1Name);
@@ -216,7 +194,7 @@ public class ArsenalTests : World
 		Assert.Equal("42[ffffff] +2.0", Text("Menu/mUpgrade/weaponProps/dmgLabel"));
 		PlayerPrefs.Save();
 
-		NextStart();
+		Restart();
 		Assert.Equal(new[] { 1, 0, 1, 0, 0, 0 }, ProfileGunData.GetGunData("M629").levels);
 	}
 
@@ -242,7 +220,7 @@ public class ArsenalTests : World
 		data.upgradeStartTimeStrs[1] = DateTime.Now.AddMinutes(-11).ToString();
 		Profile.UpdateGun("M1911");
 		PlayerPrefs.Save();
-		NextStart();
+		Restart();
 		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/MissionsClick", "wait 1");
 		Assert.True(Shown(Box + "mUpgradeEnd"));
 		Assert.Equal("M1911 UPGRADED", Text(Box + "mUpgradeEnd/titleLabel"));
@@ -271,7 +249,7 @@ public class ArsenalTests : World
 		Assert.Equal("menu_upgrade_box_checked", Sprite(Upgrade + "textureButtons1/bgSprite"));
 		PlayerPrefs.Save();
 
-		NextStart();
+		Restart();
 		Assert.Equal(2, ProfileGunData.GetGunData("M1911").textureLevel);
 	}
 
@@ -292,7 +270,7 @@ public class ArsenalTests : World
 		ProfileGunData.GetGunData("M1911").levels[4] = 7;
 		Profile.UpdateGun("M1911");
 		PlayerPrefs.Save();
-		NextStart();
+		Restart();
 		Assert.Equal(5, ProfileGunData.GetGunData("M1911").levels[4]);
 	}
 }

@@ -1,42 +1,19 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The menu level as a later start reaches it, driven by the player's input lines.
 public class MenuTests : World
 {
-    // A start after the first: the profile that the first start makes is there, so the splash loads the menu.
-    private static void SecondStart()
-    {
-        Restart();
-        Profile.LoadAll();
-        PlayerPrefs.Save();
-        Restart();
-        Program.Start();
-        Play("wait 2");
-    }
-
-    // The game's statics as a new run of the program holds them, as far as a start reads them.
-    private static void Restart()
-    {
-        typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Constants.isTutorial = false;
-    }
-
     [Fact]
     public void SecondStartShowsTheMainScreenWithTheProfilesMoneyAndEnergy()
     {
-        Restart();
-        Profile.LoadAll();
-        Profile.Cash = 1500;
-        Profile.Gold = 25;
-        Profile.Energy = 5;
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        Restart();
-        Program.Start();
-        Play("wait 2");
+        LaterStart(() =>
+        {
+            Profile.Cash = 1500;
+            Profile.Gold = 25;
+            Profile.Energy = 5;
+        });
 
         Assert.Equal(MenuMain.MTag, CurrentTag);
         string shown = Output("show Menu/mTopbar");
@@ -50,7 +27,7 @@ public class MenuTests : World
     [Fact]
     public void SettingsSwitchesAndSensitivityAreSavedAndReadBackOnTheNextStart()
     {
-        SecondStart();
+        LaterStart();
         bool music = Profile.musicEnable, sound = Profile.soundEnable, notify = Profile.notificationEnable;
         float sensitive = Profile.sensitive;
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/MusicClick", "click Menu/mSettings/SoundClick",
@@ -65,8 +42,6 @@ public class MenuTests : World
         PlayerPrefs.Save();
 
         Restart();
-        Program.Start();
-        Play("wait 2");
         Assert.Equal(!music, Profile.musicEnable);
         Assert.Equal(!sound, Profile.soundEnable);
         Assert.Equal(!notify, Profile.notificationEnable);
@@ -76,7 +51,7 @@ public class MenuTests : World
     [Fact]
     public void ChangingTheLanguageChangesEveryLocalizedLabelOnTheMenu()
     {
-        SecondStart();
+        LaterStart();
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/LanguageClick", "wait 0.5",
             "click Menu/mSettings/mLanguage/Chinese", "wait 1");
         Assert.Equal("Chinese", Profile.Language);
@@ -111,7 +86,7 @@ public class MenuTests : World
     [Fact]
     public void AnEmptyNameIsRefusedAndAGoodOneIsSavedAndPostedToTheServer()
     {
-        SecondStart();
+        LaterStart();
         string name = Profile.userName;
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/EditNameClick", "type");
         Assert.Equal(name, Profile.userName);
@@ -122,8 +97,6 @@ public class MenuTests : World
         Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
         Assert.Equal("Zed", Kept("game-app", "addPlayer&para=" + Profile.userID));
         Restart();
-        Program.Start();
-        Play("wait 2");
         Assert.Equal("Zed", Profile.userName);
         Assert.True(Profile.isUserNameChanged);
     }
@@ -135,7 +108,7 @@ public class MenuTests : World
         Environment.SetEnvironmentVariable(WWW.GameServerVariable, "off");
         try
         {
-            SecondStart();
+            LaterStart();
             Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/EditNameClick", "type Zed", "wait 0.1");
             Assert.True(Menu.INSTANCE.mLoadController.gameObject.activeSelf);
             Play("wait 1");
@@ -152,7 +125,7 @@ public class MenuTests : World
     [Fact]
     public void AGiftCodeTheServerKeepsGivesItsRewardOnce()
     {
-        SecondStart();
+        LaterStart();
         Keep("com.example.game", "gift&para=XMAS_" + Profile.userID, "gold,7");
         int gold = Profile.Gold;
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "click Menu/mSettings/GiftClick", "type XMAS", "wait 1");
@@ -171,7 +144,7 @@ public class MenuTests : World
     [Fact]
     public void TheBackKeyOnTheMainScreenOpensTheExitBoxWhoseAnswersKeepOrQuitTheGame()
     {
-        SecondStart();
+        LaterStart();
         Play("key Escape");
         Assert.Equal(PhoneDialog.ExitBox, Phone.openDialog.kind);
         Play("answer 0", "wait 0.5");
@@ -188,7 +161,7 @@ public class MenuTests : World
     [Fact]
     public void AConfirmBoxOpensAndItsNoKeepsTheOfferAndItsYesClosesIt()
     {
-        SecondStart();
+        LaterStart();
         Play("click Menu/mMain/DailyOfferClick", "wait 0.5", "click Menu/mDailyOffer/CloseClick", "wait 0.5");
         Assert.True(MessageBox.INSTANCE.mConfirm.gameObject.activeInHierarchy);
         Play("click Menu/MessageBox/rootObj/mConfirm/CancelClick", "wait 0.5");
@@ -204,7 +177,7 @@ public class MenuTests : World
     [Fact]
     public void AConfirmBoxAnswersOnceOpenAndOnlyItsYesPaysAndRunsTheAction()
     {
-        SecondStart();
+        LaterStart();
         Profile.Gold = 10;
         int refreshed = 0;
         MessageBox.INSTANCE.ShowWithAction(MessageBox.TAG_REFRESH_ACTIVITY, MessageBox.TYPE_GOLD, 3, 0, () => refreshed++);
@@ -224,7 +197,7 @@ public class MenuTests : World
     [Fact]
     public void TheBottomBarsButtonsSwitchScreensAndBackReturnsToTheOneBefore()
     {
-        SecondStart();
+        LaterStart();
         Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/ArsenalClick", "wait 0.5");
         Assert.Equal(MenuArsenal.MTag, CurrentTag);
         Assert.Equal(MenuFirstpage.MTag, Menu.INSTANCE.preMenuTag);
@@ -247,7 +220,7 @@ public class MenuTests : World
     [Fact]
     public void MenuKeepsTheScreensShownAndGoesBackThroughThem()
     {
-        SecondStart();
+        LaterStart();
         Menu menu = Menu.INSTANCE;
         menu.mFirstpage.Show();
         menu.mArsenal.Show();

@@ -1,49 +1,31 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The missions screen, the energy, the activity and the daily tasks and reward, as a later start reaches them.
 public class MissionTests : World
 {
-    private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
-
     // A start after the tutorial: the main line at its second stage, a full energy bar, no energy packs, the day's tasks
-    // not begun; set changes what the test needs before the profile is saved. The game's statics as a new run holds them.
+    // not begun; set changes what the test needs before the profile is saved.
     private static void SecondStart(Action set)
     {
-        Restart();
-        Profile.LoadAll();
-        ProfileStgData.SetStgData(0, new ProfileStgData { mainMissionIndex = 1, isLocked = false });
-        Profile.Gun1Name = "M629";
-        Profile.Gun2Name = string.Empty;
-        Profile.Energy = Profile.EnergyMax;
-        Profile.lastUpdateEnergyTime = DateTime.Now;
-        Profile.Cash = 1000;
-        Profile.Gold = 0;
-        ProfileItemConfigs.GetItemData(MessageBoxNoEnergy.item1Name).count = 0;
-        Profile.ResetDailyTask();
-        if (set != null)
+        LaterStart(() =>
         {
-            set();
-        }
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        Restart();
-        Program.Start();
-        Play("wait 2");
-    }
-
-    private static void Restart()
-    {
-        typeof(Profile).GetField("isLoaded", Hidden).SetValue(null, false);
-        Constants.isTutorial = false;
-        MenuMission.isStageStarted = false;
-        MissionActDatas.isLoaded = false;
-        MissionActPlayerDatas.isLoaded = false;
-        typeof(MissionActPlayerDataPre).GetField("_isLoaded", Hidden).SetValue(null, false);
-        typeof(MenuFailedTips).GetField("lastShowTime", Hidden).SetValue(null, -600f);
+            ProfileStgData.SetStgData(0, new ProfileStgData { mainMissionIndex = 1, isLocked = false });
+            Profile.Gun1Name = "M629";
+            Profile.Gun2Name = string.Empty;
+            Profile.Energy = Profile.EnergyMax;
+            Profile.lastUpdateEnergyTime = DateTime.Now;
+            Profile.Cash = 1000;
+            Profile.Gold = 0;
+            ProfileItemConfigs.GetItemData(MessageBoxNoEnergy.item1Name).count = 0;
+            Profile.ResetDailyTask();
+            if (set != null)
+            {
+                set();
+            }
+        });
     }
 
     private static void OpenMissions()
@@ -348,8 +330,6 @@ public class MissionTests : World
 
         PlayerPrefs.Save();
         Restart();
-        Program.Start();
-        Play("wait 2");
         Assert.Equal(1, Profile.dailyRewardState[3]);
         Assert.Equal(1300, Profile.Cash);
     }

@@ -1,54 +1,13 @@
 using System;
-using System.Reflection;
 using Lantevan.BannerAd;
 using UnityEngine;
 using Xunit;
 
 // The shop, the sales pop-ups, the videos and offer wall, the ads and analytics, as a later start reaches them. Only a
 // test's own call sets a purchase paid: the billing plugin's success callback, IabController.OnPurchaseSucceeded.
-public class ShopTests : World, IDisposable
+public class ShopTests : World
 {
     private const string Unpaid = "خرید انجام نشد";
-
-    // A later start, the profile first set as the test needs it.
-    private static void SecondStart(Action profile = null)
-    {
-        Restart();
-        Profile.LoadAll();
-        if (profile != null)
-        {
-            profile();
-        }
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        Restart();
-        Program.Start();
-        Play("wait 2");
-    }
-
-    // The game's statics as a new run of the program holds them, as far as these jobs read and change them: the
-    // profile (a new user's first save takes it as it stands), the stage a run played, the gold sales' last showing.
-    private static void Restart()
-    {
-        typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        typeof(MenuGoldSales).GetField("lastShowTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -600f);
-        Profile.Cash = 800;
-        Profile.Gold = 0;
-        Profile.Silver = 10;
-        Profile.Energy = Profile.EnergyMax = 8;
-        Profile.isUserBuy = Profile.isUserBuyGold = false;
-        ProfileGunData.gunDatas.Clear();
-        ProfileItemConfigs.itemDataList.ForEach(item => item.count = 0);
-        ProfileStgData.currentBlock = 0;
-        Constants.isTutorial = Constants.IsMissionComplete = false;
-        GameStgLoader.missionName = CMissionName.MainLine;
-    }
-
-    void IDisposable.Dispose()
-    {
-        Restart();
-        Dispose();
-    }
 
     private static int[] Money()
     {
@@ -58,7 +17,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheShopOpensFromTheTopBarAndItsTabsShowEachItemsPriceAndTheServersDiscount()
     {
-        SecondStart();
+        LaterStart();
         Play("click Menu/mTopbar/AddClick", "wait 1");
         MenuShop shop = Menu.INSTANCE.mShop;
         Assert.Equal(MenuShop.MTag, CurrentTag);
@@ -87,7 +46,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void AGemPackOrAPackageGoesToBillingAndComesBackUnpaidGrantingNothing()
     {
-        SecondStart();
+        LaterStart();
         int[] money = Money();
         Play("click Menu/mTopbar/AddClick", "wait 1");
         string gem = Output("click Menu/mShop/goldObj/gold1/Click", "wait 1");
@@ -108,7 +67,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void APaidGemPackGrantsItsCountWithTheDiscountOnceAndIsCountedAndPosted()
     {
-        SecondStart();
+        LaterStart();
         int gold = Profile.Gold;
         Play("click Menu/mTopbar/AddClick", "wait 1", "click Menu/mShop/goldObj/gold1/Click");
         IabController.INSTANCE.OnPurchaseSucceeded("gold_1");
@@ -124,7 +83,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheFirstPurchaseBonusLastsUntilThePackIsBoughtAsTheServerCountsIt()
     {
-        SecondStart();
+        LaterStart();
         int gold = Profile.Gold;
         MenuShopItemCommon pack = Menu.INSTANCE.mShop.goldItems[2];
         Play("click Menu/mTopbar/AddClick", "wait 1");
@@ -137,8 +96,7 @@ public class ShopTests : World, IDisposable
 
         PlayerPrefs.Save();
         Restart();
-        Program.Start();
-        Play("wait 2", "click Menu/mTopbar/AddClick", "wait 1");
+        Play("click Menu/mTopbar/AddClick", "wait 1");
         Assert.Equal(gold + 600, Profile.Gold);
         Assert.False(Menu.INSTANCE.mShop.goldItems[2].addObj.activeSelf);
         Assert.True(Menu.INSTANCE.mShop.goldItems[3].addObj.activeSelf);
@@ -147,7 +105,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void APaidPackageIsGrantedOnceAndNeverGoesToBillingAgain()
     {
-        SecondStart();
+        LaterStart();
         int[] money = Money();
         Play("click Menu/mTopbar/AddClick", "wait 1", "click Menu/mShop/TabPackageClick", "click Menu/mShop/packageObj/packageGrid/package1/Click");
         IabController.INSTANCE.OnPurchaseSucceeded("package_1");
@@ -174,7 +132,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void AfterAStageTheGoldSalesShowOnTheUpgradeScreenOnceAndCloseBackToIt()
     {
-        SecondStart(PastTheFirstBlock);
+        LaterStart(PastTheFirstBlock);
         Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/UpgradesClick", "wait 1");
         Assert.True(Menu.INSTANCE.mGoldSales.gameObject.activeSelf);
         Assert.Equal(MenuGoldSales.MTag, CurrentTag);
@@ -193,7 +151,6 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheGoldSalesShowOnlyToPlayersWhoNeverPaidPastTheFirstBlockAfterTheirStages()
     {
-        Restart();
         PastTheFirstBlock();
         Assert.True(MenuGoldSales.canShow);
         Constants.IsMissionComplete = true;
@@ -213,13 +170,12 @@ public class ShopTests : World, IDisposable
         ProfileStgData.currentBlock = 1;
         Profile.isUserBuy = true;
         Assert.False(MenuGoldSales.canShow);
-        Profile.isUserBuy = false;
     }
 
     [Fact]
     public void TheTopBarsPackOpensThePackageSalesThenTheGemSalesWhoseBuyGoesToBilling()
     {
-        SecondStart();
+        LaterStart();
         int[] money = Money();
         Play("click Menu/mTopbar/pack/PackClick", "wait 0.5");
         Assert.Equal(MenuPackageSales.MTag, CurrentTag);
@@ -250,7 +206,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void AVideoForEnergyOrGemsAndTheOfferWallAreNotOnThisPhone()
     {
-        SecondStart(() => Profile.Energy = 3);
+        LaterStart(() => Profile.Energy = 3);
         int videos = MenuDailyReward.VideoAvailableTimes;
         Play("click Menu/mTopbar/EnergyClick", "wait 0.5");
         string video = Output("click Menu/mEnergy/WatchVideoClick", "wait 0.5");
@@ -269,7 +225,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheServicesStartWithTheGameWithoutAdsAndTheAnalyticsPostWithoutStoppingIt()
     {
-        string start = Output(() => SecondStart(() => Profile.Gold = 1000));
+        string start = Output(() => LaterStart(() => Profile.Gold = 1000));
         Assert.Contains("FB.Init completed: Is user logged in? False", start);
         Assert.Contains("GET /ads-server/ad?pname=com.example.game 404", start);
         Assert.True(FTAdGlobalSetting.isDone);

@@ -325,18 +325,16 @@ public class WeaponTests : World
         Assert.Equal(guns.nowWeapon.clipCapacity * 5, guns.nowWeapon.currentBullet);
     }
 
-    // A later start whose profile equips the AK47 and the SPAS12, playing the README's example file.
+    // A later start whose profile equips the M629 and the M1911 (as arsenal.txt leaves it), playing the README's example file.
     [Fact]
     public void TheExamplePlaysAStageFiringBothEquippedGunsWithAReloadAndAChange()
     {
-        Profile.LoadAll();
-        ProfileGunData.GetGunData("M1911").isOwned = true;
-        Profile.Gun1Name = "M629";
-        Profile.Gun2Name = "M1911";
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        NewRun();
-        Program.Start();
+        LaterStart(() =>
+        {
+            ProfileGunData.GetGunData("M1911").isOwned = true;
+            Profile.Gun1Name = "M629";
+            Profile.Gun2Name = "M1911";
+        }, false);
         string text = Output(File.ReadAllLines(Example("weapons.txt")));
         // the M629's shots, the button's reload (the clip filled from the spare bullets), the M1911 taken by the change
         Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Bullet \"1/32\"\\n"

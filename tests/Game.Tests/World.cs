@@ -113,6 +113,33 @@ public abstract class World : IDisposable
         return value;
     }
 
+    // A later start of the program: the profile loaded, set as the test needs it and saved, then Restart (wait: the
+    // 2 s in which the splash loads the menu; an example file waits them itself).
+    protected static void LaterStart(Action profile = null, bool wait = true)
+    {
+        NewRun();
+        Profile.LoadAll();
+        if (profile != null)
+        {
+            profile();
+        }
+        Profile.UpdateAll();
+        PlayerPrefs.Save();
+        Restart(wait);
+    }
+
+    // The program ended (its world gone, the prefs it saved kept) and started again.
+    protected static void Restart(bool wait = true)
+    {
+        EngineLoop.Reset();
+        NewRun();
+        Program.Start();
+        if (wait)
+        {
+            Play("wait 2");
+        }
+    }
+
     // The input lines played as the player plays a file's lines.
     protected static void Play(params string[] lines)
     {
