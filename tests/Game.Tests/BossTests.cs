@@ -3,23 +3,10 @@ using Xunit;
 
 public class BossTests : World
 {
-    // A boss stage as the missions screen's Boss kind starts it (M629 at its mission damage), up to its hero and guns.
+    // A boss stage as the missions screen's Boss kind starts it (M629 at its mission damage).
     private static LogicRoot Load(int map, string stage)
     {
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = CMissionName.Boss;
-        GameStgLoader.mapIndex = map;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
-        GameStgLoader.baseReward = 1000;
-        GameWeaponController.gun1Name = "M629";
-        GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = 1f;
-        GameWeaponController.gun1Reduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        RunUntil(() => Object.FindObjectOfType<LogicRoot>() != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
-        return Object.FindObjectOfType<LogicRoot>();
+        return LoadStage(CMissionName.Boss, map, stage, 1000, 1f);
     }
 
     private static bool Runs(LogicRoot root, string node)

@@ -4,27 +4,10 @@ using Xunit;
 
 public class ItemTests : World
 {
-    // The items stage as a mission starts it (the splash's AudioManager kept): Activity_00_00 of map 0, the M629.
+    // The items stage as a mission starts it: Activity_00_00 of map 0, the M629 at a tenth of its damage.
     internal static LogicRoot LoadActivity()
     {
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = CMissionName.ACTIVITY;
-        GameStgLoader.mapIndex = 0;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = "Activity_00_00" };
-        GameStgLoader.baseReward = 800;
-        GameWeaponController.gun1Name = "M629";
-        GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = 0.1f;
-        GameWeaponController.gun1Reduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        LogicRoot root = null;
-        for (int i = 0; i < 200 && (root == null || !HeroController.INSTANCE.weaponController.isLoadEnd); i++)
-        {
-            EngineLoop.Step();
-            root = Object.FindObjectOfType<LogicRoot>();
-        }
+        LogicRoot root = LoadStage(CMissionName.ACTIVITY, 0, "Activity_00_00", 800, 0.1f);
         RunUntil(() => GameObject.Find("LiftDoor(Clone)") != null, 0.1f);
         return root;
     }

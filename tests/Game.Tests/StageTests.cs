@@ -32,28 +32,10 @@ public class StageTests : World
         Assert.EndsWith("Loaded level Menu\n", output);
     }
 
-    // The tutorial stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level (GameLoader and
-    // the stage's loader), the map level, the hero with the M629 and the stage.
+    // The tutorial stage as a mission starts it, the M629 at a tenth of its damage.
     internal static LogicRoot LoadTutorial(string stage = "Town_00_00")
     {
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = CMissionName.MainLine;
-        GameStgLoader.mapIndex = 0;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
-        GameStgLoader.baseReward = 300;
-        GameWeaponController.gun1Name = "M629";
-        GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = 0.1f;
-        GameWeaponController.gun1Reduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        LogicRoot root = null;
-        for (int i = 0; i < 100 && (root == null || !HeroController.INSTANCE.weaponController.isLoadEnd); i++)
-        {
-            EngineLoop.Step();
-            root = Object.FindObjectOfType<LogicRoot>();
-        }
+        LogicRoot root = LoadStage(CMissionName.MainLine, 0, stage, 300, 0.1f);
         Assert.True(HeroController.INSTANCE.weaponController.nowWeapon.gameObject.activeSelf);
         return root;
     }

@@ -14,17 +14,7 @@ public class WeaponTests : World
         {
             Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
         }
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = mission;
-        GameStgLoader.mapIndex = 0;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
-        GameWeaponController.gun1Name = gun1;
-        GameWeaponController.gun2Name = gun2;
-        GameWeaponController.dmgReduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        RunUntil(() => HeroController.INSTANCE != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
+        LoadStage(mission, 0, stage, 0, 1f, gun1, gun2);
         return HeroController.INSTANCE.weaponController;
     }
 

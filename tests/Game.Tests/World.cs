@@ -140,6 +140,25 @@ public abstract class World : IDisposable
         }
     }
 
+    // A stage as the missions screen starts it (the splash's AudioManager kept): the _gameLoader level (GameLoader and
+    // the stage's loader), the map level, the hero with his guns (their damage times dmgReduce) and the stage.
+    protected static LogicRoot LoadStage(CMissionName mission, int map, string stage, int reward, float dmgReduce, string gun1 = "M629", string gun2 = "")
+    {
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        StageLevels.Register();
+        GameStgLoader.missionName = mission;
+        GameStgLoader.mapIndex = map;
+        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
+        GameStgLoader.baseReward = reward;
+        GameWeaponController.gun1Name = gun1;
+        GameWeaponController.gun2Name = gun2;
+        GameWeaponController.dmgReduce = dmgReduce;
+        GameWeaponController.gun1Reduce = 1f;
+        Application.LoadLevel("_gameLoader");
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<LogicRoot>() != null && HeroController.INSTANCE != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
+        return UnityEngine.Object.FindObjectOfType<LogicRoot>();
+    }
+
     // The input lines played as the player plays a file's lines.
     protected static void Play(params string[] lines)
     {

@@ -11,27 +11,10 @@ public class ZombieTests : World
     private readonly HashSet<Transform> playing = new HashSet<Transform>();
     private readonly List<ZombieAbs> born = new List<ZombieAbs>();
 
-    // A stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level, the map level, the hero
-    // with the M629 and the stage of the map's bundle.
+    // A stage of that map as a mission starts it (map 0's as MoneyEasy, the others' as MainLine), the M629 at a tenth of its damage.
     private static void LoadStage(string name, int map)
     {
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = map == 0 ? CMissionName.MoneyEasy : CMissionName.MainLine;
-        GameStgLoader.mapIndex = map;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = name };
-        GameStgLoader.baseReward = 600;
-        GameWeaponController.gun1Name = "M629";
-        GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = 0.1f;
-        GameWeaponController.gun1Reduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        for (int i = 0; i < 100 && (HeroController.INSTANCE == null || !HeroController.INSTANCE.weaponController.isLoadEnd); i++)
-        {
-            EngineLoop.Step();
-        }
-        Assert.NotNull(Object.FindObjectOfType<LogicRoot>());
+        LoadStage(map == 0 ? CMissionName.MoneyEasy : CMissionName.MainLine, map, name, 600, 0.1f);
     }
 
     // The sounds listened to last a while (a blank clip is gone in its frame), so that Step hears them.
