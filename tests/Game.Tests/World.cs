@@ -1,5 +1,6 @@
 // Test helper: a fresh engine world with its own prefs folder for each test, and tests run one at a time. Each test
 // also starts as a new run of the program: the game's static fields hold what they hold when the program starts.
+// Below, the helpers the test classes share: later starts, stages, input lines and what they print.
 using System;
 using System.Collections;
 using System.Collections.Generic;
