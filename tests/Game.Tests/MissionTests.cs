@@ -1,50 +1,31 @@
 using System;
 using System.IO;
-using System.Net.Http;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The missions screen, the energy, the activity and the daily tasks and reward, as a later start reaches them.
 public class MissionTests : World
 {
-    private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
-
     // A start after the tutorial: the main line at its second stage, a full energy bar, no energy packs, the day's tasks
-    // not begun; set changes what the test needs before the profile is saved. The game's statics as a new run holds them.
+    // not begun; set changes what the test needs before the profile is saved.
     private static void SecondStart(Action set)
     {
-        Restart();
-        Profile.LoadAll();
-        ProfileStgData.SetStgData(0, new ProfileStgData { mainMissionIndex = 1, isLocked = false });
-        Profile.Gun1Name = "M629";
-        Profile.Gun2Name = string.Empty;
-        Profile.Energy = Profile.EnergyMax;
-        Profile.lastUpdateEnergyTime = DateTime.Now;
-        Profile.Cash = 1000;
-        Profile.Gold = 0;
-        ProfileItemConfigs.GetItemData(MessageBoxNoEnergy.item1Name).count = 0;
-        Profile.ResetDailyTask();
-        if (set != null)
+        LaterStart(() =>
         {
-            set();
-        }
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        Restart();
-        Program.Start();
-        Play("wait 2");
-    }
-
-    private static void Restart()
-    {
-        typeof(Profile).GetField("isLoaded", Hidden).SetValue(null, false);
-        Constants.isTutorial = false;
-        MenuMission.isStageStarted = false;
-        MissionActDatas.isLoaded = false;
-        MissionActPlayerDatas.isLoaded = false;
-        typeof(MissionActPlayerDataPre).GetField("_isLoaded", Hidden).SetValue(null, false);
-        typeof(MenuFailedTips).GetField("lastShowTime", Hidden).SetValue(null, -600f);
+            ProfileStgData.SetStgData(0, new ProfileStgData { mainMissionIndex = 1, isLocked = false });
+            Profile.Gun1Name = "M629";
+            Profile.Gun2Name = string.Empty;
+            Profile.Energy = Profile.EnergyMax;
+            Profile.lastUpdateEnergyTime = DateTime.Now;
+            Profile.Cash = 1000;
+            Profile.Gold = 0;
+            ProfileItemConfigs.GetItemData(MessageBoxNoEnergy.item1Name).count = 0;
+            Profile.ResetDailyTask();
+            if (set != null)
+            {
+                set();
+            }
+        });
     }
 
     private static void OpenMissions()
@@ -52,75 +33,9 @@ public class MissionTests : World
         Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mFirstpage/MissionsClick", "wait 1");
     }
 
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Program.Execute(line);
-        }
-    }
-
-    private static string Output(params string[] lines)
-    {
-        return Output(() => Play(lines));
-    }
-
-    private static string Output(Action act)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
-    private static void RunUntil(Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
     private static MenuMission Mission
     {
         get { return Menu.INSTANCE.mMission; }
-    }
-
-    private static bool Shown(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    private static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
-    private static string Kept(string key)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/game/q?k=" + key).Result;
-        }
-    }
-
-    private static void Keep(string key, string body)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            client.PostAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/game/i?k=" + key, new StringContent(body)).Result.EnsureSuccessStatusCode();
-        }
     }
 
     // The stage started from the screen, loaded with the hero's guns, then won or lost; back on the menu's screen.
@@ -141,16 +56,6 @@ public class MissionTests : World
             RunUntil(() => Application.loadedLevelName == "Menu", 5f);
             Play("wait 0.5");
         });
-    }
-
-    private static string Example(string name)
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
-        {
-            dir = dir.Parent;
-        }
-        return Path.Combine(dir.FullName, "player", "examples", name);
     }
 
     [Fact]
@@ -209,7 +114,7 @@ public class MissionTests : World
         Assert.False(Mission.startButton.isEnabled);
         Play("click Menu/mMission/StartClick", "wait 0.1");
         Assert.Equal(Profile.EnergyMax - 4, Profile.Energy);
-        Assert.Contains("\"countTimes\":1", Kept("record&para=1_" + Profile.userID));
+        Assert.Contains("\"countTimes\":1", Kept("game", "record&para=1_" + Profile.userID));
     }
 
     [Fact]
@@ -318,7 +223,7 @@ public class MissionTests : World
         Assert.False(Shown("Menu/mMission/missionAct/missionMilestone/rewardBtnObj"));
 
         // a record of 1500 reached the first milestone: its reward is taken once and the record goes back to the server
-        Keep("record&para=1_" + Profile.userID, "{\"activityId\":\"1\",\"countTimes\":0,\"currTime\":\"0\",\"highestScore\":900,\"lastTime\":0,"
+        Keep("game", "record&para=1_" + Profile.userID, "{\"activityId\":\"1\",\"countTimes\":0,\"currTime\":\"0\",\"highestScore\":900,\"lastTime\":0,"
             + "\"milestoneRewardState\":\"\",\"playerId\":\"\",\"rankRewardState\":\"\",\"totalScore\":1500,\"selfRank\":\"7\"}");
         MissionActDatas.isLoaded = false;
         MissionActPlayerDatas.isLoaded = false;
@@ -330,7 +235,7 @@ public class MissionTests : World
         Assert.Equal(1500, Profile.Cash);
         Assert.Equal("1500 / 5000", Text("Menu/mMission/missionAct/missionMilestone/scoreLabel"));
         Assert.False(Shown("Menu/mMission/missionAct/missionMilestone/rewardBtnObj"));
-        Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("record&para=1_" + Profile.userID));
+        Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("game", "record&para=1_" + Profile.userID));
     }
 
     [Fact]
@@ -381,7 +286,7 @@ public class MissionTests : World
         Assert.True(Mission.dailyReward.items[0].lightObj1.activeSelf);
         Play("click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(1500, Profile.Cash);
-        Assert.Contains("\"dailyRewardCount\":\"1\"", Kept("dlyrwd&para=" + Profile.userID));
+        Assert.Contains("\"dailyRewardCount\":\"1\"", Kept("game", "dlyrwd&para=" + Profile.userID));
         Play("click Menu/MessageBox/rootObj/OKClick", "wait 0.5", "click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(1500, Profile.Cash);
         Assert.True(Mission.dailyReward.items[0].rewardedObj.activeSelf);
@@ -394,12 +299,12 @@ public class MissionTests : World
 
         // the server's record taken yesterday: the second day's reward
         long yesterday = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeMilliseconds();
-        Keep("dlyrwd&para=" + Profile.userID, "{\"dailyRewardLastTime\":\"" + yesterday + "\",\"dailyRewardCount\":\"1\",\"currTime\":\"0\"}");
+        Keep("game", "dlyrwd&para=" + Profile.userID, "{\"dailyRewardLastTime\":\"" + yesterday + "\",\"dailyRewardCount\":\"1\",\"currTime\":\"0\"}");
         Play("click Menu/mMission/dailyReward/CloseClick", "wait 0.5", "click Menu/mMission/DailyRewardClick", "wait 1");
         Assert.True(Mission.dailyReward.items[1].lightObj1.activeSelf);
         Play("click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(2500, Profile.Cash);
-        Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("dlyrwd&para=" + Profile.userID));
+        Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("game", "dlyrwd&para=" + Profile.userID));
     }
 
     [Fact]
@@ -425,8 +330,6 @@ public class MissionTests : World
 
         PlayerPrefs.Save();
         Restart();
-        Program.Start();
-        Play("wait 2");
         Assert.Equal(1, Profile.dailyRewardState[3]);
         Assert.Equal(1300, Profile.Cash);
     }

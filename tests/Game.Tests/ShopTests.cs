@@ -1,98 +1,13 @@
 using System;
-using System.IO;
-using System.Net.Http;
-using System.Reflection;
 using Lantevan.BannerAd;
 using UnityEngine;
 using Xunit;
 
 // The shop, the sales pop-ups, the videos and offer wall, the ads and analytics, as a later start reaches them. Only a
 // test's own call sets a purchase paid: the billing plugin's success callback, IabController.OnPurchaseSucceeded.
-public class ShopTests : World, IDisposable
+public class ShopTests : World
 {
     private const string Unpaid = "خرید انجام نشد";
-
-    // A later start, the profile first set as the test needs it.
-    private static void SecondStart(Action profile = null)
-    {
-        Restart();
-        Profile.LoadAll();
-        if (profile != null)
-        {
-            profile();
-        }
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        Restart();
-        Program.Start();
-        Play("wait 2");
-    }
-
-    // The game's statics as a new run of the program holds them, as far as these jobs read and change them: the
-    // profile (a new user's first save takes it as it stands), the stage a run played, the gold sales' last showing.
-    private static void Restart()
-    {
-        typeof(Profile).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        typeof(MenuGoldSales).GetField("lastShowTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -600f);
-        Profile.Cash = 800;
-        Profile.Gold = 0;
-        Profile.Silver = 10;
-        Profile.Energy = Profile.EnergyMax = 8;
-        Profile.isUserBuy = Profile.isUserBuyGold = false;
-        ProfileGunData.gunDatas.Clear();
-        ProfileItemConfigs.itemDataList.ForEach(item => item.count = 0);
-        ProfileStgData.currentBlock = 0;
-        Constants.isTutorial = Constants.IsMissionComplete = false;
-        GameStgLoader.missionName = CMissionName.MainLine;
-    }
-
-    void IDisposable.Dispose()
-    {
-        Restart();
-        Dispose();
-    }
-
-    private static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Program.Execute(line);
-        }
-    }
-
-    private static string Output(params string[] lines)
-    {
-        return Output(() => Play(lines));
-    }
-
-    private static string Output(Action run)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            run();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
-    private static string Kept(string key)
-    {
-        using (HttpClient client = new HttpClient())
-        {
-            return client.GetStringAsync(Environment.GetEnvironmentVariable(WWW.GameServerVariable) + "/webcache/com.example.game/q?k=" + key).Result;
-        }
-    }
-
-    private static int CurrentTag
-    {
-        get { return Menu.INSTANCE.currentMenuTag; }
-    }
 
     private static int[] Money()
     {
@@ -102,7 +17,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheShopOpensFromTheTopBarAndItsTabsShowEachItemsPriceAndTheServersDiscount()
     {
-        SecondStart();
+        LaterStart();
         Play("click Menu/mTopbar/AddClick", "wait 1");
         MenuShop shop = Menu.INSTANCE.mShop;
         Assert.Equal(MenuShop.MTag, CurrentTag);
@@ -131,7 +46,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void AGemPackOrAPackageGoesToBillingAndComesBackUnpaidGrantingNothing()
     {
-        SecondStart();
+        LaterStart();
         int[] money = Money();
         Play("click Menu/mTopbar/AddClick", "wait 1");
         string gem = Output("click Menu/mShop/goldObj/gold1/Click", "wait 1");
@@ -144,7 +59,7 @@ public class ShopTests : World, IDisposable
         Assert.False(Profile.isUserBuy);
         Assert.False(ProfileGunData.GetGunData("AK47").isOwned);
         Assert.Equal(0, MenuShop.timesData.GetPackagePurchaseTimes(0));
-        Assert.Equal("null", Kept("shopping&para=" + Profile.userID));
+        Assert.Equal("null", Kept("com.example.game", "shopping&para=" + Profile.userID));
         Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
         Assert.False(MessageBox.INSTANCE.rootObj.activeSelf);
     }
@@ -152,7 +67,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void APaidGemPackGrantsItsCountWithTheDiscountOnceAndIsCountedAndPosted()
     {
-        SecondStart();
+        LaterStart();
         int gold = Profile.Gold;
         Play("click Menu/mTopbar/AddClick", "wait 1", "click Menu/mShop/goldObj/gold1/Click");
         IabController.INSTANCE.OnPurchaseSucceeded("gold_1");
@@ -161,14 +76,14 @@ public class ShopTests : World, IDisposable
         Assert.Equal(gold + 240, Profile.Gold);
         Assert.True(Profile.isUserBuy);
         Assert.Equal(1, MenuShop.timesData.GetGoldPurchaseTimes(1));
-        Assert.Contains("\"GOLD\":[0,1,0,0,0,0]", Kept("shopping&para=" + Profile.userID));
+        Assert.Contains("\"GOLD\":[0,1,0,0,0,0]", Kept("com.example.game", "shopping&para=" + Profile.userID));
         Assert.Equal(0, Menu.INSTANCE.mLoadController.Semaphore);
     }
 
     [Fact]
     public void TheFirstPurchaseBonusLastsUntilThePackIsBoughtAsTheServerCountsIt()
     {
-        SecondStart();
+        LaterStart();
         int gold = Profile.Gold;
         MenuShopItemCommon pack = Menu.INSTANCE.mShop.goldItems[2];
         Play("click Menu/mTopbar/AddClick", "wait 1");
@@ -181,8 +96,7 @@ public class ShopTests : World, IDisposable
 
         PlayerPrefs.Save();
         Restart();
-        Program.Start();
-        Play("wait 2", "click Menu/mTopbar/AddClick", "wait 1");
+        Play("click Menu/mTopbar/AddClick", "wait 1");
         Assert.Equal(gold + 600, Profile.Gold);
         Assert.False(Menu.INSTANCE.mShop.goldItems[2].addObj.activeSelf);
         Assert.True(Menu.INSTANCE.mShop.goldItems[3].addObj.activeSelf);
@@ -191,7 +105,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void APaidPackageIsGrantedOnceAndNeverGoesToBillingAgain()
     {
-        SecondStart();
+        LaterStart();
         int[] money = Money();
         Play("click Menu/mTopbar/AddClick", "wait 1", "click Menu/mShop/TabPackageClick", "click Menu/mShop/packageObj/packageGrid/package1/Click");
         IabController.INSTANCE.OnPurchaseSucceeded("package_1");
@@ -218,7 +132,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void AfterAStageTheGoldSalesShowOnTheUpgradeScreenOnceAndCloseBackToIt()
     {
-        SecondStart(PastTheFirstBlock);
+        LaterStart(PastTheFirstBlock);
         Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/UpgradesClick", "wait 1");
         Assert.True(Menu.INSTANCE.mGoldSales.gameObject.activeSelf);
         Assert.Equal(MenuGoldSales.MTag, CurrentTag);
@@ -237,7 +151,6 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheGoldSalesShowOnlyToPlayersWhoNeverPaidPastTheFirstBlockAfterTheirStages()
     {
-        Restart();
         PastTheFirstBlock();
         Assert.True(MenuGoldSales.canShow);
         Constants.IsMissionComplete = true;
@@ -257,13 +170,12 @@ public class ShopTests : World, IDisposable
         ProfileStgData.currentBlock = 1;
         Profile.isUserBuy = true;
         Assert.False(MenuGoldSales.canShow);
-        Profile.isUserBuy = false;
     }
 
     [Fact]
     public void TheTopBarsPackOpensThePackageSalesThenTheGemSalesWhoseBuyGoesToBilling()
     {
-        SecondStart();
+        LaterStart();
         int[] money = Money();
         Play("click Menu/mTopbar/pack/PackClick", "wait 0.5");
         Assert.Equal(MenuPackageSales.MTag, CurrentTag);
@@ -294,7 +206,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void AVideoForEnergyOrGemsAndTheOfferWallAreNotOnThisPhone()
     {
-        SecondStart(() => Profile.Energy = 3);
+        LaterStart(() => Profile.Energy = 3);
         int videos = MenuDailyReward.VideoAvailableTimes;
         Play("click Menu/mTopbar/EnergyClick", "wait 0.5");
         string video = Output("click Menu/mEnergy/WatchVideoClick", "wait 0.5");
@@ -313,7 +225,7 @@ public class ShopTests : World, IDisposable
     [Fact]
     public void TheServicesStartWithTheGameWithoutAdsAndTheAnalyticsPostWithoutStoppingIt()
     {
-        string start = Output(() => SecondStart(() => Profile.Gold = 1000));
+        string start = Output(() => LaterStart(() => Profile.Gold = 1000));
         Assert.Contains("FB.Init completed: Is user logged in? False", start);
         Assert.Contains("GET /ads-server/ad?pname=com.example.game 404", start);
         Assert.True(FTAdGlobalSetting.isDone);

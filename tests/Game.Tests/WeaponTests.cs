@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,34 +14,8 @@ public class WeaponTests : World
         {
             Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
         }
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = mission;
-        GameStgLoader.mapIndex = 0;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = stage };
-        GameWeaponController.gun1Name = gun1;
-        GameWeaponController.gun2Name = gun2;
-        GameWeaponController.dmgReduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        RunUntil(() => HeroController.INSTANCE != null && HeroController.INSTANCE.weaponController.isLoadEnd, 2f);
+        LoadStage(mission, 0, stage, 0, 1f, gun1, gun2);
         return HeroController.INSTANCE.weaponController;
-    }
-
-    private static void RunUntil(Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            EngineLoop.Step();
-        }
-        Assert.True(done());
-    }
-
-    private static void Input(string message, string path, object value)
-    {
-        GameObject.Find("GameMenu/Controller/" + path).SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
-        EngineLoop.Step();
     }
 
     private static void Click(string button)
@@ -342,38 +315,17 @@ public class WeaponTests : World
         Assert.Equal(guns.nowWeapon.clipCapacity * 5, guns.nowWeapon.currentBullet);
     }
 
-    // A later start whose profile equips the AK47 and the SPAS12, playing the README's example file.
+    // A later start whose profile equips the M629 and the M1911 (as arsenal.txt leaves it), playing the README's example file.
     [Fact]
     public void TheExamplePlaysAStageFiringBothEquippedGunsWithAReloadAndAChange()
     {
-        Profile.LoadAll();
-        ProfileGunData.GetGunData("M1911").isOwned = true;
-        Profile.Gun1Name = "M629";
-        Profile.Gun2Name = "M1911";
-        Profile.UpdateAll();
-        PlayerPrefs.Save();
-        NewRun();
-        Program.Start();
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "player", "examples")))
+        LaterStart(() =>
         {
-            dir = dir.Parent;
-        }
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(dir.FullName, "player", "examples", "weapons.txt")))
-            {
-                Program.Execute(line);
-            }
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        string text = output.ToString();
+            ProfileGunData.GetGunData("M1911").isOwned = true;
+            Profile.Gun1Name = "M629";
+            Profile.Gun2Name = "M1911";
+        }, false);
+        string text = Output(File.ReadAllLines(Example("weapons.txt")));
         // the M629's shots, the button's reload (the clip filled from the spare bullets), the M1911 taken by the change
         Assert.Matches("Stage WeaponLearn_00_00 loaded\\n(.|\\n)*Bullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Bullet \"1/32\"\\n"
             + "Bullet \"8/25\"\\nBullet \"8/32\"\\nZombie killed: walker\\n(.|\\n)*Zombie killed: walker\\n(.|\\n)*Zombie killed: walker\\n"

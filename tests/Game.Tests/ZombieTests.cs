@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -12,27 +11,10 @@ public class ZombieTests : World
     private readonly HashSet<Transform> playing = new HashSet<Transform>();
     private readonly List<ZombieAbs> born = new List<ZombieAbs>();
 
-    // A stage as a mission starts it (the splash's AudioManager kept): the _gameLoader level, the map level, the hero
-    // with the M629 and the stage of the map's bundle.
+    // A stage of that map as a mission starts it (map 0's as MoneyEasy, the others' as MainLine), the M629 at a tenth of its damage.
     private static void LoadStage(string name, int map)
     {
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        Constants.isTutorial = false;
-        StageLevels.Register();
-        GameStgLoader.missionName = map == 0 ? CMissionName.MoneyEasy : CMissionName.MainLine;
-        GameStgLoader.mapIndex = map;
-        GameStgLoader.stgConfig = new StgDataConfigure { configureName = name };
-        GameStgLoader.baseReward = 600;
-        GameWeaponController.gun1Name = "M629";
-        GameWeaponController.gun2Name = string.Empty;
-        GameWeaponController.dmgReduce = 0.1f;
-        GameWeaponController.gun1Reduce = 1f;
-        Application.LoadLevel("_gameLoader");
-        for (int i = 0; i < 100 && (HeroController.INSTANCE == null || !HeroController.INSTANCE.weaponController.isLoadEnd); i++)
-        {
-            EngineLoop.Step();
-        }
-        Assert.NotNull(Object.FindObjectOfType<LogicRoot>());
+        LoadStage(map == 0 ? CMissionName.MoneyEasy : CMissionName.MainLine, map, name, 600, 0.1f);
     }
 
     // The sounds listened to last a while (a blank clip is gone in its frame), so that Step hears them.
@@ -65,26 +47,17 @@ public class ZombieTests : World
         }
     }
 
+    // Frames with Step, so that what is born and heard meanwhile is kept.
     private void RunUntil(System.Func<bool> done, float seconds)
     {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end)
-        {
-            Step();
-        }
-        Assert.True(done());
+        World.RunUntil(done, seconds, Step);
     }
 
     // Plays frames, each run by frame (which steps once), until it returns true.
     private static void Frames(System.Func<bool> frame, float seconds)
     {
-        float end = Time.realtimeSinceStartup + seconds;
         bool done = false;
-        while (!done && Time.realtimeSinceStartup < end)
-        {
-            done = frame();
-        }
-        Assert.True(done);
+        World.RunUntil(() => done, seconds, () => done = frame());
     }
 
     private ZombieAbs Born(string typeName)
@@ -445,8 +418,8 @@ public class ZombieTests : World
     [Fact]
     public void TheExampleShowsSeveralKindsKilledAndTheProtectedMansHp()
     {
-        StageTests.RunPlayer(dataPath, null);
-        string text = StageTests.RunPlayer(dataPath, "zombies.txt").Replace("\r", string.Empty);
+        RunPlayer();
+        string text = RunPlayer("zombies.txt").Replace("\r", string.Empty);
         Assert.Equal(10, Regex.Matches(text, "Zombie killed: (dog|nurse|fatguy|crawler)\n").Count);
         int[] hp = Regex.Matches(text, "HpMark\n  Label \"(\\d+)%\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(2, hp.Length);
