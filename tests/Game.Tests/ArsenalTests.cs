@@ -170,6 +170,24 @@ public class ArsenalTests : World
 		Assert.Equal("grenade", Profile.Item1Name);
 	}
 
+	// A box used on the items screen opens (its shelf copy lifts, then its animation's event) and hands out one of its
+	// record's rewards through the reward box, once: the box's count falls and the reward reaches the profile.
+	[Fact]
+	public void AUsedBoxOpensAndHandsOutOneOfItsRewardsThroughTheRewardBox()
+	{
+		SecondStart(0, 0);
+		ProfileItemConfigs.GetItemData("boxcopper").count = 1;
+		Play("click Menu/mMain/StartClick", "wait 0.5", "click Menu/mBottomBar/bFirstpage/ArsenalClick", "wait 0.5",
+			"click Menu/mArsenal/ItemClick", "wait 0.5", "click Menu/mBottomBar/bArsenalItem/itemGrid/10", "wait 1");
+		Assert.Equal("x1", Text("Menu/mArsenalItem/numLabel"));
+		Assert.DoesNotContain("Exception", Output("click Menu/mArsenalItem/useBtnObj/UseClick", "wait 3"));
+		Assert.Equal(0, ProfileItemConfigs.GetItemData("boxcopper").count);
+		Assert.True(Shown(Box + "mReward"));
+		int got = Profile.Cash + Profile.Silver + ProfileItemConfigs.GetItemData("grenade").count
+			+ ProfileItemConfigs.GetItemData("bloodbox").count + ProfileItemConfigs.GetItemData("ammobox").count;
+		Assert.True(got > 10);
+	}
+
 	// The first page's upgrade button: the upgrade screen for the equipped guns, the first start's M629 first.
 	[Fact]
 	public void UpgradingAnAccessoryWithCashOrGoldRaisesItsLevelAndPropsAndTakesTheMoney()
