@@ -54,6 +54,11 @@ public static class MenuLevel
 		Under(upgrade.equipArrivedButtonObj, "EquipArrivedClick");
 		Under(upgrade.equipButtonObj, "EquipClick");
 		Under(upgrade.nextButtonObj, "NextClick");
+		// the upgrade screen's buttons stand in its infos (MenuUpgradeInfos calls these handlers), not on the screen
+		foreach (string handler in new[] { "FinishClick", "EquipArrivedClick", "UpgradeWeaponCashClick", "UpgradeWeaponGoldClick" })
+		{
+			UnityEngine.Object.DestroyImmediate(menu.mUpgrade.transform.Find(handler).gameObject);
+		}
 		MenuArsenalItem item = menu.mArsenalItem;
 		Under(item.buyBtnObj, "costLabel", "goldIconTrans", "BuyClick");
 		Under(item.equipBtnObj, "EquipClick");
