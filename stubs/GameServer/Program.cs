@@ -1,3 +1,4 @@
+// Part of the game's server stand-in: the console program that starts it (see Server.cs).
 using System;
 using System.IO;
 using System.Threading;
