@@ -1,5 +1,5 @@
 // The first scene's part for the phone's services: the game's wrappers for billing, videos, the offer wall, its own
-// ads and Facebook, each a DontDestroyOnLoad singleton on its own object named after it (the name the phone's
+// ads, Facebook, install tracking and notifications, each a DontDestroyOnLoad singleton on its own object named after it (the name the phone's
 // plugins send their answers to), made in the splash scene because they live once for the whole run.
 using UnityEngine;
 
@@ -23,6 +23,8 @@ public static class SplashServices
 		Make<OfferwallController>();
 		Make<FelAdController>();
 		Make<FBController>();
+		Make<AppsflyerController>();
+		Make<GameNotification>();
 	}
 
 	private static T Make<T>() where T : Component

@@ -66,8 +66,10 @@ namespace UnityEngine
             Debug.Log("OpenURL " + url);
         }
 
+        // The phone pauses the game as it closes it (OnApplicationPause(true)), then the game ends.
         public static void Quit()
         {
+            EngineLoop.Broadcast("OnApplicationPause", true);
             isQuitting = true;
             Debug.Log("Application quit");
         }

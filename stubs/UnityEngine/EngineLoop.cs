@@ -206,6 +206,19 @@ namespace UnityEngine
             }
         }
 
+        // A message with its value to every live script, as Unity sends OnApplicationPause.
+        internal static void Broadcast(string methodName, object value)
+        {
+            foreach (MonoBehaviour script in scripts.ToArray())
+            {
+                System.Reflection.MethodInfo method = Messages.Find(script.GetType(), methodName);
+                if (live.Contains(script) && method != null)
+                {
+                    Messages.Call(script, method, value);
+                }
+            }
+        }
+
         private static void CallAll(string callback)
         {
             foreach (MonoBehaviour script in scripts.ToArray())

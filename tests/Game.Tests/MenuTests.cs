@@ -154,7 +154,8 @@ public class MenuTests : World
         Play("click Menu/mMain/SettingsClick", "wait 0.5", "key Escape", "wait 0.5");
         Assert.Null(Phone.openDialog);
         Assert.Equal(MenuMain.MTag, CurrentTag);
-        Play("key Escape", "answer 1");
+        // the phone pauses the game as it closes it: the daily reward's notification is set (notifications are on)
+        Assert.Contains("Phone: notification alarm set by com.lantevan.zf3d.notification.DailyRewardNotificationManager", Output("key Escape", "answer 1"));
         Assert.True(Application.isQuitting);
     }
 
