@@ -103,6 +103,18 @@ public static class MenuLevel
 		SceneBuilder.Sample<MenuArsenalItemTab>(bars.bArsenalItem.itemSampleTrans);
 		SceneBuilder.Sample<MenuBottomUpgradeWeaponTab>(bars.bUpgradeWeapon.gunSampleTrans);
 		SceneBuilder.Sample<MenuMissionActRewardItem>(box.mReward.itemSampleTrans);
+		// the coins, silver coins and gems that burst out (and fall) when money is spent, each its own frames
+		GoldBoomEffect coins = menu.goldEffect;
+		string[] frames = { "coin", "silver", "gem" };
+		Transform[] bursts = { coins.sampleTrans, coins.ssampleTrans, coins.bsampleTrans };
+		Transform[] falls = { coins.fsampleTrans, coins.fssampleTrans, coins.fbsampleTrans };
+		for (int i = 0; i < frames.Length; i++)
+		{
+			SceneBuilder.Sample<GoldBoomEffectItem>(bursts[i]);
+			bursts[i].GetComponent<GoldBoomEffectItem>().prefix = frames[i];
+			SceneBuilder.Sample<GoldBoomEffectItemFall>(falls[i]);
+			falls[i].GetComponent<GoldBoomEffectItemFall>().prefix = frames[i];
+		}
 		AddShop(menu, root);
 		Missions(menu);
 		scene.Wire();
