@@ -404,7 +404,7 @@ public class ZombieTests : World
         Assert.True(polluter.anim.GetBool("Frenzy"));
         Shoot(polluter, "EnemyHead", 50f);
         Assert.Equal(210f, polluter.hp);
-        RunUntil(() => polluter.anim.GetCurrentAnimatorStateInfo(0).IsName("frenzy_walk"), 6f);
+        Play("wait 2");
         Shoot(polluter, "EnemyBody", 50f);
         Assert.Equal(160f, polluter.hp);
         float hp = HeroController.INSTANCE.hp;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget: the common base of labels, sprites and textures, with its colour, alpha and depth; its final alpha includes that of the panel it is under. Nothing is drawn.
+// Stand-in for NGUI's UIWidget: the common base of labels, sprites and textures, with its colour, alpha and depth. Nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -10,15 +10,6 @@ public class UIWidget : MonoBehaviour
 	{
 		get { return color.a; }
 		set { color.a = value; }
-	}
-
-	public float finalAlpha
-	{
-		get
-		{
-			UIPanel panel = GetComponentInParent<UIPanel>();
-			return panel != null ? color.a * panel.alpha : color.a;
-		}
 	}
 
 	// a widget without a known pixel size of its own only snaps to whole pixels

@@ -106,10 +106,6 @@ namespace UnityEngine
             return string.IsNullOrEmpty(state.from) ? states[0].name : state.from;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo(m_State, m_Time, ClipInfo.Find(states, m_State).length);
-        }
 
         public Transform GetBoneTransform(HumanBodyBones humanBoneId)
         {
@@ -145,36 +141,6 @@ namespace UnityEngine
     {
         public string name;
         public float value;
-    }
-
-    public struct AnimatorStateInfo
-    {
-        private readonly string m_Name;
-        private readonly float m_Time;
-        private readonly float m_Length;
-
-        internal AnimatorStateInfo(string name, float time, float length)
-        {
-            m_Name = name;
-            m_Time = time;
-            m_Length = length;
-        }
-
-        public bool IsName(string name)
-        {
-            return name == m_Name;
-        }
-
-        // Goes past 1 as the state plays on, as in Unity.
-        public float normalizedTime
-        {
-            get { return m_Length > 0f ? m_Time / m_Length : 0f; }
-        }
-
-        public float length
-        {
-            get { return m_Length; }
-        }
     }
 
     // The bones GetBoneTransform finds: the descendant transform named after the bone.
