@@ -103,6 +103,18 @@ public class StageTests : World
     }
 
     [Fact]
+    public void TheSameDragTurnsTheCameraByTheSettingsSensitivity()
+    {
+        LoadTutorial();
+        Transform cam = GameCameraController.INSTANCE.mainCameraTrans;
+        Input("OnDrag", "TouchPad", new Vector2(100f, 0f));
+        float turn = cam.localEulerAngles.y;
+        Profile.sensitive = 0.5f;
+        Input("OnDrag", "TouchPad", new Vector2(100f, 0f));
+        Assert.Equal(turn * 1.5f, cam.localEulerAngles.y, 3);
+    }
+
+    [Fact]
     public void ZombiesBlowsTakeTheHerosHpToZeroWhichLosesTheStageWithoutRewardAndLoadsTheMenu()
     {
         LoadTutorial();

@@ -20,7 +20,7 @@ public class GameCameraController : MonoBehaviour
 	public CameraFireShake mainFireShake;
 	public CameraFireShake forceShake;
 	public Texture cubemap;
-	// degrees a dragged pixel turns the camera (at a field of view of 60)
+	// degrees a dragged pixel turns the camera (at a field of view of 60 and the settings' sensitivity 1)
 	public float moveSpeed = 0.15f;
 	public float maxPitch = 60f;
 
@@ -36,7 +36,7 @@ public class GameCameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Aims: a drag on the touchpad turns the camera, slower when zoomed in.
+	/// Aims: a drag on the touchpad turns the camera, slower when zoomed in, faster at a higher sensitivity setting.
 	/// </summary>
 	public void Move(Vector2 delta)
 	{
@@ -44,7 +44,7 @@ public class GameCameraController : MonoBehaviour
 		{
 			return;
 		}
-		float speed = moveSpeed * sceneCamera.fieldOfView / 60f;
+		float speed = moveSpeed * Profile.sensitive * sceneCamera.fieldOfView / 60f;
 		Vector3 euler = mainCameraTrans.localEulerAngles;
 		euler.x = Mathf.Clamp(NGUIMath.WrapAngle(euler.x) - delta.y * speed, -maxPitch, maxPitch);
 		euler.y += delta.x * speed;
