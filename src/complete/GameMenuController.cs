@@ -93,7 +93,7 @@ public class GameMenuController : MonoBehaviour
 	public void ChangeClick()
 	{
 		GameWeapon weapon = Weapon;
-		if (weapon != null)
+		if (weapon != null && HeroController.INSTANCE.weaponController.CanChange)
 		{
 			weapon.ChangeClick();
 		}

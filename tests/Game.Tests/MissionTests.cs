@@ -38,13 +38,18 @@ public class MissionTests : World
         get { return Menu.INSTANCE.mMission; }
     }
 
-    // The stage started from the screen, loaded with the hero's guns, then won or lost; back on the menu's screen.
-    private static string PlayStage(Action start, bool win)
+    // The stage started from the screen, loaded with the hero's guns, played as play does, then won or lost; back on the
+    // menu's screen.
+    private static string PlayStage(Action start, bool win, Action play = null)
     {
         return Output(() =>
         {
             start();
             RunUntil(() => UnityEngine.Object.FindObjectOfType<LogicRoot>() != null && HeroController.INSTANCE.weaponController.isLoadEnd, 10f);
+            if (play != null)
+            {
+                play();
+            }
             if (win)
             {
                 HeroController.INSTANCE.MissionCompleted();
@@ -118,7 +123,7 @@ public class MissionTests : World
     }
 
     [Fact]
-    public void TheSniperStagesBundleIsDownloadedFromTheServerAndItsStageLoadsAndEnds()
+    public void TheSniperStagesBundleIsDownloadedFromTheServerAndItsStageIsPlayedWithTheSniperRifleAlone()
     {
         SecondStart(null);
         OpenMissions();
@@ -130,8 +135,15 @@ public class MissionTests : World
         Assert.Equal(Profile.EnergyMax, Profile.Energy);
         Play("click Menu/MessageBox/rootObj/mConfirmClose/CloseClick", "wait 0.5");
 
-        // started as the suggestion box's Proceed starts it
-        string output = PlayStage(() => Mission.StartGame(), true);
+        // with the AWP in slot 2, started as the suggestion box's Proceed starts it: the AWP is in hand and the change to
+        // the M629 is refused
+        Profile.Gun2Name = "AWP";
+        string output = PlayStage(() => Mission.StartGame(), true, () =>
+        {
+            Assert.Equal("AWP", HeroController.INSTANCE.weaponController.nowWeapon.weaponName);
+            Play("wait 1", "click GameMenu/Controller/Change", "wait 2");
+            Assert.Equal("AWP", HeroController.INSTANCE.weaponController.nowWeapon.weaponName);
+        });
         Assert.Contains("GET /bundles/_StgDatas_Sniper.unity3d", output);
         Assert.Contains("Stage data _StgDatas_Sniper loaded for Sniper Sniper_00_00\n", output);
         Assert.Contains("Stage Sniper_00_00 loaded", output);

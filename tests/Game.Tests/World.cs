@@ -153,6 +153,7 @@ public abstract class World : IDisposable
         GameStgLoader.baseReward = reward;
         GameWeaponController.gun1Name = gun1;
         GameWeaponController.gun2Name = gun2;
+        GameWeaponController.isGun2Right = gun2.Length > 0;
         GameWeaponController.dmgReduce = dmgReduce;
         GameWeaponController.gun1Reduce = 1f;
         Application.LoadLevel("_gameLoader");

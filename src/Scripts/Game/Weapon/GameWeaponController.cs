@@ -149,9 +149,10 @@ public class GameWeaponController : MonoBehaviour
 		return null;
 	}
 
+	// gun 1 is taken in hand when it is right for the stage (a sniper mission's sniper rifle), else gun 2
 	private void LoadEnd()
 	{
-		nowWeapon = weapons[0] != null ? weapons[0] : weapons[1];
+		nowWeapon = weapons[0] != null && isGun1Right ? weapons[0] : weapons[1];
 		if (weapons[0] != null && weapons[1] != null)
 		{
 			weapons[0].unequipEndDelegate = ChangeEnd;
@@ -174,6 +175,12 @@ public class GameWeaponController : MonoBehaviour
 		lastPlayedWeaponName = weapon.weaponName;
 		weapon.gameObject.SetActive(true);
 		weapon.Reset();
+	}
+
+	// the change goes only to the other gun when it is right for the stage
+	public bool CanChange
+	{
+		get { return nowWeapon == weapons[0] ? weapons[1] != null && isGun2Right : weapons[0] != null && isGun1Right; }
 	}
 
 	// the gun in hand is put away (a change): the other is taken
