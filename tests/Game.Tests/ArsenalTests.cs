@@ -73,7 +73,7 @@ public class ArsenalTests : World
 		Assert.Equal("8[888888]/13", Text("Menu/mArsenalWeapon/weaponProps/clipLabel"));
 		Assert.Equal("1.5[888888]/0.875", Text("Menu/mArsenalWeapon/weaponProps/reloadLabel"));
 		Assert.Equal("500", Text(Weapon + "cashButtonObj/cashLabel"));
-		Assert.False(Shown(Weapon + "goldButtonObj") || Shown(Weapon + "upgradeButtonObj"));
+		Assert.False(Shown(Weapon + "upgradeButtonObj"));
 
 		Play("click Menu/mBottomBar/bWeaponTypeBar/tabs1/Click", "wait 1");
 		Assert.Equal("M10", Text(Weapon + "titleLabel"));

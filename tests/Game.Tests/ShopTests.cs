@@ -241,6 +241,18 @@ public class ShopTests : World
     }
 
     [Fact]
+    public void TheDailyOfferAsksItsGunsGemPriceAndWithoutGemsItsBuyGoesToTheGemShop()
+    {
+        LaterStart(() => Profile.Gold = 0);
+        Play("click Menu/mMain/DailyOfferClick", "wait 1");
+        Assert.Equal("AK47", Menu.INSTANCE.mDailyOffer.weaponName);
+        Assert.Equal("20g", Menu.INSTANCE.mDailyOffer.price2Label.text);
+        Play("click Menu/mDailyOffer/BuyClick", "wait 0.5", "click Menu/MessageBox/rootObj/mConfirm/OKClick", "wait 1");
+        Assert.False(ProfileGunData.GetGunData("AK47").isOwned);
+        Assert.Equal(MenuShop.MTag, CurrentTag);
+    }
+
+    [Fact]
     public void TheWeekendPromotionRunsFromSaturdayToTheEndOfSunday()
     {
         Assert.Equal(-1, WeekendPromotionData.RemainSeconds(new DateTime(2024, 6, 7, 23, 59, 59)));
