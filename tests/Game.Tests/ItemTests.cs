@@ -59,10 +59,14 @@ public class ItemTests : World
         Assert.Null(GameObject.Find("OneBrick(Clone)"));
         Assert.Equal(20, StgZombieBornDealer.actScore);
         ShootAt(new Vector3(-2.47f, 0.4f, 7.61f));
+        Assert.Equal("5/32", Text("GameMenu/Controller/Bullet"));
         ShootAt(new Vector3(2.47f, 0.4f, 7.61f));
         Assert.Null(GameObject.Find("GiftBox(Clone)"));
         Assert.Null(GameObject.Find("ItemBox(Clone)"));
-        Assert.Equal(cash + 20 + 30, Profile.Cash);
+        Assert.Equal(cash + 20, Profile.Cash);
+        // the item box's 2 clips: the HUD's bullets and its added-bullets mark
+        Assert.Equal("4/48", Text("GameMenu/Controller/Bullet"));
+        Assert.Equal("+16", Text("GameMenu/Effect2/GameAddBullet(Clone)"));
 
         ShootAt(new Vector3(-4.54f, 1f, 8.91f));
         Assert.Equal(30, StgZombieBornDealer.actScore);
