@@ -73,15 +73,15 @@ public static class Program
                 }
                 return;
             case "click":
-                Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                Target(rest)?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
             case "press":
             case "release":
-                Target(rest).SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+                Target(rest)?.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
                 break;
             case "drag":
                 Vector2 delta = new Vector2(Number(words[words.Length - 2]), Number(words[words.Length - 1]));
-                Target(string.Join(" ", words, 1, words.Length - 3)).SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+                Target(string.Join(" ", words, 1, words.Length - 3))?.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -110,12 +110,13 @@ public static class Program
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
+    // The active object at PATH; none: that line is printed and the input reaches nothing, like a tap where nothing is.
     private static GameObject Target(string path)
     {
         GameObject target = GameObject.Find(path);
         if (target == null)
         {
-            throw new ArgumentException("No active object at " + path);
+            Debug.Log("No active object at " + path);
         }
         return target;
     }
@@ -126,7 +127,12 @@ public static class Program
         StringBuilder text = new StringBuilder();
         if (path.Length > 0)
         {
-            Show(Target(path).transform, 0, text);
+            GameObject target = Target(path);
+            if (target == null)
+            {
+                return;
+            }
+            Show(target.transform, 0, text);
         }
         else
         {
