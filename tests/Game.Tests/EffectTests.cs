@@ -45,7 +45,7 @@ public class EffectTests : World
         Assert.Contains("Change quality NOMESH\n", output);
         Assert.Contains("Change quality High\nScreen effect push ScreenNoise3\n", output);
         Assert.Single(Regex.Matches(output, "Hero hit"));
-        Assert.EndsWith("Mission completed\nReward 300 saved: cash 1100\nLoaded level Menu\n", output);
+        Assert.EndsWith("Mission completed\nReward 303 saved: cash 1103\nLoaded level Menu\n", output);
     }
 
     // The test screen as its scene holds it, in a stage: the effect chosen in the inspector is its own TEST effect.

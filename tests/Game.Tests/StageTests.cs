@@ -12,7 +12,7 @@ public class StageTests : World
         Assert.Contains("Zombie wave: 3 of type 0", output);
         Assert.Equal(5, Regex.Matches(output, "Zombie killed: walker").Count);
         Assert.DoesNotContain("Hero hit", output);
-        Assert.Contains("Mission completed\nReward 300 saved", output);
+        Assert.Contains("Mission completed\nReward 303 saved", output);
         Assert.EndsWith("Loaded level Menu\n", output);
 
         string next = RunPlayer();
@@ -30,6 +30,16 @@ public class StageTests : World
         Assert.Contains("Hero hit: hp 0\nMission failed\n", output);
         Assert.DoesNotContain("Reward", output);
         Assert.EndsWith("Loaded level Menu\n", output);
+    }
+
+    // The tutorial's streak of three pays its 3 cash with the reward; the next stage's streaks start from none.
+    [Fact]
+    public void AStageWonWithAStreakPaysItsCashWithTheRewardAndTheNextStageStartsWithoutIt()
+    {
+        Program.Start();
+        Assert.Contains("Reward 303 saved: cash 1103", Output(System.IO.File.ReadAllLines(Example("tutorial-won.txt"))));
+        LoadStage(CMissionName.MainLine, 0, "Town_00_01", 450, 1f);
+        Assert.Contains("Reward 450 saved: cash 1553", Output(() => HeroController.INSTANCE.MissionCompleted()));
     }
 
     // The tutorial stage as a mission starts it, the M629 at a tenth of its damage.

@@ -32,6 +32,7 @@ public class HeroController : MonoBehaviour
 		}
 		stgData = GameStgLoader.stgConfig;
 		StgZombieBornDealer.Reset();
+		GameMenuContinuousKillEffect.cashReward = 0;
 	}
 
 	void Start()
@@ -155,9 +156,11 @@ public class HeroController : MonoBehaviour
 			{
 				Profile.noHurtMissionCount++;
 			}
-			Profile.UpdateCash(GameStgLoader.baseReward);
+			// the stage's reward and the cash that its kill streaks earned
+			int reward = GameStgLoader.baseReward + GameMenuContinuousKillEffect.cashReward;
+			Profile.UpdateCash(reward);
 			Profile.UpdateStg(GameStgLoader.mapIndex);
-			Debug.Log("Reward " + GameStgLoader.baseReward + " saved: cash " + Profile.Cash);
+			Debug.Log("Reward " + reward + " saved: cash " + Profile.Cash);
 		}
 		Profile.UpdateAchievement();
 		StartCoroutine(LoadMenu());
