@@ -238,6 +238,19 @@ public class MissionTests : World
         Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("game", "record&para=1_" + Profile.userID));
     }
 
+    // The items example's score (the bottle's 10) goes into the player's record, which the server keeps, and onto the
+    // boards; the activity count is saved.
+    [Fact]
+    public void AnActivityStagesScoreGoesIntoThePlayersRecordAndShowsOnItsBoards()
+    {
+        SecondStart(null);
+        string output = Output(File.ReadAllLines(Example("items.txt")));
+        Assert.Contains("selfLabel \"10$ / 10$\"", output);
+        Assert.Contains("scoreLabel \"10 / 1000\"", output);
+        Assert.Contains("\"highestScore\":10,", Kept("game", "record&para=1_" + Profile.userID));
+        Assert.Equal(1, PlayerPrefs.GetInt("a42c3efc3d92b7de"));
+    }
+
     [Fact]
     public void WithoutTheServerTheActivityCannotStartTheDailyRewardFailsAndTheSniperDownloadIsRefused()
     {

@@ -67,6 +67,15 @@ public class MissionInfo
 		PostRecord (actPlayerData);
 	}
 
+	// an activity's stage ended: its score goes into the player's record of the map's activity, sent to the server
+	public static void AddScore (int score)
+	{
+		MissionActPlayerData data = MissionActPlayerDatas.Get (MissionActDatas.Get (GameStgLoader.mapIndex + string.Empty).ACT_ID);
+		data.highestScore = Mathf.Max (data.highestScore, score);
+		data.totalScore += score;
+		PostRecord (data);
+	}
+
 	// the server keeps the player's record of an activity (k=record)
 	public static void PostRecord (MissionActPlayerData data)
 	{

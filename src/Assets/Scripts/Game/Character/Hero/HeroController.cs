@@ -144,6 +144,11 @@ public class HeroController : MonoBehaviour
 		Profile.dailyCount += StgZombieBornDealer.normalKillCount + StgZombieBornDealer.specialKillCount;
 		Profile.dailyHeadshot += StgZombieBornDealer.normalHeadshotCount + StgZombieBornDealer.specialHeadshotCount;
 		Profile.UpdateDailyTask();
+		if (GameStgLoader.missionName == CMissionName.ACTIVITY)
+		{
+			Profile.actMissionCount++;
+			MissionInfo.AddScore(StgZombieBornDealer.actScore);
+		}
 		if (isWin)
 		{
 			CMissionName mission = GameStgLoader.missionName;
