@@ -107,13 +107,14 @@ public class MissionTests : World
             Assert.Contains("Mission completed", output);
             Assert.Equal(MenuMission.MTag, Menu.INSTANCE.currentMenuTag);
         }
-        Assert.Equal(Profile.EnergyMax - 4, Profile.Energy);
+        // the boss's experience raised the level: the level-up box filled the energy bar
+        Assert.Equal(Profile.EnergyMax - 2, Profile.Energy);
         Assert.Equal(1000 + 1000 + 500 + 800, Profile.Cash);
         // the activity played waits its cool down (2 minutes after the first time)
         Assert.StartsWith("00:01:", Text("Menu/mMission/coolDownLabel"));
         Assert.False(Mission.startButton.isEnabled);
         Play("click Menu/mMission/StartClick", "wait 0.1");
-        Assert.Equal(Profile.EnergyMax - 4, Profile.Energy);
+        Assert.Equal(Profile.EnergyMax - 2, Profile.Energy);
         Assert.Contains("\"countTimes\":1", Kept("game", "record&para=1_" + Profile.userID));
     }
 
@@ -236,6 +237,20 @@ public class MissionTests : World
         Assert.Equal("1500 / 5000", Text("Menu/mMission/missionAct/missionMilestone/scoreLabel"));
         Assert.False(Shown("Menu/mMission/missionAct/missionMilestone/rewardBtnObj"));
         Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("game", "record&para=1_" + Profile.userID));
+    }
+
+    // A won stage's experience (a tenth of Town_00_01's 450) moves the exp bar; past 100 the menu after it opens the
+    // level-up box, whose 3 gems the top bar shows.
+    [Fact]
+    public void AWonStagesExperienceMovesTheExpBarAndALevelsEndOpensTheLevelUpBox()
+    {
+        SecondStart(() => Profile.Exp = 90);
+        OpenMissions();
+        PlayStage(() => Play("click Menu/mMission/StartClick"), true);
+        Assert.Equal("LV.2", Text("Menu/mTopbar/levelLabel"));
+        Assert.Equal(0.175f, Menu.INSTANCE.mTopbar.expBar.fillSprite.fillAmount, 3);
+        Assert.True(Shown("Menu/MessageBox/rootObj/mLevelUp"));
+        Assert.Equal("3", Text("Menu/mTopbar/goldTweener"));
     }
 
     // The items example's score (the bottle's 10) goes into the player's record, which the server keeps, and onto the

@@ -35,6 +35,8 @@ public class MenuMission : MenuAbs
 
 	// a stage started from here: the menu that follows it comes back to this screen
 	public static bool isStageStarted;
+	// the player's level when the stage started: the menu after it shows the level-up box when the level rose
+	private static int startLevel;
 
 	[HideInInspector]
 	public MissionInfo missionInfo;
@@ -85,7 +87,8 @@ public class MenuMission : MenuAbs
 		panelTweener.Play (true);
 	}
 
-	// back from a stage: the screen, and after a lost one the tips (else the sales, when they may show)
+	// back from a stage: the screen, and after a lost one the tips (else the sales, when they may show); the level-up
+	// box when the stage's experience raised the level
 	public void ShowAfterStage ()
 	{
 		isStageStarted = false;
@@ -95,6 +98,11 @@ public class MenuMission : MenuAbs
 			failedTips.Show ();
 		else
 			Menu.INSTANCE.mGoldSales.Show ();
+		if (CommonTools.GetLevel (Profile.Exp) > startLevel) {
+			// the top bar's money as it was, which the box's gems then add to
+			Menu.INSTANCE.mTopbar.ResetMoney ();
+			MessageBox.INSTANCE.Show (MessageBox.TAG_LEVEL_UP, 0, 0, 0);
+		}
 	}
 
 	public void ShowEnd ()
@@ -295,6 +303,7 @@ public class MenuMission : MenuAbs
 		GameWeaponController.dmgReduce = 1f;
 		GameWeaponController.gun1Reduce = 1f;
 		isStageStarted = true;
+		startLevel = CommonTools.GetLevel (Profile.Exp);
 
 		// a full energy bar starts recovering from now
 		if (Profile.Energy >= Profile.EnergyMax)

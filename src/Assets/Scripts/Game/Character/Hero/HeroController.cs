@@ -166,6 +166,9 @@ public class HeroController : MonoBehaviour
 			Profile.UpdateCash(reward);
 			Profile.UpdateStg(GameStgLoader.mapIndex);
 			Debug.Log("Reward " + reward + " saved: cash " + Profile.Cash);
+			// experience: a tenth of the stage's reward
+			Profile.Exp += GameStgLoader.baseReward / 10;
+			Profile.UpdateBase();
 		}
 		Profile.UpdateAchievement();
 		StartCoroutine(LoadMenu());
