@@ -335,6 +335,25 @@ public class MissionTests : World
         Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("game", "dlyrwd&para=" + Profile.userID));
     }
 
+    // A profile last played yesterday starts with its daily tasks reset and keeps the new day: the next start keeps them.
+    [Fact]
+    public void TheFirstStartOfANewDayResetsTheDailyTasksAndKeepsTheDay()
+    {
+        SecondStart(() =>
+        {
+            Profile.dailyCount = 50;
+            Profile.dailyRewardState[3] = 1;
+            Profile.lastGameDate = DateTime.Now.AddDays(-1);
+        });
+        Assert.Equal(0, Profile.dailyCount);
+        Assert.Equal(0, Profile.dailyRewardState[3]);
+        Profile.dailyCount = 7;
+        Profile.UpdateDailyTask();
+        PlayerPrefs.Save();
+        Restart();
+        Assert.Equal(7, Profile.dailyCount);
+    }
+
     [Fact]
     public void ADoneDailyTaskPaysOnceAndIsSavedAsRewarded()
     {
