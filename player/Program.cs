@@ -42,13 +42,14 @@ public static class Program
     }
 
     // The player's start: a fresh world, the game's server stand-in (unless GAME_SERVER names one, or "off" for none),
-    // the builders of the levels the game loads, and the first scene.
+    // which keeps what it is sent beside the profile, the builders of the levels the game loads, and the first scene.
     public static GameSplash Start()
     {
         EngineLoop.Reset();
         if (Environment.GetEnvironmentVariable(WWW.GameServerVariable) == null)
         {
-            Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
+            string kept = Path.Combine(Application.persistentDataPath, "server");
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data"), kept).Start(0));
         }
         Levels.Register();
         return MakeSplashScene();

@@ -2,7 +2,9 @@
 // ".../q?k=K&para=P" answers the entry kept for K and P, else K's default, else "null"; ".../i?k=K&para=P" keeps
 // the posted body for K and P; any other path answers the entry named after its last part (".../playerinfo.json":
 // entry "playerinfo"), or 404. It starts from a data folder: "K.json" holds K's default, "K/P.json" the entry for
-// K and P. A kept JSON object with a "currTime" member answers with the server's clock there (Java milliseconds).
+// K and P; given a folder to keep what it is sent (in the same form), it reads that back on top, as a server keeps its
+// data between starts. A kept JSON object with a "currTime" member answers with the server's clock there (Java
+// milliseconds).
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -18,12 +20,23 @@ namespace GameServer
     {
         private readonly ConcurrentDictionary<string, string> entries = new ConcurrentDictionary<string, string>();
         private readonly HttpListener listener = new HttpListener();
+        private readonly string keptFolder;
 
-        public Server(string dataFolder)
+        public Server(string dataFolder, string keptFolder = null)
         {
-            foreach (string file in Directory.GetFiles(dataFolder, "*", SearchOption.AllDirectories))
+            this.keptFolder = keptFolder;
+            Read(dataFolder);
+            if (keptFolder != null && Directory.Exists(keptFolder))
             {
-                string name = Path.GetRelativePath(dataFolder, file).Replace('\\', '/');
+                Read(keptFolder);
+            }
+        }
+
+        private void Read(string folder)
+        {
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            {
+                string name = Path.GetRelativePath(folder, file).Replace('\\', '/');
                 entries[Path.ChangeExtension(name, null)] = File.ReadAllText(file).Trim();
             }
         }
@@ -88,6 +101,12 @@ namespace GameServer
                 using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                 {
                     entries[key] = reader.ReadToEnd();
+                }
+                if (keptFolder != null)
+                {
+                    string file = Path.Combine(keptFolder, key + ".json");
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    File.WriteAllText(file, entries[key]);
                 }
                 answer = "ok";
             }

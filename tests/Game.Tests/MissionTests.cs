@@ -354,6 +354,31 @@ public class MissionTests : World
         Assert.Equal(7, Profile.dailyCount);
     }
 
+    // The player's server stand-in keeps what it is sent beside the profile: the next start of the day finds the daily
+    // reward taken and pays nothing.
+    [Fact]
+    public void TheDailyRewardTakenIsNotPaidAgainOnTheNextStartOfTheDay()
+    {
+        string server = Environment.GetEnvironmentVariable(WWW.GameServerVariable);
+        Environment.SetEnvironmentVariable(WWW.GameServerVariable, null);
+        try
+        {
+            SecondStart(null);
+            for (int start = 0; start < 2; start++)
+            {
+                OpenMissions();
+                Play("click Menu/mMission/DailyRewardClick", "wait 1", "click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
+                Assert.Equal(1500, Profile.Cash);
+                Environment.SetEnvironmentVariable(WWW.GameServerVariable, null);
+                Restart();
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, server);
+        }
+    }
+
     [Fact]
     public void ADoneDailyTaskPaysOnceAndIsSavedAsRewarded()
     {

@@ -9,11 +9,6 @@ public class WeaponTests : World
 {
     private static GameWeaponController Load(CMissionName mission, string stage, string gun1, string gun2)
     {
-        // the guns other than M629 are downloads from the game's server
-        if (Environment.GetEnvironmentVariable(WWW.GameServerVariable) == null)
-        {
-            Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
-        }
         LoadStage(mission, 0, stage, 0, 1f, gun1, gun2);
         return HeroController.INSTANCE.weaponController;
     }

@@ -24,6 +24,12 @@ public abstract class World : IDisposable
     protected World()
     {
         Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, dataPath);
+        // one game's server stand-in for the whole run, which keeps nothing beyond it (the player's keeps its data in
+        // the profile's folder)
+        if (Environment.GetEnvironmentVariable(WWW.GameServerVariable) == null)
+        {
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "data")).Start(0));
+        }
         EngineLoop.Reset();
         NewRun();
     }
