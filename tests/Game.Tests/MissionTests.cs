@@ -112,13 +112,14 @@ public class MissionTests : World
             Assert.Contains("Mission completed", output);
             Assert.Equal(MenuMission.MTag, Menu.INSTANCE.currentMenuTag);
         }
-        Assert.Equal(Profile.EnergyMax - 4, Profile.Energy);
+        // the boss's experience raised the level: the level-up box filled the energy bar
+        Assert.Equal(Profile.EnergyMax - 2, Profile.Energy);
         Assert.Equal(1000 + 1000 + 500 + 800, Profile.Cash);
         // the activity played waits its cool down (2 minutes after the first time)
         Assert.StartsWith("00:01:", Text("Menu/mMission/coolDownLabel"));
         Assert.False(Mission.startButton.isEnabled);
         Play("click Menu/mMission/StartClick", "wait 0.1");
-        Assert.Equal(Profile.EnergyMax - 4, Profile.Energy);
+        Assert.Equal(Profile.EnergyMax - 2, Profile.Energy);
         Assert.Contains("\"countTimes\":1", Kept("game", "record&para=1_" + Profile.userID));
     }
 
@@ -250,6 +251,33 @@ public class MissionTests : World
         Assert.Contains("\"milestoneRewardState\":\"cg\"", Kept("game", "record&para=1_" + Profile.userID));
     }
 
+    // A won stage's experience (a tenth of Town_00_01's 450) moves the exp bar; past 100 the menu after it opens the
+    // level-up box, whose 3 gems the top bar shows.
+    [Fact]
+    public void AWonStagesExperienceMovesTheExpBarAndALevelsEndOpensTheLevelUpBox()
+    {
+        SecondStart(() => Profile.Exp = 90);
+        OpenMissions();
+        PlayStage(() => Play("click Menu/mMission/StartClick"), true);
+        Assert.Equal("LV.2", Text("Menu/mTopbar/levelLabel"));
+        Assert.Equal(0.175f, Menu.INSTANCE.mTopbar.expBar.fillSprite.fillAmount, 3);
+        Assert.True(Shown("Menu/MessageBox/rootObj/mLevelUp"));
+        Assert.Equal("3", Text("Menu/mTopbar/goldTweener"));
+    }
+
+    // The items example's score (the bottle's 10) goes into the player's record, which the server keeps, and onto the
+    // boards; the activity count is saved.
+    [Fact]
+    public void AnActivityStagesScoreGoesIntoThePlayersRecordAndShowsOnItsBoards()
+    {
+        SecondStart(null);
+        string output = Output(File.ReadAllLines(Example("items.txt")));
+        Assert.Contains("selfLabel \"10$ / 10$\"", output);
+        Assert.Contains("scoreLabel \"10 / 1000\"", output);
+        Assert.Contains("\"highestScore\":10,", Kept("game", "record&para=1_" + Profile.userID));
+        Assert.Equal(1, PlayerPrefs.GetInt("a42c3efc3d92b7de"));
+    }
+
     [Fact]
     public void WithoutTheServerTheActivityCannotStartTheDailyRewardFailsAndTheSniperDownloadIsRefused()
     {
@@ -317,6 +345,50 @@ public class MissionTests : World
         Play("click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(2500, Profile.Cash);
         Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("game", "dlyrwd&para=" + Profile.userID));
+    }
+
+    // A profile last played yesterday starts with its daily tasks reset and keeps the new day: the next start keeps them.
+    [Fact]
+    public void TheFirstStartOfANewDayResetsTheDailyTasksAndKeepsTheDay()
+    {
+        SecondStart(() =>
+        {
+            Profile.dailyCount = 50;
+            Profile.dailyRewardState[3] = 1;
+            Profile.lastGameDate = DateTime.Now.AddDays(-1);
+        });
+        Assert.Equal(0, Profile.dailyCount);
+        Assert.Equal(0, Profile.dailyRewardState[3]);
+        Profile.dailyCount = 7;
+        Profile.UpdateDailyTask();
+        PlayerPrefs.Save();
+        Restart();
+        Assert.Equal(7, Profile.dailyCount);
+    }
+
+    // The player's server stand-in keeps what it is sent beside the profile: the next start of the day finds the daily
+    // reward taken and pays nothing.
+    [Fact]
+    public void TheDailyRewardTakenIsNotPaidAgainOnTheNextStartOfTheDay()
+    {
+        string server = Environment.GetEnvironmentVariable(WWW.GameServerVariable);
+        Environment.SetEnvironmentVariable(WWW.GameServerVariable, null);
+        try
+        {
+            SecondStart(null);
+            for (int start = 0; start < 2; start++)
+            {
+                OpenMissions();
+                Play("click Menu/mMission/DailyRewardClick", "wait 1", "click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
+                Assert.Equal(1500, Profile.Cash);
+                Environment.SetEnvironmentVariable(WWW.GameServerVariable, null);
+                Restart();
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable(WWW.GameServerVariable, server);
+        }
     }
 
     [Fact]

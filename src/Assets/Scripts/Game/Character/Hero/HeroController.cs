@@ -32,6 +32,7 @@ public class HeroController : MonoBehaviour
 		}
 		stgData = GameStgLoader.stgConfig;
 		StgZombieBornDealer.Reset();
+		GameMenuContinuousKillEffect.cashReward = 0;
 	}
 
 	void Start()
@@ -143,6 +144,11 @@ public class HeroController : MonoBehaviour
 		Profile.dailyCount += StgZombieBornDealer.normalKillCount + StgZombieBornDealer.specialKillCount;
 		Profile.dailyHeadshot += StgZombieBornDealer.normalHeadshotCount + StgZombieBornDealer.specialHeadshotCount;
 		Profile.UpdateDailyTask();
+		if (GameStgLoader.missionName == CMissionName.ACTIVITY)
+		{
+			Profile.actMissionCount++;
+			MissionInfo.AddScore(StgZombieBornDealer.actScore);
+		}
 		if (isWin)
 		{
 			CMissionName mission = GameStgLoader.missionName;
@@ -155,9 +161,14 @@ public class HeroController : MonoBehaviour
 			{
 				Profile.noHurtMissionCount++;
 			}
-			Profile.UpdateCash(GameStgLoader.baseReward);
+			// the stage's reward and the cash that its kill streaks earned
+			int reward = GameStgLoader.baseReward + GameMenuContinuousKillEffect.cashReward;
+			Profile.UpdateCash(reward);
 			Profile.UpdateStg(GameStgLoader.mapIndex);
-			Debug.Log("Reward " + GameStgLoader.baseReward + " saved: cash " + Profile.Cash);
+			Debug.Log("Reward " + reward + " saved: cash " + Profile.Cash);
+			// experience: a tenth of the stage's reward
+			Profile.Exp += GameStgLoader.baseReward / 10;
+			Profile.UpdateBase();
 		}
 		Profile.UpdateAchievement();
 		StartCoroutine(LoadMenu());
