@@ -147,6 +147,12 @@ public static class MenuLevel
 			}
 		}
 		box.rootObj.SetActive(false);
+		// the level-up box grows in, and its tween tells it when it ends (TweenEnd: the new level, the gems' fall)
+		TweenScale grow = box.mLevelUp.gameObject.AddComponent<TweenScale>();
+		grow.from = Vector3.zero;
+		grow.duration = 0.5f;
+		grow.eventReceiver = box.mLevelUp.gameObject;
+		grow.callWhenFinished = "TweenEnd";
 
 		MenuTopbar top = menu.mTopbar;
 		top.transform.Find("BackClick").parent = top.backBtn.transform;

@@ -263,6 +263,8 @@ public class MissionTests : World
         Assert.Equal(0.175f, Menu.INSTANCE.mTopbar.expBar.fillSprite.fillAmount, 3);
         Assert.True(Shown("Menu/MessageBox/rootObj/mLevelUp"));
         Assert.Equal("3", Text("Menu/mTopbar/goldTweener"));
+        Play("wait 1");
+        Assert.Equal("سطح 2", Text("Menu/MessageBox/rootObj/mLevelUp/levelLabel"));
     }
 
     // The items example's score (the bottle's 10) goes into the player's record, which the server keeps, and onto the
