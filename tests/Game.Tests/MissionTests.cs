@@ -80,6 +80,25 @@ public class MissionTests : World
     }
 
     [Fact]
+    public void TheMainLinesLastStageWonOpensTheNextMapWhichTheMapButtonThenShows()
+    {
+        SecondStart(null);
+        OpenMissions();
+        PlayStage(() => Play("click Menu/mMission/StartClick"), true);
+        Play("click Menu/mMission/NextMapClick");
+        Assert.Equal("Town_00_02", Text("Menu/mMission/stageLabel"));
+        Assert.True(ProfileStgData.GetStgData(1).isLocked);
+
+        PlayStage(() => Play("click Menu/mMission/StartClick"), true);
+        Play("click Menu/mMission/NextMapClick");
+        Assert.Equal("Town_01_00", Text("Menu/mMission/stageLabel"));
+        PlayerPrefs.Save();
+        Restart();
+        Assert.Equal(1, ProfileStgData.currentBlock);
+        Assert.False(ProfileStgData.GetStgData(1).isLocked);
+    }
+
+    [Fact]
     public void EachKindsFirstStageStartsFromTheScreenAndALostOneComesBackWithTheFailedTips()
     {
         SecondStart(null);

@@ -150,6 +150,13 @@ public class HeroController : MonoBehaviour
 			if (data.GetSelectedIndex(mission) == data.GetIndex(mission))
 			{
 				data.AddIndex(mission, 1);
+				// the map's main line won to its end: the next map opens
+				if (mission == CMissionName.MainLine && data.mainMissionIndex == StgDataMapResource.INSTANCE().MissionLength(GameStgLoader.mapIndex, mission))
+				{
+					ProfileStgData.currentBlock = GameStgLoader.mapIndex + 1;
+					ProfileStgData.GetStgData(ProfileStgData.currentBlock).isLocked = false;
+					Profile.UpdateStg(ProfileStgData.currentBlock);
+				}
 			}
 			if (!isHurt)
 			{
