@@ -3,10 +3,13 @@ using Xunit;
 
 public class BossTests : World
 {
-    // A boss stage as the missions screen's Boss kind starts it (M629 at its mission damage).
+    // A boss stage as the missions screen's Boss kind starts it (M629 at its mission damage), its zombies born at a
+    // tenth of their hp (the stage's hp knob, as GameItemDmgReduceSetter sets it), so that the M629 fells the boss soon.
     private static LogicRoot Load(int map, string stage)
     {
-        return LoadStage(CMissionName.Boss, map, stage, 1000, 1f);
+        LogicRoot root = LoadStage(CMissionName.Boss, map, stage, 1000, 1f);
+        StgZombieBornDealer.hpMul = 0.1f;
+        return root;
     }
 
     private static bool Runs(LogicRoot root, string node)
@@ -100,6 +103,7 @@ public class BossTests : World
         Assert.InRange(butcher.transform.position.z, 29.5f, 30f);
         RunUntil(() => Runs(root, "Attack"), 2.1f);
         Assert.Equal(1.5f, butcher.transform.localScale.x, 3);
+        Assert.Contains(butcher.bossDust.fogs, fog => fog.isUsed);
         RunUntil(() => hero.hp < 100f, 8f);
         Assert.Equal(90f, hero.hp);
         Assert.InRange(butcher.transform.position.z, 11.9f, 12.5f);
