@@ -100,19 +100,20 @@ public class ZombieTests : World
         Listen("Hero/spitted", "Zombie/die_ms", "Zombie/die_mf", "Zombie/zjumper/die", "Zombie/zironman/die", "Zombie/zpolluter/die");
         HeroController hero = HeroController.INSTANCE;
         hero.hp = 100000f;
-        RunUntil(() => born.Count == kinds.Length, 1f);
-        Assert.Equal(kinds, born.Select(z => z.typeName));
-        Dictionary<ZombieAbs, float> highest = born.ToDictionary(z => z, z => z.transform.position.y);
-        Vector3 layAt = Born("lay").transform.position;
+        Dictionary<ZombieAbs, float> highest = new Dictionary<ZombieAbs, float>();
         bool bloodShown = false;
         System.Action watch = () =>
         {
             foreach (ZombieAbs z in born)
             {
-                highest[z] = Mathf.Max(highest[z], z.transform.position.y);
+                highest[z] = Mathf.Max(highest.ContainsKey(z) ? highest[z] : z.transform.position.y, z.transform.position.y);
             }
             bloodShown |= Blood("ZombieAttack") > 0;
         };
+        // the kinds come in turns
+        Frames(() => { Step(); watch(); return born.Count == kinds.Length; }, 70f);
+        Assert.Equal(kinds, born.Select(z => z.typeName));
+        Vector3 layAt = Born("lay").transform.position;
 
         // the lying one lies still and takes no shot until a shot wakes it
         for (int i = 0; i < 150; i++, watch())
@@ -348,7 +349,7 @@ public class ZombieTests : World
     {
         LoadStage("Money_00_01", 0);
         HeroController.INSTANCE.hp = 100000f;
-        RunUntil(() => born.Count == kinds.Length, 1f);
+        RunUntil(() => born.Count == kinds.Length, 70f);
         float[] speeds = { 1, 2, 1, 2, 1, 2, 1, 2, 4, 5, 1, 2, 4, 5, 1, 2, 1, 2, 5, 7, 1, 2, 0.5f, 5, 1, 1, 1.6f, 2 };
         for (int i = 0; i < kinds.Length; i++)
         {
@@ -389,13 +390,14 @@ public class ZombieTests : World
     {
         LoadStage("Money_00_01", 0);
         HeroController.INSTANCE.hp = 100000f;
-        RunUntil(() => born.Count == kinds.Length, 1f);
+        RunUntil(() => born.Any(z => z.typeName == "jumper"), 50f);
         ZombieAbs jumper = Born("jumper");
         Shoot(jumper, "EnemyBody", 10f);
         RunUntil(() => jumper.state == ZombieJumper.STATE_JUMP, 10f);
         Shoot(jumper, "EnemyBody", 10f);
         Assert.Equal(270f, jumper.hp);
 
+        RunUntil(() => born.Count == kinds.Length, 25f);
         ZombieAbs polluter = Born("polluter");
         Shoot(polluter, "EnemyBody", 90f);
         Assert.False(polluter.anim.GetBool("Frenzy"));
