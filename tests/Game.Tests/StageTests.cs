@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -30,6 +31,31 @@ public class StageTests : World
         Assert.Contains("Hero hit: hp 0\nMission failed\n", output);
         Assert.DoesNotContain("Reward", output);
         Assert.EndsWith("Loaded level Menu\n", output);
+    }
+
+    // Each stage that the table lists, from its stage data bundle as GameStgLoader takes it (the sniper missions' one
+    // downloaded from the server of the started program), is a stage description: a LogicRoot and its nodes.
+    [Fact]
+    public void EveryStageTheTableListsHasADescriptionThatLoads()
+    {
+        LaterStart();
+        List<Dictionary<string, StgDataConfigure[]>> maps = StgDataMapResource.INSTANCE().dataMap;
+        Assert.Equal(ProfileStgData.totalBlock, maps.Count);
+        for (int map = 0; map < maps.Count; map++)
+        {
+            foreach (KeyValuePair<string, StgDataConfigure[]> kind in maps[map])
+            {
+                string bundle = "_StgDatas_" + (kind.Key == "Sniper" ? "Sniper" : map.ToString());
+                AssetBundleLoader loader = AssetBundleLoader.GetLoader(bundle, MenuMissionBundleLoader.IsLocal(bundle));
+                loader.Load();
+                RunUntil(() => loader.bundle != null, 2f);
+                foreach (StgDataConfigure stage in kind.Value)
+                {
+                    GameObject description = loader.bundle.Load(stage.configureName, typeof(GameObject)) as GameObject;
+                    Assert.True(description.GetComponent<LogicRoot>() != null, stage.configureName);
+                }
+            }
+        }
     }
 
     // The tutorial stage as a mission starts it, the M629 at a tenth of its damage.
