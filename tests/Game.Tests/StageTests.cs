@@ -33,31 +33,6 @@ public class StageTests : World
         Assert.EndsWith("Loaded level Menu\n", output);
     }
 
-    // Each stage that the table lists, from its stage data bundle as GameStgLoader takes it (the sniper missions' one
-    // downloaded from the server of the started program), is a stage description: a LogicRoot and its nodes.
-    [Fact]
-    public void EveryStageTheTableListsHasADescriptionThatLoads()
-    {
-        LaterStart();
-        List<Dictionary<string, StgDataConfigure[]>> maps = StgDataMapResource.INSTANCE().dataMap;
-        Assert.Equal(ProfileStgData.totalBlock, maps.Count);
-        for (int map = 0; map < maps.Count; map++)
-        {
-            foreach (KeyValuePair<string, StgDataConfigure[]> kind in maps[map])
-            {
-                string bundle = "_StgDatas_" + (kind.Key == "Sniper" ? "Sniper" : map.ToString());
-                AssetBundleLoader loader = AssetBundleLoader.GetLoader(bundle, MenuMissionBundleLoader.IsLocal(bundle));
-                loader.Load();
-                RunUntil(() => loader.bundle != null, 2f);
-                foreach (StgDataConfigure stage in kind.Value)
-                {
-                    GameObject description = loader.bundle.Load(stage.configureName, typeof(GameObject)) as GameObject;
-                    Assert.True(description.GetComponent<LogicRoot>() != null, stage.configureName);
-                }
-            }
-        }
-    }
-
     // The tutorial stage as a mission starts it, the M629 at a tenth of its damage.
     internal static LogicRoot LoadTutorial(string stage = "Town_00_00")
     {
@@ -159,5 +134,30 @@ public class StageTests : World
         EngineLoop.Reset();
         Profile.LoadCash();
         Assert.Equal(350, Profile.Cash);
+    }
+
+    // Each stage that the table lists, from its stage data bundle as GameStgLoader takes it (the sniper missions' one
+    // downloaded from the server of the started program), is a stage description: a LogicRoot and its nodes.
+    [Fact]
+    public void EveryStageTheTableListsHasADescriptionThatLoads()
+    {
+        LaterStart();
+        List<Dictionary<string, StgDataConfigure[]>> maps = StgDataMapResource.INSTANCE().dataMap;
+        Assert.Equal(ProfileStgData.totalBlock, maps.Count);
+        for (int map = 0; map < maps.Count; map++)
+        {
+            foreach (KeyValuePair<string, StgDataConfigure[]> kind in maps[map])
+            {
+                string bundle = "_StgDatas_" + (kind.Key == "Sniper" ? "Sniper" : map.ToString());
+                AssetBundleLoader loader = AssetBundleLoader.GetLoader(bundle, MenuMissionBundleLoader.IsLocal(bundle));
+                loader.Load();
+                RunUntil(() => loader.bundle != null, 2f);
+                foreach (StgDataConfigure stage in kind.Value)
+                {
+                    GameObject description = loader.bundle.Load(stage.configureName, typeof(GameObject)) as GameObject;
+                    Assert.True(description.GetComponent<LogicRoot>() != null, stage.configureName);
+                }
+            }
+        }
     }
 }
