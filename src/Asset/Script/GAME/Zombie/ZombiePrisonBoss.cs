@@ -661,7 +661,11 @@ public class ZombiePrisonBoss : ZombieAbs, BossInterface
 				this.OnWalkStart();
 			}
 		}
-		if (this.path.currentConnection.isJump)
+		if (this.path.currentConnection == null)
+		{
+			this.HandleMoveEnd();
+		}
+		else if (this.path.currentConnection.isJump)
 		{
 			if (this.walkAudio != null)
 			{
