@@ -930,6 +930,7 @@ namespace CShatterSpace
                 {
                     dir = -dir;
                 }
+                dir = cachedTransform.TransformDirection(dir);
                 int layer = LayerMask.NameToLayer("Breaks");
                 for (int i = 0; i < otherCount; i++)
                 {
@@ -1064,7 +1065,7 @@ namespace CShatterSpace
         void RemoveCountNumber()
         {
             removeAllBreaksCount--;
-            if (removeAllBreaksCount <= 0)
+            if (isAllRemoved && removeAllBreaksCount <= 0)
             {
                 DoDestroy();
             }
