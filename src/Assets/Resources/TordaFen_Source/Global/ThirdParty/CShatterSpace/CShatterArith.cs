@@ -1372,10 +1372,14 @@ public void SearchBorderPolys(int borderCount, List<CShatterPoint> parPoints,
 				pointStack.Push(i);
 				connections[i, j] = 0;
 				connections[j, i] = 0;
-				SearchBorderMinArea(i, parPoints, ref connections, j, width, prePolyCount);
+				var haveResTag = SearchBorderMinArea(i, parPoints, ref connections, j, width, prePolyCount);
 				
 				connections[i, j] = count;
 				connections[j, i] = count;
+				if (!haveResTag)
+				{
+					continue;
+				}
 				
 				var recommend = pointIndex.edgeIndex;
 				var outSide = recommend.Count;
