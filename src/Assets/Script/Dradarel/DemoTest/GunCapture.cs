@@ -28,7 +28,7 @@ public class GunCapture : MonoBehaviour
             timer = 0;
 
             gunTrans[index].gameObject.SetActive(false);
-            index++;
+            index = (index + 1) % gunTrans.Length;
             gunTrans[index].gameObject.SetActive(true);
         }
     }
