@@ -34,6 +34,11 @@ namespace UnityEngine
             m_Velocity = Vector3.zero;
         }
 
+        public void Resume()
+        {
+            m_HasPath = m_DestinationSet;
+        }
+
         // The point on the navmesh under the agent: its transform stands baseOffset above it.
         private Vector3 NavPosition
         {
