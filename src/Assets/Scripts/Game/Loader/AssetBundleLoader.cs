@@ -47,7 +47,13 @@ public class AssetBundleLoader : MonoBehaviour
 	{
 		if (isLocal)
 		{
+#if UNITY_ANDROID && !UNITY_EDITOR
+			WWW localWww = new WWW(Application.streamingAssetsPath + "/" + bundleName + BundleExtension);
+			yield return localWww;
+			bundle = localWww.error == null ? localWww.assetBundle : null;
+#else
 			bundle = AssetBundle.CreateFromFile(Application.dataPath + "/StreamingAssets/" + bundleName + BundleExtension);
+#endif
 		}
 		else
 		{
