@@ -166,7 +166,7 @@ namespace ZOMBIE_PATH
 			if (tag != null && !tag.Trim().Equals(string.Empty))
 			{
 				allList.Add(this);
-				allDict.Add(tag, this);
+				allDict[tag] = this;
 			}
 			_nodeDict = null;
 			CheckInit();
