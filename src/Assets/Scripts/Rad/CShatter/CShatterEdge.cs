@@ -22,8 +22,8 @@ namespace CShatterSpace
 			}
 			else
 			{
-				this.point0 = p1;
-				this.point1 = p0;
+				this.point0 = p0;
+				this.point1 = p1;
 			}
 		}
 		public CShatterPoint point0
