@@ -220,6 +220,7 @@ public class MenuUpgradeInfos : MonoBehaviour
         DateTime upgradeStartTime = DateTime.Parse(upgradeStartTimeStr);
         TimeSpan timeSpan = DateTime.Now - upgradeStartTime;
         upgradeSecondsRemain = Mathf.RoundToInt((float)(upgradeT - timeSpan.TotalSeconds));
+        upgradeSetTime = Time.realtimeSinceStartup;
         if (upgradeSecondsRemain <= 0)
         {
             SetFinished();
