@@ -51,7 +51,7 @@ public class SkinMeshClone : MonoBehaviour
         Transform tmpTransform = root;
         float maxDis = -1;
         Transform maxTransform = null;
-        while (tmpTransform.childCount <= 1)
+        while (tmpTransform == root || tmpTransform.childCount <= 1)
         {
             
             float tmpDis = 0;
