@@ -160,6 +160,7 @@ public abstract class ZombieAbs : MonoBehaviour
 			return;
 		}
 		agent.SetDestination(GetTarget().position);
+		agent.Resume();
 		state = STATE_MOVE;
 		ZombieAudioManager.Play("Zombie/wander" + TypeSuffix(typeName), ZombieAudioType.WALK);
 	}
