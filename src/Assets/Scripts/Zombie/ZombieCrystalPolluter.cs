@@ -259,9 +259,9 @@ public class ZombieCrystalPolluter : ZombieAbs {
 		anim.SetBool("Attack", false);
 		
 		Vector3 forceTemp = attackForce;
-		attackForce.y = 0;
-		attackForce.z = 0;
-		attackForce *= 1.2f; 
+		forceTemp.y = 0;
+		forceTemp.z = 0;
+		forceTemp *= 1.2f; 
 		
 		if (target == null || target == HeroController.INSTANCE.transform) {
 			GameCameraController.INSTANCE.ApplyForce (forceTemp);
