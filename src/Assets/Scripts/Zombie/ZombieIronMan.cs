@@ -180,9 +180,9 @@ public class ZombieIronMan : ZombieAbs
     {
         lastAttackTime = Time.time;
         Vector3 atk = attackForce;
-        attackForce.y = 0;
-        attackForce.z = 0;
-        attackForce *= -1.5f;
+        atk.y = 0;
+        atk.z = 0;
+        atk *= -1.5f;
         if (target == null || target == HeroController.INSTANCE.transform)
         {
             GameCameraController.INSTANCE.ApplyForce(atk);
