@@ -250,7 +250,8 @@ public class CustomHeroMove:MonoBehaviour
             }
                 UnityEngine.Debug.Log((object)"Arrived");
                 HeroController.INSTANCE.agent.Stop();
-            HeroController.INSTANCE.weaponController.nowWeapon.ReleaseRun();
+            if (HeroController.INSTANCE.weaponController.nowWeapon != null)
+                HeroController.INSTANCE.weaponController.nowWeapon.ReleaseRun();
             GameCameraController.INSTANCE.cameraShake.StopShake();
             GameCameraController.INSTANCE.gunShake.StopShake();
             GameMenu.INSTANCE.gameController.canControlItem = true;
