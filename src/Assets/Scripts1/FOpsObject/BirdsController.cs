@@ -110,6 +110,7 @@ public class BirdsController : MonoBehaviour
         this.ocupyState = new Dictionary<int, List<SingleBird>>();
         this.nodeStayList = new List<ZOMBIE_PATH.PathNode>();
         this.node0List = new List<ZOMBIE_PATH.PathNode>();
+        this.path.GetNodeByType(BirdsController.PointType_NOMARL, ref this.node0List);
         List<ZOMBIE_PATH.PathNode> outList = new List<ZOMBIE_PATH.PathNode>();
         if (this.path.GetNodeByType(1, ref outList))
         {
