@@ -189,6 +189,8 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
         airParams.duration = attackedSeedMax;
         C_SCREEN_EFFECT.ScreenEffect.INSTANCE.PushEffect(C_SCREEN_EFFECT.CEffect.DumpicateNoEffect, 0.1f, 1f);
         C_SCREEN_EFFECT.ScreenEffect.INSTANCE.CreateAirEffect(C_SCREEN_EFFECT.AirDistortEffect.DismissCircle, airParams);
+        transportState = S_Transport_Idle_0;
+        transportTimmer = 0f;
         ChangeState(STATE.TRANSPORT);
     }
     public void SetStartPosition(List<PathNode> allPath)
@@ -267,8 +269,8 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
                 lastConnection = c;
             }
         }
-        StartCurrentConnection();
         ChangeState(STATE.MOVE);
+        StartCurrentConnection();
     }
 
 
@@ -553,6 +555,7 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
                 {
                     walkMoreStepAction();
                     walkMoreStepAction = null;
+                    return;
                 }
             }
         }
@@ -563,8 +566,8 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
 
         if (canMove)
         {
-            StartCurrentConnection();
             ChangeState(STATE.MOVE);
+            StartCurrentConnection();
         }
         else
         {
@@ -581,7 +584,7 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
             Vector3 from = allNode[i].position + allNode[i].normal * 0.3f;
             Vector3 to = (heroPosition - from);
             float toMagnitude = to.magnitude;
-            if (Physics.Raycast(from, to, toMagnitude, LayerMask.NameToLayer("Scene")))
+            if (Physics.Raycast(from, to, toMagnitude, LayerMask.GetMask("Scene")))
             {
                 hideNode.Add(allNode[i]);
             }
@@ -763,7 +766,7 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
 
     void StartCurrentConnection()
     {
-        if (path.currentConnection.to.runTimeIndex == -1)
+        if (path.currentConnection != null && path.currentConnection.to.runTimeIndex == -1)
         {
             lastNodeBeforeMoveToHero = path.currentConnection.from;
         }
@@ -787,6 +790,7 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
 
     void OnJumpStart()
     {
+        ChangeState(STATE.JUMP);
         ChangeJumpState(STATE_JUMP_ROTATE_0);
         timeCount = 0;
         jumpFlySpeed = 50f;
@@ -875,7 +879,7 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
                         isFallDown = true;
                         fallDownPosition = transform.position;
                     }
-                    position = Vector3.Lerp(fallDownPosition, path.currentConnection.to.position, 1f - (distanceToEnd / startFallDownTime));
+                    position = Vector3.Lerp(fallDownPosition, path.currentConnection.to.position, startFallDownTime > 0f ? 1f - (distanceToEnd / startFallDownTime) : 1f);
                     transform.position = position;
                 }
                 if (timeCount >= jumpFlyTotalTime)
@@ -918,6 +922,7 @@ public class ZombieJiayeziBoss : ZombieAbs, BossInterface
     {
         if (path.currentConnection != null)
         {
+            ChangeState(STATE.MOVE);
             walkPercent = 0f;
             path.CalculateNormalAndPosition();
         }
