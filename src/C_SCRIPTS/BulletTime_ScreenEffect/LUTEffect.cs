@@ -33,6 +33,7 @@ namespace C_SCREEN_EFFECT
         {
           amp = 1;
           state = EffectState.Show;
+          if(endLis != null) endLis();
         }
         mat.SetFloat("_percent", amp);
         break;
