@@ -28,7 +28,7 @@ public class CameraFollowEffect : MonoBehaviour
         tweenFov.to = 60f;
         tweenFov.duration = 0.5f;
         tweenFov.Play(true);
-        Camera.main.enabled = false;
+        cameraFollowEffect.mainCam.enabled = false;
         GameCameraController.INSTANCE.gunCamera.enabled = false;
         return cameraFollowEffect;
     }
