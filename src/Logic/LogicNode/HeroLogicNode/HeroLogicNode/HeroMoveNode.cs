@@ -65,6 +65,7 @@ public class HeroMoveNode : LogicNode
                 }
             }
         }
+        preheroYRotate = HeroController.INSTANCE.transform.localEulerAngles.y;
 
         //先发送取消端枪的消息
         if (HeroController.INSTANCE.weaponController.nowWeapon != null)
