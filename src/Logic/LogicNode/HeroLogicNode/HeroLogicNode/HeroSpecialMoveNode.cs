@@ -102,4 +102,21 @@ public class HeroSpecialMoveNode : LogicNode
         }
 	}
 
+    public override void ForceStop()
+    {
+        HeroController.INSTANCE.agent.enabled = true;
+        if (isSpecailMove)
+        {
+            isSpecailMove = false;
+            ScreenEffect.INSTANCE.PopEffect(CEffect.HeroRun, 0.1f, 1.0f);
+
+            GameMenu.INSTANCE.gameController.canControl = true;
+            GameCameraController.INSTANCE.EnableMove();
+            GameCameraController.INSTANCE.cameraShake.StopShake(2.0f);
+            GameMenu.INSTANCE.camShake.StopShake(2.0f);
+            GameCameraController.INSTANCE.gunShake.StopShake(2.0f);
+        }
+        base.ForceStop();
+    }
+
 }
