@@ -252,11 +252,11 @@ namespace C_SCREEN_EFFECT
                 y = height - 1;
             }
 
-            int p = y * width + x-1;
+            int p = y * (width + 1) + x-1;
             int p1 = p + 2;
-            int p2 = (y - 1) * width + x;
-            int p3 = (y + 1) * width + x;
-            int p4 = y * width + x;
+            int p2 = (y - 1) * (width + 1) + x;
+            int p3 = (y + 1) * (width + 1) + x;
+            int p4 = y * (width + 1) + x;
 
             if (x == 1)
             {
@@ -322,11 +322,11 @@ namespace C_SCREEN_EFFECT
                 {
                     for (int j = 1; j < height; j++)
                     {
-                        int left = j * width + i - 1;
+                        int left = j * (width + 1) + i - 1;
                         int right = left + 2;
-                        int top = (j - 1) * width + i;
-                        int bottom = (j + 1) * width + i;
-                        int current = j * width + i;
+                        int top = (j - 1) * (width + 1) + i;
+                        int bottom = (j + 1) * (width + 1) + i;
+                        int current = j * (width + 1) + i;
 
                         if (isEnergyLoss)
                         {
@@ -362,7 +362,7 @@ namespace C_SCREEN_EFFECT
                 {
                     for (int j = 1; j < height; j++)
                     {
-                        int current = j * width + i;
+                        int current = j * (width + 1) + i;
 
                         items[current].height += items[current].speed * Time.deltaTime;
 
@@ -374,7 +374,7 @@ namespace C_SCREEN_EFFECT
                 {
                     for (int j = 0; j < width + 1; j++)
                     {
-                        vertexs[len].y = items[i * width + j].height;
+                        vertexs[len].y = items[i * (width + 1) + j].height;
                         len++;
                     }
                 }
@@ -413,7 +413,7 @@ namespace C_SCREEN_EFFECT
                     int prev = (i - 1 + count) % count;
                     int next = (i + 1 + count) % count;
 
-                    nodes[i].inAngle = (nodes[i].position - nodes[prev].position).normalized * 0.2f;
+                    nodes[i].inAngle = (nodes[prev].position - nodes[i].position).normalized * 0.2f;
                     nodes[i].outAngle = (nodes[next].position - nodes[i].position).normalized * 0.2f;
                 }
             }
