@@ -22,7 +22,7 @@ public class GunGrenadeBoom : MonoBehaviour
                 direction.y = 0;
                 var dirX = zombies[i].transform.right;
                 var dirZ = -zombies[i].transform.forward;
-                var newDirection = new Vector2(Vector2.Dot(dirX, direction),Vector2.Dot(dirZ, direction));
+                var newDirection = new Vector2(Vector3.Dot(dirX, direction),Vector3.Dot(dirZ, direction));
                 newDirection.y *= 100;
 
                 float dmg = boomDmg * (boomRange - dis) / boomRange;
