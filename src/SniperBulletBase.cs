@@ -133,10 +133,6 @@ public class SniperBulletBase : RealTimeScale
             hitForce = new Vector2(0, 1);
             direction.y *= 0.7f;
             dmg*=2;  //2倍伤害
-            if (zombie.hp <= dmg && zombie.hp > 0)
-            {
-                StgZombieBornDealer.ShootHead();
-            }
         }
         else if (tag.EndsWith("body"))
         {
