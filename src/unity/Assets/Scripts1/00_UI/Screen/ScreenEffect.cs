@@ -858,7 +858,7 @@ namespace C_SCREEN_EFFECT{
 					if(cams[i]!=null && !includeCams.Contains(cams[i])){
 						includeCams.Add(cams[i]);
 						change = true;
-						cams[i].targetTexture = tmpRenderTexture;
+						cams[i].targetTexture = quality==ScreenQuality.NOMESH?null:tmpRenderTexture;
 					}
 				}
 				if(change){
@@ -889,7 +889,7 @@ namespace C_SCREEN_EFFECT{
 					includeCams[i].targetTexture = null;
 				}
 				if(includeCams.Count>0){
-					_cameras = includeCams.ToArray();
+					_cameras = new Camera[0];
 				}
 				includeCams.Clear();
 				OnCameraChanged();
