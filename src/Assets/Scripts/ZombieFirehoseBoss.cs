@@ -780,9 +780,9 @@ public class ZombieFirehoseBoss : ZombieAbs, BossInterface
     {
         Vector3 oldScale = attackForce;
 
-        attackForce.y = 0;
-        attackForce.z = 0;
-        attackForce *= 1.2f;
+        oldScale.y = 0;
+        oldScale.z = 0;
+        oldScale *= 1.2f;
 
         if (target == null || target == HeroController.INSTANCE.transform)
         {

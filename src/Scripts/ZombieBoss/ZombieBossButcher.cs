@@ -1174,9 +1174,9 @@ public class ZombieBossButcher : ZombieAbs, BossInterface {
 	{
 		Vector3 force = attackForce;
 			
-		attackForce.y = 0;
-		attackForce.z = 0;
-		attackForce *= 1.2f;
+		force.y = 0;
+		force.z = 0;
+		force *= 1.2f;
 		if(target == null||target == HeroController.INSTANCE.transform)
 		{
 			GameCameraController.INSTANCE.ApplyForce(force);

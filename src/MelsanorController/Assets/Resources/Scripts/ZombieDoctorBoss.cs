@@ -790,9 +790,9 @@ public class ZombieDoctorBoss : ZombieAbs, BossInterface
         anim.SetBool("Attack", false);
 
         Vector3 force = attackForce;
-        attackForce.y = 0;
-        attackForce.z = 0;
-        attackForce *= 1.2f;
+        force.y = 0;
+        force.z = 0;
+        force *= 1.2f;
 
         if ((target == null) || target == HeroController.INSTANCE.transform)
         {
