@@ -33,7 +33,7 @@ public class TestCube : MonoBehaviour
                 dis2.y = 0;
                 Vector3 right = zombies[i].transform.right;
                 Vector3 forward = -zombies[i].transform.forward;
-                Vector2 vector = new Vector2(Vector2.Dot(right, dis2), Vector2.Dot(forward, dis2));
+                Vector2 vector = new Vector2(Vector3.Dot(right, dis2), Vector3.Dot(forward, dis2));
                 // 击飞时头比较纠结...放大一点
                 vector.y *= 100;
 
@@ -47,7 +47,7 @@ public class TestCube : MonoBehaviour
                 dis2.y = 0;
                 Vector3 right = zombies[i].transform.right;
                 Vector3 forward = -zombies[i].transform.forward;
-                Vector2 vector = new Vector2(Vector2.Dot(right, dis2), Vector2.Dot(forward, dis2));
+                Vector2 vector = new Vector2(Vector3.Dot(right, dis2), Vector3.Dot(forward, dis2));
                 // 击飞时头比较纠结...放大一点
                 vector.y *= 100;
 
