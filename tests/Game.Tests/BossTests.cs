@@ -181,6 +181,8 @@ public class BossTests : World
         Assert.Equal(100f, hero.hp);
         RunUntil(() => hero.hp < 100f, 6f);
         Assert.Equal(90f, hero.hp);
+        // the blow pushes the view with a copy of the zombies' shared force: the force itself stays
+        Assert.Equal(new Vector3(-300f, 0f, 0f), ZombieAbs.attackForce);
         FireUntil(() => hero.isLoaded, 30f);
         AssertWon(boss);
     }
@@ -248,6 +250,10 @@ public class BossTests : World
         RunUntil(() => Runs(root, "Attack2"), 1.5f);
         Assert.True(model.gameObject.activeSelf);
         Assert.InRange(boss.transform.position.z, 24f, 25f);
+        // it can vanish again, and comes back again
+        boss.Transport();
+        RunUntil(() => !model.gameObject.activeSelf, 1f);
+        RunUntil(() => model.gameObject.activeSelf, 3f);
 
         FireUntil(() => hero.isLoaded, 30f, model.Find("Body").GetComponent<Collider>());
         AssertWon(boss);
