@@ -35,11 +35,11 @@ public class CameraFollowEffect : MonoBehaviour
 
     private void Update()
     {
-        if ((Object)this.target == (Object)null)
+        if (this.target == null)
         {
             this.transform.Translate(this.transform.forward * Time.deltaTime * this.speed / 4f, Space.World);
             this.timer += Time.deltaTime;
-            if ((double)this.timer < 0.200000002980232)
+            if (this.timer < 0.2f)
                 return;
             this.Stop();
         }
