@@ -31,13 +31,13 @@ public class GameEscapeCarMove : MonoBehaviour
     private float ApplyForce(float t)
     {
         float num = this.backBaseSpeed + this.backSpeedAdd * Mathf.Abs(t);
-        if ((double)t > 0.0)
+        if (t > 0f)
         {
             t -= num * Time.deltaTime;
         }
         else
         {
-            if ((double)t >= 0.0)
+            if (t >= 0f)
                 return t;
             t += num * Time.deltaTime;
         }
