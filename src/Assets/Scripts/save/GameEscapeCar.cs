@@ -20,7 +20,7 @@ public class GameEscapeCar : MonoBehaviour
     {
         this.transform.Translate(0.0f, 0.0f, Time.deltaTime * 4f);
         this.timer += Time.deltaTime;
-        if ((double)this.timer < (double)this.baseInterval)
+        if (this.timer < this.baseInterval)
             return;
         this.move.ApplyForce(baseShake);
     }
