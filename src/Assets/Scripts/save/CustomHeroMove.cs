@@ -125,7 +125,7 @@ public class CustomHeroMove:MonoBehaviour
                 this.HeroMoveIsRun = false;
                 this.HeroMoveSpeed = 4f;
                 Vector3 localPosition = HeroController.INSTANCE.transform.InverseTransformDirection(this.boss.transform.position);
-                this.HeroMoveIsBack = (double)localPosition.z <= -0.00999999977648258;
+                this.HeroMoveIsBack = localPosition.z <= -0.01f;
                 int count = toNode.subPositions.Count;
                 if (count >= 2)
                 {
@@ -180,9 +180,9 @@ public class CustomHeroMove:MonoBehaviour
             if (this.HeroMoveIsRun)
             {
                   HeroController.INSTANCE.agent.speed = this.HeroMoveSpeed;
-                if ((UnityEngine.Object)HeroController.INSTANCE.weaponController.nowWeapon != (UnityEngine.Object)null)
+                if (HeroController.INSTANCE.weaponController.nowWeapon != null)
                 {
-                    UnityEngine.Debug.Log((object)"A");
+                    UnityEngine.Debug.Log("A");
                     HeroController.INSTANCE.weaponController.nowWeapon.SetRun();
                 }
                 GameCameraController.INSTANCE.cameraShake.StartShake(0.0f, 0.05f, 0.0f, 0.45f);
@@ -207,7 +207,7 @@ public class CustomHeroMove:MonoBehaviour
                 HeroController.INSTANCE.transform.localEulerAngles = localEulerAngles1;
             this.cameraShakeNode.localEulerAngles = localEulerAngles2;
             Vector3 localPosition = this.cameraShakeNode.InverseTransformPoint(this.boss.transform.position);
-            this.isFallForward = (double)localPosition.z <= 0.0;
+            this.isFallForward = localPosition.z <= 0f;
                 HeroController.INSTANCE.agent.Stop();
         }
 
@@ -218,7 +218,7 @@ public class CustomHeroMove:MonoBehaviour
                 case CustomHeroMove.STATE.HeroArrived:
                     break;
                 case CustomHeroMove.STATE.HeroMove:
-                    if ((double)this.Distance > 0.5)
+                    if (this.Distance > 0.5f)
                         break;
                     this.Arrive();
                     break;
@@ -226,7 +226,7 @@ public class CustomHeroMove:MonoBehaviour
                     this.fallCurrentTime = this.fallCurrentTime + Time.deltaTime;
                     float num = this.fallCurrentTime / this.fallTotalTime;
                     num = Mathf.Clamp01(num);
-                    if ((double)num >= 1.0)
+                    if (num >= 1f)
                         this.ChangeState(CustomHeroMove.STATE.HeroArrived);
                     this.fallPositionCurve.Evaluate(num, ref this.tmpPos, ref this.tmpNormal);
                     this.cameraShakeNode.localPosition = this.tmpPos;
@@ -248,7 +248,7 @@ public class CustomHeroMove:MonoBehaviour
                 this.moveEndAction();
                 this.moveEndAction =null;
             }
-                UnityEngine.Debug.Log((object)"Arrived");
+                UnityEngine.Debug.Log("Arrived");
                 HeroController.INSTANCE.agent.Stop();
             if (HeroController.INSTANCE.weaponController.nowWeapon != null)
                 HeroController.INSTANCE.weaponController.nowWeapon.ReleaseRun();
@@ -488,7 +488,7 @@ public class PositionCurve
             {
                 intList.Add(index);
                 float num2 = Vector3.Distance(pos[index], pos[index + 1]);
-                if ((double)num2 < 0.00999999977648258)
+                if (num2 < 0.01f)
                     num2 = 0.01f;
                 numList.Add(num2);
                 num1 += num2;
@@ -688,9 +688,9 @@ public class RotationCurve
     {
         this.keyList.Sort((System.Comparison<RotationKey>)((k1, k2) =>
         {
-            if ((double)k1.time < (double)k2.time)
+            if (k1.time < k2.time)
                 return -1;
-            if ((double)k1.time == (double)k2.time)
+            if (k1.time == k2.time)
                 return 0;
             else
                 return 1;
@@ -735,12 +735,12 @@ public class RotationCurve
     {
         float num1 = list[start];
         float num2 = list[end];
-        if ((double)target < (double)num1)
+        if (target < num1)
         {
             percent = 0.0f;
             return start;
         }
-        else if ((double)target >= (double)num2)
+        else if (target >= num2)
         {
             percent = 1f;
             return end;
@@ -758,9 +758,9 @@ public class RotationCurve
             {
                 int index = (start + end) / 2;
                 float num3 = list[index];
-                if ((double)num3 > (double)target)
+                if (num3 > target)
                     return RotationCurve.SearchPoint(list, target, start, index, num - 1, ref percent);
-                else if ((double)num3 < (double)target)
+                else if (num3 < target)
                     return RotationCurve.SearchPoint(list, target, index, end, num - 1, ref percent);
                 else
                 {
