@@ -212,7 +212,7 @@ public class ZombieTargetPersonCallInCar : ZombieTarget
             float scale = 0.00065f * posMag;
             if (fov < 58)
             {
-                scale *= Mathf.Pow(Mathf.Sin(0.017453292f * fov * 0.5f) * 2, 0.85f);
+                scale *= Mathf.Pow(Mathf.Sin(Mathf.Deg2Rad * fov * 0.5f) * 2, 0.85f);
             }
             scale = Mathf.Pow(scale, 0.9f);
             hpMarkTrans.localScale = new Vector3(scale, scale, scale) * 1.2f;
