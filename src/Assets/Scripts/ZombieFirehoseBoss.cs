@@ -778,15 +778,15 @@ public class ZombieFirehoseBoss : ZombieAbs, BossInterface
 
     void AnimatorEventAttackEnd()
     {
-        Vector3 oldScale = attackForce;
+        Vector3 force = attackForce;
 
-        oldScale.y = 0;
-        oldScale.z = 0;
-        oldScale *= 1.2f;
+        force.y = 0;
+        force.z = 0;
+        force *= 1.2f;
 
         if (target == null || target == HeroController.INSTANCE.transform)
         {
-            GameCameraController.INSTANCE.ApplyForce(oldScale);
+            GameCameraController.INSTANCE.ApplyForce(force);
             HeroController.INSTANCE.Hit(attackDmg, isMirror);
             ShowAttackBlood(0, false, UnityEngine.Random.Range(25, 35));
 
