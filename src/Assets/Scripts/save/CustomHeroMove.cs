@@ -224,13 +224,13 @@ public class CustomHeroMove:MonoBehaviour
                     break;
                 case CustomHeroMove.STATE.HeroFall:
                     this.fallCurrentTime = this.fallCurrentTime + Time.deltaTime;
-                    float num = this.fallCurrentTime / this.fallTotalTime;
-                    num = Mathf.Clamp01(num);
-                    if (num >= 1f)
+                    float percent = this.fallCurrentTime / this.fallTotalTime;
+                    percent = Mathf.Clamp01(percent);
+                    if (percent >= 1f)
                         this.ChangeState(CustomHeroMove.STATE.HeroArrived);
-                    this.fallPositionCurve.Evaluate(num, ref this.tmpPos, ref this.tmpNormal);
+                    this.fallPositionCurve.Evaluate(percent, ref this.tmpPos, ref this.tmpNormal);
                     this.cameraShakeNode.localPosition = this.tmpPos;
-                    this.cameraShakeNode.localRotation = AbsTween.SLerp(this.cameraShakeNode.localRotation, this.fallRotationCurve.Evaluate(num), 0.1f, false);
+                    this.cameraShakeNode.localRotation = AbsTween.SLerp(this.cameraShakeNode.localRotation, this.fallRotationCurve.Evaluate(percent), 0.1f, false);
                     break;
             }
         }
@@ -419,14 +419,14 @@ public class PositionCurve
         postion.Set(this.xCurve.Evaluate(p), this.yCurve.Evaluate(p), this.zCurve.Evaluate(p));
         if (this.SetIndexAction != null)
         {
-            float num1 = this.indexCurve.Evaluate(p);
-            int num2 = 0;
-            float num3 = Mathf.Floor(num1);
-            if ((double)num1 - (double)num3 < 0.99000000953674316)
-                num2 = (int)num3;
+            float curveIndex = this.indexCurve.Evaluate(p);
+            int index = 0;
+            float floor = Mathf.Floor(curveIndex);
+            if ((double)curveIndex - (double)floor < 0.99000000953674316)
+                index = (int)floor;
             else
-                num2 = (int)num3 + 1;
-            this.SetIndexAction(num2);
+                index = (int)floor + 1;
+            this.SetIndexAction(index);
         }
         if (this.normalXCurve.length > 0)
             normal.Set(this.normalXCurve.Evaluate(p), this.normalYCurve.Evaluate(p), this.normalZCurve.Evaluate(p));
