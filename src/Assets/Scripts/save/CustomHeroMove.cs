@@ -223,7 +223,7 @@ public class CustomHeroMove:MonoBehaviour
                     this.Arrive();
                     break;
                 case CustomHeroMove.STATE.HeroFall:
-                    this.fallCurrentTime = this.fallCurrentTime + Time.deltaTime;
+                    this.fallCurrentTime += Time.deltaTime;
                     float percent = this.fallCurrentTime / this.fallTotalTime;
                     percent = Mathf.Clamp01(percent);
                     if (percent >= 1f)
@@ -297,7 +297,7 @@ namespace ZOMBIE_PATH
         {
             this.length = Vector3.Distance(path.nodeDict[this.fromNodeId].position, path.nodeDict[this.toNodeId].position);
             int num = (int)((double)this.length * 10.0);
-            this.length = (float)num / 10f;
+            this.length = num / 10f;
         }
     }
 }
@@ -506,11 +506,11 @@ public class PositionCurve
             Keyframe keyframe1 = new Keyframe();
             Keyframe keyframe2 = new Keyframe();
             keyframe1.time = num3;
-            keyframe1.value = (float)index2;
+            keyframe1.value = index2;
             keyframe1.inTangent = 100f;
             keyframe1.outTangent = 0.0f;
             keyframe2.time = num3 + num2 - 0.001f;
-            keyframe2.value = (float)index2;
+            keyframe2.value = index2;
             keyframe2.inTangent = 0.0f;
             keyframe2.outTangent = 100f;
             this.indexCurve.AddKey(keyframe1);
@@ -614,7 +614,7 @@ public class PositionCurve
         if (normal != null)
             this.normalKeyFrame.AddRange((IEnumerable<Vector3>)normal);
         int count = pos.Count;
-        float num = 1f / ((float)count - 1f);
+        float num = 1f / (count - 1f);
         Vector3 a = Vector3.zero;
         for (int index = 0; index < count; ++index)
         {
@@ -623,7 +623,7 @@ public class PositionCurve
             Keyframe keyframe1 = new Keyframe();
             Keyframe keyframe2 = new Keyframe();
             Keyframe keyframe3 = new Keyframe();
-            float num1 = (float)index * num;
+            float num1 = index * num;
             keyframe1.time = num1;
             keyframe2.time = num1;
             keyframe3.time = num1;
@@ -652,7 +652,7 @@ public class PositionCurve
             Keyframe keyframe1 = new Keyframe();
             Keyframe keyframe2 = new Keyframe();
             Keyframe keyframe3 = new Keyframe();
-            float num1 = (float)index * num;
+            float num1 = index * num;
             keyframe1.time = num1;
             keyframe2.time = num1;
             keyframe3.time = num1;
