@@ -10,7 +10,7 @@ public class GameEscapeCarMove : MonoBehaviour
     public void ApplyForce(Vector3 force)
     {
         force = this.transform.rotation * force;
-        this.speed = this.speed + force;
+        this.speed += force;
         GameCameraController.INSTANCE.ApplyForce(force * 100f);
     }
 
