@@ -1,4 +1,4 @@
-// Stand-in for Unity's NavMeshAgent: each frame it walks straight to its destination at its speed (or at the velocity a script set for that frame), stops there, and turns to face its way at its angular speed. Until a destination is set, its destination is where it stands.
+// Stand-in for Unity's NavMeshAgent: each frame it walks straight to its destination at its speed (or at the velocity a script set for that frame), stops there, and turns to face its way at its angular speed. Until a destination is set, its destination is where it stands. Stop halts it until a new destination, or Resume, sets it going again.
 namespace UnityEngine
 {
     public class NavMeshAgent : Behaviour, IEngineStep
