@@ -331,6 +331,17 @@ public class MissionTests : World
             Assert.Equal("Menu", Application.loadedLevelName);
             Assert.Equal(Profile.EnergyMax, Profile.Energy);
             Assert.True(Menu.isTouchable);
+
+            // started as the suggestion box's Proceed starts it, the stage's own download fails: back to the menu
+            Profile.Gun2Name = "AWP";
+            Menu menu = Menu.INSTANCE;
+            output = Output(() =>
+            {
+                Mission.StartGame();
+                RunUntil(() => Menu.INSTANCE != null && !ReferenceEquals(Menu.INSTANCE, menu), 3f);
+            });
+            Assert.Contains("Stage data _StgDatas_Sniper failed: ", output);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<GameStgLoader>());
         }
         finally
         {

@@ -48,6 +48,7 @@ public class GameStgLoader : MonoBehaviour
 		AssetBundleLoader loader = AssetBundleLoader.GetLoader(StgBundleName, MenuMissionBundleLoader.IsLocal(StgBundleName));
 		loader.loadEnd += StgBundleLoadEnd;
 		loader.loadRoutine += StgBundleLoadRoutine;
+		loader.loadFailed += StgBundleLoadFailed;
 		loader.Load();
 	}
 
@@ -68,6 +69,14 @@ public class GameStgLoader : MonoBehaviour
 	{
 		AssetBundleStorer.Add(StgBundleName, loader.bundle);
 		StgBundleLoaded();
+	}
+
+	// no stage data (its download failed): back to the menu, as at a stage's end
+	private void StgBundleLoadFailed(AssetBundleLoader loader)
+	{
+		Debug.Log("Stage data " + StgBundleName + " failed: " + loader.loadError);
+		Application.LoadLevel(MenuLoader.targetScene);
+		Destroy(gameObject);
 	}
 
 	private void StgBundleLoaded()
