@@ -377,6 +377,11 @@ public class MissionTests : World
         Play("click Menu/mMission/dailyReward/RewardClick", "wait 0.5");
         Assert.Equal(2500, Profile.Cash);
         Assert.Contains("\"dailyRewardCount\":\"2\"", Kept("game", "dlyrwd&para=" + Profile.userID));
+
+        // a record cut short: the loading fails as without the server
+        Keep("game", "dlyrwd&para=" + Profile.userID, "{\"dailyRewardLastTime\":\"" + yesterday);
+        string output = Output("click Menu/mMission/dailyReward/CloseClick", "wait 0.5", "click Menu/mMission/DailyRewardClick", "wait 1");
+        Assert.Contains("Phone: Toast", output);
     }
 
     // A profile last played yesterday starts with its daily tasks reset and keeps the new day: the next start keeps them.
