@@ -240,6 +240,11 @@ public class ItemTests : World
         Run(1f);
         Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(perches[i].y > 10f, Vector3.Distance(perches[i], perched[i].transform.position) < 0.01f));
         RunUntil(() => flock[0] == null && flock[1] == null, 5f);
+
+        // the bird still on the roof flies off when its stay is over, and its perch is free for a bird to land on
+        int roof = System.Array.FindIndex(perches, p => p.y > 10f);
+        RunUntil(() => Vector3.Distance(perches[roof], perched[roof].transform.position) > 0.5f, 61f);
+        Assert.All(BirdsController.INSTANCE.ocupyState.Values, birds => Assert.DoesNotContain(perched[roof], birds));
     }
 
     private static T Place<T>(string prefab, string behaviour, Vector3 position) where T : StgPrefabAbs

@@ -90,6 +90,9 @@ public class SingleBird : GameItemInteractive
                 if (this.timeCount <= this.birdStayTime)
                     break;
                 this.timeCount = 0.0f;
+                int slot = this.controller.ocupyState[this.stayNodeIndex].IndexOf(this);
+                if (slot >= 0)
+                    this.controller.ocupyState[this.stayNodeIndex][slot] = null;
                 this.StartCoroutine(this.StartFromStayPoint());
                 break;
             case BirdState.Fly:
@@ -184,6 +187,7 @@ public class SingleBird : GameItemInteractive
                     this.speed = 0.0f;
                     this.anim.CrossFade("CrowIdle");
                     this.ChangeState(BirdState.Stay);
+                    this.stayNodeIndex = this.landingPointIndex;
                     this.collider.enabled = true;
                 }
             }
